@@ -1,0 +1,14 @@
+using UnityEngine;
+using EduUtils.Characters;
+using EduUtils.Visual;
+using EduUtils.Events;
+
+public class PacmanWordCell : MonoBehaviour {
+
+
+
+	[ReadOnly]
+	public bool cellHaveChar;
+	[ReadOnly]
+	public bool canBeEat=true;
+}
