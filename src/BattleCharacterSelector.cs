@@ -21,7 +21,7 @@ public class BattleCharacterSelector : MonoBehaviour {
 
 	void DoChoose(GameObject target, MouseEventType type){
 		// The selected flag stops a second click from choosing again during the fade.
-		if (type == MouseEventType.MOUSE_DOWN && !selected) {
+		if (type == MouseEventType.DOWN && !selected) {
 			// The clicked object must be one of Characters itself, or IndexOf returns -1.
 			int index = System.Array.IndexOf (Characters, target.transform);
 			selected = true;

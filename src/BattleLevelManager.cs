@@ -3,7 +3,6 @@ using DG.Tweening;
 using EduUtils.GameUtil;
 using EduUtils.Events;
 using UnityEngine.Events;
-using UnityEngine.EventSystems;
 
 public class BattleLevelManager : MonoBehaviour {
 	public PlayerBattleActionController Cat;

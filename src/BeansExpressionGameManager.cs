@@ -8,7 +8,6 @@ using EduUtils.Events;
 using EduUtils.Interface;
 using System.Collections.Generic;
 using EduUtils.Sound;
-using EduUtils.Localization;
 
 /// <summary>
 /// Each round shows a word on the bone and three spoon words; the player picks the matching spoon,
@@ -150,7 +149,7 @@ public class BeansExpressionGameManager : MainGameScript {
 
 	void doFadeScreen(FadeScreen target, FadeState state)
 	{
-		if (state == FadeState.MIDWAY) {
+		if (state == FadeState.VISIBLE) {
 			PutQuestion ();
 		}
 	}

@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.Events;
-using UnityEngine.UI;
 using DG.Tweening;
 using EduUtils.Events;
 using EduUtils.Visual;

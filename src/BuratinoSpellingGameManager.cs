@@ -99,7 +99,7 @@ public class BuratinoSpellingGameManager : MainGameScript {
                 {
                     canClick = false;
                     Debug.Log("End Game Bad");
-                    die();
+                    die(0);
                 }
                 else
                 {
@@ -192,7 +192,7 @@ public class BuratinoSpellingGameManager : MainGameScript {
         if (asked > toAsk)
         {
             Debug.Log("END GAME GOOD");
-            die(true);
+            die(1);
             return;
         }
 

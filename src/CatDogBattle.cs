@@ -5,7 +5,6 @@ using EduUtils.Interface;
 using EduUtils.Sound;
 using EduUtils.Visual;
 using EduUtils.Visual.FadeScreen;
-using UnityEngine.AI;
 
 public class CatDogBattle : MainGameScript {
 

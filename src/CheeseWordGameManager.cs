@@ -56,7 +56,7 @@ public class CheeseWordGameManager : MainGameScript {
 
 	void doCheeseClick(GameObject target, MouseEventType type){
 
-		if (type == MouseEventType.MOUSE_DOWN && canClick) {
+		if (type == MouseEventType.DOWN && canClick) {
 			// A cheese already picked wrongly is ignored, so it cannot cost a second life.
 			if (cheeseBadClick.Contains (target)) {
 				return;

@@ -117,8 +117,6 @@ public class CoinDraggerShape : MonoBehaviour {
 				int howMany = distanceFromOrigin > 0 ? Mathf.FloorToInt(distanceFromOrigin / 1.8f) : Mathf.CeilToInt(distanceFromOrigin / 1.8f);
 				GridPoint addOffset = moveOnX ? new GridPoint(howMany, 0) : new GridPoint(0, howMany);
 				
-				// calculateCanMove edits a copy of addOffset, so its clamp does not reach the move
-				// below.
 				calculateCanMove(gridPosition, addOffset);
 				
 				if (addOffset.x != 0 || addOffset.y != 0){

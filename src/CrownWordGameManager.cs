@@ -74,7 +74,7 @@ public class CrownWordGameManager : MainGameScript {
 
 	// -- Event Function  --
 	private void doCrownClick(GameObject target, MouseEventType type){
-		if(type==MouseEventType.MOUSE_DOWN){
+		if(type==MouseEventType.DOWN){
 			if(canClick){
 				HoverTarget(false,true);
 				if(tempFrameGroupWord==null){
@@ -92,7 +92,7 @@ public class CrownWordGameManager : MainGameScript {
 	}
 
 	private void doFrameClick(GameObject target, MouseEventType type){
-		if(type==MouseEventType.MOUSE_DOWN){
+		if(type==MouseEventType.DOWN){
 			if(canClick){
 				HoverTarget(true,false);
 				if(tempCrownGroupWord==null){

@@ -266,7 +266,7 @@ public class DraggerForm : Normalizer
     void BlocksTheOccupiedCells()
     {
 
-        if (Grid[cell.x][cell.y].cellType == GridCell.CellType.NONE)
+        if (Grid[cell.x][cell.y].cellType == GridCell.CellType.EMPTY)
             return;
 
         // The count excludes the start cell: a two-cell block walks one more step.

@@ -67,7 +67,7 @@ public class FanGameMainScript : EduUtils.Interface.MainGameScript {
 
 	void FSCreenEvent (FadeScreen target, FadeState state)
 	{
-		if (state == FadeState.OUT)
+		if (state == FadeState.VISIBLE)
 			ShowLevel ();
 		if (state == FadeState.INVISIBLE)
 			canClick = true;

@@ -41,7 +41,7 @@ public class GameButtonsAction : MonoBehaviour
 
     void ButtonActionClickEvent(GameObject target, MouseEventType type)
     {
-        if (type == MouseEventType.ON_MOUSE_DOWN && canClick)
+        if (type == MouseEventType.DOWN && canClick)
         {
             // Stays locked until the cooldown bar refills in TweenDone.
             canClick = false;

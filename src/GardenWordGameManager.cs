@@ -5,7 +5,6 @@ using EduUtils.GameUtil;
 using System.Linq;
 using EduUtils.Sound;
 using EduUtils.Visual;
-using EduUtils.Visual.PositionedAction;
 using EduUtils.Visual.FadeScreen;
 using EduUtils.Events;
 using EduUtils.Common;
@@ -81,7 +80,7 @@ public class GardenWordGameManager : EduUtils.Interface.MainGameScript
     private void doBallClick(GameObject target, MouseEventType type)
     {
         // If the button is pressed
-        if (type == MouseEventType.ON_MOUSE_DOWN && canClick)
+        if (type == MouseEventType.DOWN && canClick)
         {
             // A ball already clicked wrong is ignored, so the same mistake costs only one life.
             if (badBallClick.Contains(target))
@@ -122,7 +121,7 @@ public class GardenWordGameManager : EduUtils.Interface.MainGameScript
         {
             canClick = false;
             Debug.Log("End Game Bad");
-            die(GameEndType.LOSE);
+            die(0);
 
         }
     }
@@ -185,7 +184,7 @@ public class GardenWordGameManager : EduUtils.Interface.MainGameScript
 
     private void doFadeScreen(FadeScreen target, FadeState state)
     {
-        if (state == FadeState.BLACK)
+        if (state == FadeState.VISIBLE)
         {
             head.setCurrentChildIndex(0);
             PutQuestion();
@@ -199,7 +198,7 @@ public class GardenWordGameManager : EduUtils.Interface.MainGameScript
         if (asked > toAsk)
         {
             Debug.Log("End Game Good");
-            die(GameEndType.WIN);
+            die(1);
             return;
         }
         ResetBalls();

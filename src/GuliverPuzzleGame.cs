@@ -7,7 +7,6 @@ using EduUtils.Visual;
 using UnityEngine;
 using EduUtils.GameUtil;
 using EduUtils.Common;
-using EduUtils.Extensions;
 using FadeScreen = EduUtils.Visual.FadeScreen.FadeScreen;
 
 using EduUtils.Sound;
@@ -146,7 +145,7 @@ public class GuliverPuzzleGame : MainGameScript
         {
             Debug.Log("END GAME BAD!");
             CurrentLevel.guliver.canMove = false;
-            die(false);
+            die(0);
         }
         else
         {
@@ -174,7 +173,7 @@ public class GuliverPuzzleGame : MainGameScript
         {
             Debug.Log("END GAME BAD!");
             CurrentLevel.guliver.canMove = false;
-            die(false);
+            die(0);
         }
         else
         {
@@ -196,7 +195,7 @@ public class GuliverPuzzleGame : MainGameScript
         if (levelIndex >= Levels.Length)
         {
             Debug.Log("END GAME GOOD!");
-            die(true);
+            die(1);
         }
         else
         {

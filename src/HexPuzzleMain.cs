@@ -55,7 +55,7 @@ public class HexPuzzleMain : MainGameScript
     private void DoFade(FadeScreen target, FadeState state)
     {
         // The level is swapped at the middle of the fade, while the screen is fully covered.
-        if (state == FadeState.MIDDLE)
+        if (state == FadeState.VISIBLE)
         {
             ShowLevel();
         }

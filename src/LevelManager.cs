@@ -3,7 +3,6 @@ using EduUtils.Events;
 using System.Collections;
 using UnityEngine.Events;
 using UnityEngine;
-using UnityEngine.UI;
 using System.Collections.Generic;
 using EduUtils.GameUtil;
 using EduUtils.Sound;

@@ -53,7 +53,7 @@ public class LineGame : MainGameScript
 
     private void DoFadeEvent(FadeScreen target, FadeState state)
     {
-        if (state == FadeState.MIDWAY)
+        if (state == FadeState.VISIBLE)
         {
             ShowLevel();
         }

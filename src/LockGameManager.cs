@@ -103,7 +103,7 @@ public class LockGameManager : MainGameScript {
         {
             canClick = false;
             Debug.Log("End Game Bad");
-            die();
+            die(0);
         }
 
     }
@@ -186,7 +186,7 @@ public class LockGameManager : MainGameScript {
         if (asked >toAsk)
         {
             Debug.Log("End Game Good");
-            die(true);
+            die(1);
             return;
         }
 

@@ -72,7 +72,7 @@ public class MinesweeperGameManager : MainGameScript {
 
 	// -- Event Function --
 	private void doCellClick(GameObject target, MouseEventType type) {
-		if (type == MouseEventType.MOUSE_DOWN) {
+		if (type == MouseEventType.DOWN) {
 			if (canClick) {
 				// The timer stops while the click is handled and restarts at full width only if
 				// the game continues.

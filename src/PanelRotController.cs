@@ -1,5 +1,4 @@
 using UnityEngine;
-using UnityEngine.UI;
 using EduUtils.Events;
 using EduUtils.GameUtil;
 using DG.Tweening;

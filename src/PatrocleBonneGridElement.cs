@@ -1,24 +1,13 @@
 using System.Collections.Generic;
 using EduUtils.Interface;
-using EduUtils.Visual.ArrowStick;
-using EduUtils.Visual.DragStick;
-using EduUtils.Visual.Paint;
 using UnityEngine;
-using UnityEngine.UI;
 using System.Collections;
 using DG.Tweening;
 using EduUtils.Common;
 using EduUtils.Events;
 using EduUtils.GameUtil;
 using EduUtils.Visual;
-using EduUtils.Visual.BlackBoard;
 using EduUtils.Visual.FadeScreen;
-using EduUtils.Visual.Intervals;
-using EduUtils.Visual.Selection;
-using EduUtils.Visual.SizeAjust;
-using EduUtils.Visual.SpreadSheet;
-using EduUtils.Visual.TableStick;
-using EduUtils.Visual.TouchableBtn;
 using EduUtils.Sound;
 
 /// <summary>
@@ -84,7 +73,7 @@ public class PatrocleBonneGridElement :MainGameScript
 	{
 		// canClick is false during shuffles and after the win, which blocks taps while tiles are
 		// still moving.
-		if(type == MouseEventType.MOUSE_DOWN && canClick)
+		if(type == MouseEventType.DOWN && canClick)
 		{
 			if(target.GetComponentInChildren<CrushCellElement>()==null)
 			{

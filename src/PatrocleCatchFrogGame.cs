@@ -47,7 +47,7 @@ public class PatrocleCatchFrogGame : MainGameScript
      
     void DoFade(FadeScreen target, FadeState state) {
 
-        if (state == FadeState.BLACK)
+        if (state == FadeState.VISIBLE)
             ShowLevel();
         
     }
@@ -92,7 +92,7 @@ public class PatrocleCatchFrogGame : MainGameScript
 
         if (levelIndex >= Levels.Length) {
             Debug.Log("END GAME GOOD!");
-            die(GameEndType.WIN);
+            die(1);
             return;
         }
 

@@ -90,7 +90,7 @@ public class PatrocleGridController : ObjectSequence
 
     void ClickedCell(GameObject target, MouseEventType type)
     {
-        if (type == MouseEventType.ON_MOUSE_DOWN && canClick)
+        if (type == MouseEventType.DOWN && canClick)
         {
             CellType targetCell  = target.GetComponent<CellType>();
             GridPoint newPoint = Grid.getPositionOfDirectChild(targetCell);

@@ -1,5 +1,4 @@
 using UnityEngine;
-using UnityEngine.UI;
 using EduUtils.Visual;
 using DG.Tweening;
 using System.Collections;

@@ -141,7 +141,7 @@ public class PatrocleMainScript : MainGameScript {
 	void BushClickEvent (GameObject target, MouseEventType type)
 	{
 		
-		if (type == MouseEventType.Click) {
+		if (type == MouseEventType.CLICK) {
 			
 			if (patrocle.canClick) {
 				

@@ -125,7 +125,7 @@ public class PergamentGameManager : MainGameScript {
 
 	void doFadeScreen(FadeScreen target, FadeState state)
 	{
-		if (state == FadeState.OUT)
+		if (state == FadeState.VISIBLE)
 			PutQuestion ();
 	}
 

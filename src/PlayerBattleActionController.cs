@@ -3,6 +3,7 @@ using System.Collections;
 using EduUtils.Visual;
 using DG.Tweening;
 using EduUtils.Events;
+using EduUtils.Sound;
 using UnityEngine.Events;
 
 /// <summary>

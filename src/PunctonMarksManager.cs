@@ -1,7 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using UnityEngine.UI;
 using DG.Tweening;
 using EduUtils.Events;
 using EduUtils.Visual;
@@ -71,7 +70,7 @@ public class PunctonMarksManager : MainGameScript
 	}
 
 	private void doBigCircleClick(GameObject target,MouseEventType type){
-		if (type == MouseEventType.OnMouseDown && canClick) {
+		if (type == MouseEventType.DOWN && canClick) {
 			// Circles already picked wrongly for the current slot are ignored.
 			if (badMarkClick.Contains (target)) {
 				return;

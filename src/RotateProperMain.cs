@@ -48,7 +48,7 @@ public class RotateProperMain : EduUtils.Interface.MainGameScript {
 		// player.
 		if (state == FadeState.IN_TRANSITION)
 			return;
-		if (state == FadeState.OUT)
+		if (state == FadeState.VISIBLE)
 			ShowLevel ();
 		if (state == FadeState.INVISIBLE)
 			canClick = true;

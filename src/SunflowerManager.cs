@@ -1,24 +1,13 @@
 using System.Collections.Generic;
 using EduUtils.Interface;
-using EduUtils.Visual.ArrowStick;
-using EduUtils.Visual.DragStick;
-using EduUtils.Visual.Paint;
 using UnityEngine;
-using UnityEngine.UI;
 using System.Collections;
 using DG.Tweening;
 using EduUtils.Common;
 using EduUtils.Events;
 using EduUtils.GameUtil;
 using EduUtils.Visual;
-using EduUtils.Visual.BlackBoard;
 using EduUtils.Visual.FadeScreen;
-using EduUtils.Visual.Intervals;
-using EduUtils.Visual.Selection;
-using EduUtils.Visual.SizeAjust;
-using EduUtils.Visual.SpreadSheet;
-using EduUtils.Visual.TableStick;
-using EduUtils.Visual.TouchableBtn;
 using EduUtils.Sound;
 
 /// <summary>
@@ -90,7 +79,7 @@ public class SunflowerManager : MainGameScript
 
 	void doSunflowerClick(GameObject target, MouseEventType type)
 	{
-		if (type == MouseEventType.MOUSE_DOWN && canClick)
+		if (type == MouseEventType.DOWN && canClick)
 		{
 			// A sunflower is scored only once. Later taps on an already judged flower are ignored.
 			if(goodSunflowerClickList.Contains(target) || badSunflowerClickList.Contains(target))

@@ -40,7 +40,7 @@ public class Timberman : MonoBehaviour
 	}
 
 	private void OnScreenClick(GameObject target, MouseEventType type){
-		if (canCut && type == MouseEventType.OnMouseDown) {		
+		if (canCut && type == MouseEventType.DOWN) {		
 		}
 	}
 

@@ -92,7 +92,7 @@ public class WordsDuelManager : EduUtils.Interface.MainGameScript
 
     void doFlagClick(ObjectSequence target, MouseEventType type)
     {
-        if (type == MouseEventType.MOUSE_CLICK && canClick)
+        if (type == MouseEventType.CLICK && canClick)
         {
             // The outline is cleared before the selection changes, so a flag that is switched away
             // from never stays highlighted.
@@ -120,7 +120,7 @@ public class WordsDuelManager : EduUtils.Interface.MainGameScript
 
     void doCharacterClick(ObjectSequence target, MouseEventType type)
     {
-        if (type == MouseEventType.MOUSE_CLICK && canClick)
+        if (type == MouseEventType.CLICK && canClick)
         {
             HoverTempTarget(false);
 
