@@ -116,8 +116,7 @@ public static class PlayerSession {
 				Print("usage: drag NAME X Y");
 				break;
 			}
-			string name = rest.Substring(0, rest.Length - words[words.Length - 2].Length - words[words.Length - 1].Length - 1).Trim();
-			if (PointAt(name)) {
+			if (PointAt(string.Join(" ", words, 1, words.Length - 3))) {
 				EngineDriver.SetMouseButton(0, true);
 				EngineDriver.Step();
 				Vector3 from = Camera.main.ScreenToWorldPoint(Input.mousePosition);
@@ -170,7 +169,7 @@ public static class PlayerSession {
 				break;
 			}
 			foreach (var (go, depth) in Tree(top))
-				Print(new string(' ', 2 * depth) + Describe(go));
+				Print(new string(' ', 2 * depth) + Describe(go, depth == 0));
 			break;
 		default:
 			Print("unknown command: " + words[0]);
@@ -178,9 +177,11 @@ public static class PlayerSession {
 		}
 	}
 
-	static string Describe(GameObject go) {
-		Vector3 p = go.transform.position;
-		string s = string.Format(inv, "{0} ({1:0.00}, {2:0.00})", go.name, p.x, p.y);
+	/// <summary>name (x, y) — the position left out when it is its parent's — the shown child, animator state, alpha.</summary>
+	static string Describe(GameObject go, bool top) {
+		string s = go.name, at = Position(go.transform);
+		if (top || at != Position(go.transform.parent))
+			s += " " + at;
 		ObjectSequence seq = go.GetComponent<ObjectSequence>();
 		if (seq != null)
 			s += " shows " + seq.CurrentChildIndex;
@@ -192,6 +193,8 @@ public static class PlayerSession {
 			s += string.Format(inv, " alpha {0:0.00}", sprite.color.a);
 		return s;
 	}
+
+	static string Position(Transform t) => t == null ? null : string.Format(inv, "({0:0.00}, {1:0.00})", t.position.x, t.position.y);
 
 	/// <summary>Moves the pointer onto the centre of the object's collider (or of the first one below it) and runs a frame.</summary>
 	static bool PointAt(string name) {

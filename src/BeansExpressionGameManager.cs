@@ -200,7 +200,9 @@ public class BeansExpressionGameManager : MainGameScript {
 	{
 		// The right word and two random words; the order is shuffled so the right spoon is not
 		// always first, and there must be at least three spoons.
-		int[] indexArray = {  goodIndex,  wordsRandomizer.getRandom (), wordsRandomizer.getRandom () };
+		Randomizer otherWords = new Randomizer (boneWords.children, false);
+		otherWords.randomRule.addBlock (goodIndex);
+		int[] indexArray = {  goodIndex,  otherWords.getRandom (), otherWords.getRandom () };
 
 		ArrayUtils.randomize (ref indexArray);
 		for (int i = 0; i < beansWords.Length; i++) {

@@ -1,7 +1,6 @@
 using UnityEngine;
 using DG.Tweening;
 using EduUtils.Events;
-using EduUtils.Visual;
 using System;
 using EduUtils.Common;
 using UnityEngine.Events;

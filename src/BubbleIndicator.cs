@@ -2,7 +2,6 @@ using UnityEngine;
 using DG.Tweening;
 using UnityEngine.Events;
 using EduUtils.GameUtil;
-using EduUtils.Visual;
 
 
 /// <summary>

@@ -1,7 +1,6 @@
 using System.Collections;
 using UnityEngine;
 using EduUtils.Interface;
-using EduUtils.GameUtil;
 using EduUtils.Visual;
 using EduUtils.Events;
 using DG.Tweening;

@@ -1,9 +1,7 @@
 using UnityEngine;
 using DG.Tweening;
-using EduUtils.Events;
 using EduUtils.Interface;
 using EduUtils.Sound;
-using EduUtils.Visual;
 using EduUtils.Visual.FadeScreen;
 
 public class CatDogBattle : MainGameScript {

@@ -1,8 +1,6 @@
 using UnityEngine;
-using EduUtils.Common;
 using EduUtils.Events;
 using EduUtils.Interface;
-using EduUtils.Visual;
 using EduUtils.Sound;
 
 /// <summary>
@@ -48,9 +46,8 @@ public class CoinDragerGame : MainGameScript {
 
 	void FSCreen_FadeEvent (EduUtils.Visual.FadeScreen.FadeScreen target, EduUtils.Visual.FadeScreen.FadeState state)
 	{
-		// INVISIBLE means the fade has cleared, so the level is swapped under full cover first and
-		// clicks come back after.
-		if (state == EduUtils.Visual.FadeScreen.FadeState.INVISIBLE)
+		// The level is swapped under full cover, and clicks come back once the fade has cleared.
+		if (state == EduUtils.Visual.FadeScreen.FadeState.VISIBLE)
 			ShowLevel();
 		if (state == EduUtils.Visual.FadeScreen.FadeState.INVISIBLE)
 			canClick = true;
@@ -68,11 +65,9 @@ public class CoinDragerGame : MainGameScript {
 	void LoadLevel(){
 		GoodFXClip.Play();
 		
-		// With 4 levels the game ends when the index reaches 3, so the last level in the array
-		// never shows.
 		currentLevelIndex ++;
 		
-		if (currentLevelIndex >= Levels.Length - 1){
+		if (currentLevelIndex >= Levels.Length){
 			Debug.Log("END GAME GOOD!");
 			die(1);
 			return;

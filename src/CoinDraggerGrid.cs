@@ -1,5 +1,4 @@
 using UnityEngine;
-using EduUtils.Common;
 using EduUtils.GameUtil;
 
 // extends the GridRepGenerci

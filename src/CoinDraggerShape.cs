@@ -1,7 +1,6 @@
 using UnityEngine;
 using EduUtils.Common;
 using EduUtils.Events;
-using EduUtils.Visual;
 using EduUtils.GameUtil;
 using DG.Tweening;
 

@@ -1,4 +1,3 @@
-using UnityEngine;
 using EduUtils.Common;
 
 /// <summary>

@@ -1,4 +1,3 @@
-using UnityEngine;
 using EduUtils.GameUtil;
 
 /// <summary>

@@ -1,6 +1,5 @@
 using UnityEngine;
 using EduUtils.Events;
-using EduUtils.GameUtil;
 using System.Collections.Generic;
 
 /// <summary>
@@ -32,6 +31,10 @@ public class DegeticaController : MonoBehaviour {
 		pressed.Add(KeyCode.LeftArrow, false);
 		pressed.Add(KeyCode.RightArrow, false);
 		kBoard.KeyBoardEvent += KBoard_KeyBoardEvent;
+		if (LeftArrow != null)
+			LeftArrow.gameObject.GetOrAddComponent<MouseEventSystem>().MouseEvent += OnArrowClickEvent;
+		if (RightArrow != null)
+			RightArrow.gameObject.GetOrAddComponent<MouseEventSystem>().MouseEvent += OnArrowClickEvent;
 	}
 	void OnArrowClickEvent(GameObject target, MouseEventType type)
 	{

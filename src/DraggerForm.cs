@@ -2,9 +2,7 @@ using System;
 using System.Collections.Generic;
 using DG.Tweening;
 using EduUtils.Common;
-using EduUtils.Events;
 using EduUtils.GameUtil;
-using EduUtils.Visual;
 using UnityEngine;
 using UnityEngine.Events;
 using Object = System.Object;
@@ -82,7 +80,7 @@ public class DraggerForm : Normalizer
 
         }
 
-        if (Input.GetMouseButton(0) && canDrag)
+        if (Input.GetMouseButton(0) && canDrag && canGo[(horizontal ? mousePos.x + offset.x < transform.position.x : mousePos.y + offset.y > transform.position.y) ? 0 : 1])
         {
             rb.MovePosition(mousePos + offset);
         }

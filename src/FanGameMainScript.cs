@@ -1,5 +1,4 @@
 using UnityEngine;
-using EduUtils.GameUtil;
 using EduUtils.Events;
 using EduUtils.Sound;
 using EduUtils.Visual;

@@ -1,5 +1,4 @@
 using UnityEngine;
-using EduUtils.Interface;
 
 /// <summary>
 /// Has no members; it only names the component.

@@ -1,6 +1,5 @@
 using UnityEngine;
 using DG.Tweening;
-using EduUtils.Events;
 using EduUtils.Visual;
 
 public class FlyController : MonoBehaviour

@@ -66,13 +66,14 @@ public class FrogGridController : ObjectSequence {
         for (int i = 0; i < frogNeighbors.Length; i++)
         {
             CellType neighbor = Grid[frogNeighbors[i].x][frogNeighbors[i].y].GetComponent<CellType>();
-            // Stones and cells already holding a frog are excluded. If none are left, Dists.Max
-            // throws.
+            // Stones and cells already holding a frog are excluded. If none are left, the frog stays.
             if (neighbor.cellType != CellType.Type.STONE && neighbor.GetComponentInChildren<FrogGridController>() == null)
             {
                 neighBorArray.Add(frogNeighbors[i]);
             }
         }
+        if (neighBorArray.Count == 0)
+            return;
 
         //Calculates the distance between all valid cells and Patrocle and saves them in Dists list 
         for (int i = 0; i < neighBorArray.Count; i++)

@@ -1,6 +1,5 @@
 using UnityEngine;
 using EduUtils.Events;
-using EduUtils.Visual;
 using DG.Tweening;
 using UnityEngine.Events;
 

@@ -7,7 +7,6 @@ using EduUtils.Sound;
 using EduUtils.Visual;
 using EduUtils.Visual.FadeScreen;
 using EduUtils.Events;
-using EduUtils.Common;
 using EduUtils.Interface;
 using DG.Tweening;
 

@@ -1,6 +1,5 @@
 using UnityEngine;
 using EduUtils.Visual;
-using EduUtils.Events;
 
 /// <summary>
 /// Runs in the editor so changing cellType swaps the shown form and moves it into place.

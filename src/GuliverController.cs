@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using DG.Tweening;
 using EduUtils.Events;
-using EduUtils.Sound;
 using EduUtils.Visual;
 using UnityEngine;
 using UnityEngine.Events;
@@ -84,6 +83,12 @@ public class GuliverController : MonoBehaviour
 
         gameObject.AddComponent<ColliderEventSystem>().ColliderEntered += BoxEnterEvent;
         gameObject.AddComponent<ColliderEventSystem>().ColliderExited += BoxExitEvent;
+
+        if (LeftArrow != null)
+            LeftArrow.gameObject.GetOrAddComponent<MouseEventSystem>().MouseEvent += OnArrowClickEvent;
+
+        if (RightArrow != null)
+            RightArrow.gameObject.GetOrAddComponent<MouseEventSystem>().MouseEvent += OnArrowClickEvent;
     }
 
     private void GuliverController_TriggerExited(ColliderEventSystem eventTarget, Collider2D other)
@@ -293,8 +298,7 @@ public class GuliverController : MonoBehaviour
     }
 
     /// <summary>
-    /// Handler for on-screen arrows; it is only removed in OnDestroy and never added in the code
-    /// shown.
+    /// Handler for on-screen arrows, added in Start and removed in OnDestroy.
     /// </summary>
     private void OnArrowClickEvent(GameObject target, MouseEventType type)
     {

@@ -5,7 +5,6 @@ using EduUtils.Interface;
 using EduUtils.Visual.FadeScreen;
 using EduUtils.Visual;
 using UnityEngine;
-using EduUtils.GameUtil;
 using EduUtils.Common;
 using FadeScreen = EduUtils.Visual.FadeScreen.FadeScreen;
 
@@ -145,6 +144,7 @@ public class GuliverPuzzleGame : MainGameScript
         {
             Debug.Log("END GAME BAD!");
             CurrentLevel.guliver.canMove = false;
+            CurrentLevel.OnReloadEvent -= DoReload;
             die(0);
         }
         else

@@ -2,7 +2,6 @@ using UnityEngine;
 using EduUtils.Visual;
 using EduUtils.GameUtil;
 using System.Collections.Generic;
-using EduUtils.Common;
 using UnityEngine.Events;
 
 /// <summary>

@@ -1,4 +1,3 @@
-using EduUtils.Events;
 using EduUtils.Visual;
 using UnityEngine;
 

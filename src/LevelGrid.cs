@@ -1,8 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
-using EduUtils.Common;
 using EduUtils.Visual;
-using EduUtils.Sound;
 using EduUtils.Events;
 
 /// <summary>

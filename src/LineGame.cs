@@ -2,7 +2,6 @@ using DG.Tweening;
 using EduUtils.Events;
 using EduUtils.Visual;
 using EduUtils.Visual.FadeScreen;
-using EduUtils.GameUtil;
 using EduUtils.Interface;
 using EduUtils.Sound;
 using UnityEngine;

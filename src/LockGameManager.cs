@@ -7,7 +7,6 @@ using EduUtils.Events;
 using DG.Tweening;
 using System.Collections.Generic;
 using EduUtils.Sound;
-using EduUtils.Common;
 using EduUtils.Visual.FadeScreen;
 
 /// <summary>

@@ -1,4 +1,3 @@
-using EduUtils.Common;
 using EduUtils.Events;
 using EduUtils.GameUtil;
 using EduUtils.Visual;

@@ -1,6 +1,4 @@
-using EduUtils.Common;
 using EduUtils.GameUtil;
-using EduUtils.Interface;
 using EduUtils.Visual;
 using System.Collections.Generic;
 using UnityEngine;

@@ -27,12 +27,10 @@ public class ObstacleController : MonoBehaviour {
 		Vector3 lScale = transform.localScale;
 		lScale.x = switchPos ? -1 : 1;
 		transform.localScale = lScale;
-		// switchPos does not change, so the same target is used on both legs; the second leg only
-		// flips the scale.
 		transform.DOMove (switchPos ? Right.position : Left.position, time).SetEase (Ease.Linear).OnComplete (() => {
 			lScale.x = switchPos?1:-1;
 			transform.localScale = lScale;
-			transform.DOMove (switchPos ? Right.position : Left.position, time).SetEase (Ease.Linear).OnComplete (Move);
+			transform.DOMove (switchPos ? Left.position : Right.position, time).SetEase (Ease.Linear).OnComplete (Move);
 		});
 	}
 }

@@ -1,6 +1,5 @@
 using UnityEngine;
 using EduUtils.GameUtil;
-using EduUtils.Characters;
 using EduUtils.Visual;
 using System;
 

@@ -1,5 +1,4 @@
 using UnityEngine;
-using EduUtils.Characters;
 using EduUtils.Visual;
 using EduUtils.Events;
 

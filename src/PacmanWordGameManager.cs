@@ -7,7 +7,6 @@ using EduUtils.GameUtil;
 using EduUtils.Interface;
 using EduUtils.Sound;
 using EduUtils.Events;
-using EduUtils.Common;
 
 /// <summary>
 /// Runs one word round at a time: the player steps the ball between neighbouring cells, eating the

@@ -1,6 +1,5 @@
 using UnityEngine;
 using EduUtils.Events;
-using EduUtils.GameUtil;
 using DG.Tweening;
 
 /// <summary>
@@ -42,6 +41,7 @@ public class PanelRotController : MonoBehaviour
             }
             Level.DoClick();
             canClick = false;
+            @await = true;
             targetIndex = System.Array.IndexOf(Buttons, target);
             foreach (GameObject btn in Buttons)
             {
@@ -66,7 +66,8 @@ public class PanelRotController : MonoBehaviour
     }
 
     void Update()
-    {if(Degetica.degeticaRb.velocity.y==0)
+    {if(@await) return;
+     if(Degetica.degeticaRb.velocity.y==0)
         {
             canClick=true;
         }
@@ -92,6 +93,7 @@ public class PanelRotController : MonoBehaviour
                 {
                     arrow.gameObject.SetActive(true);
                 }
+                @await = false;
                 canClick = true;
             });
         }

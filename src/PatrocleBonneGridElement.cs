@@ -3,11 +3,9 @@ using EduUtils.Interface;
 using UnityEngine;
 using System.Collections;
 using DG.Tweening;
-using EduUtils.Common;
 using EduUtils.Events;
 using EduUtils.GameUtil;
 using EduUtils.Visual;
-using EduUtils.Visual.FadeScreen;
 using EduUtils.Sound;
 
 /// <summary>
@@ -303,9 +301,8 @@ public class PatrocleBonneGridElement :MainGameScript
 		// Calls to FillGrid are counted. Bones can spawn only once epochIndex passes 2, so the
 		// opening refills produce plain tiles only.
 		epochIndex++;
-		// New tiles always enter in the last column, y = Length - 1, and start 1.8 units to the
-		// right of their cell.
-		int y = CellGrid.Length-1;
+		// New tiles always enter in the last column and start 1.8 units to the right of their cell.
+		int y = CellGrid[0].elements.Length-1;
 		for (int x = 0; x < CellGrid.Length; x++)
 		{
 			CrushCell cellToFill = CellGrid[x][y];	
@@ -465,7 +462,7 @@ public class PatrocleBonneGridElement :MainGameScript
 			{
 
 				CrushCellElement cellElement = CellGrid[x][y].GetComponentInChildren<CrushCellElement>();
-				if (cellElement.cellIndex() == cellElement.children.Length-1)
+				if (cellElement == null || cellElement.cellIndex() == cellElement.children.Length-1)
 				{
 				}
 				else

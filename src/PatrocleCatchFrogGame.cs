@@ -3,7 +3,6 @@ using EduUtils.Visual.FadeScreen;
 using EduUtils.Sound;
 using EduUtils.Interface;
 using EduUtils.Visual;
-using EduUtils.Events;
 
 /// <summary>
 /// Runs levels in order, fading between them, and wins after the last.

@@ -176,7 +176,7 @@ public class PunctonMarksManager : MainGameScript
 
 		yield return new WaitForSeconds (0.75f);	
 
-		Vector3 boatPosition = new Vector3 (boatEnterXSecene, boat.position.y);
+		Vector3 boatPosition = new Vector3 (boatExitXSecene, boat.position.y);
 		duration = boatMoveTime.calcTime(boat.position, boatPosition);
 		// The exit lasts at least 1 s, even when the computed distance is short.
 		if (duration < 1) {

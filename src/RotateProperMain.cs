@@ -1,5 +1,4 @@
 using UnityEngine;
-using EduUtils.Visual;
 using EduUtils.Visual.FadeScreen;
 using EduUtils.Events;
 using UnityEngine.Events;

@@ -1,6 +1,5 @@
 using UnityEngine;
 using EduUtils.Interface;
-using EduUtils.Visual;
 using EduUtils.Visual.FadeScreen;
 using EduUtils.Events;
 
@@ -33,7 +32,7 @@ public class SnapToGrid : MainGameScript {
 
 	void FSCreen_FadeEvent (FadeScreen target, FadeState state)
 	{
-		if (state == FadeState.INVISIBLE)
+		if (state == FadeState.VISIBLE)
 			ShowLevel();
 		if (state == FadeState.INVISIBLE)
 			canClick = true;
@@ -71,9 +70,10 @@ public class SnapToGrid : MainGameScript {
 	{
 		currenLevelIndex ++;
 		
-		// Past the last level the game logs and stops with no fade.
+		// Past the last level the game is won, with no fade.
 		if (currenLevelIndex >= Levels.Length){
 			Debug.Log("END GAME GOOD!");
+			die(1);
 			return;
 		}
 		

@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using EduUtils.Events;
 using EduUtils.Visual;
 using EduUtils.GameUtil;
-using EduUtils.Common;
 using DG.Tweening;
 using EduUtils.Sound;
 

@@ -2,7 +2,6 @@ using UnityEngine;
 using EduUtils.GameUtil;
 using System.Collections.Generic;
 using EduUtils.Visual;
-using EduUtils.Common;
 
 
 

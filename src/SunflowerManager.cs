@@ -3,7 +3,6 @@ using EduUtils.Interface;
 using UnityEngine;
 using System.Collections;
 using DG.Tweening;
-using EduUtils.Common;
 using EduUtils.Events;
 using EduUtils.GameUtil;
 using EduUtils.Visual;

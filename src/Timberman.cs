@@ -2,7 +2,6 @@ using UnityEngine;
 using UnityEngine.Events;
 using DG.Tweening;
 using EduUtils.Events;
-using EduUtils.Visual;
 
 /// <summary>
 /// Player-controlled chopper. A linear tween drains the bar to zero. Each cut refills the bar and

@@ -1,10 +1,8 @@
 using UnityEngine;
 using UnityEngine.Events;
 using EduUtils.Interface;
-using EduUtils.GameUtil;
 using EduUtils.Sound;
 using EduUtils.Visual;
-using EduUtils.Events;
 
 /// <summary>
 /// Turns Timberman events into sounds, lives and the result. die(0) is a loss and die(1) a win.

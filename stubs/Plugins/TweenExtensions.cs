@@ -45,9 +45,11 @@ namespace DG.Tweening
 				t.Stop(complete);
 		}
 
+		// Tolerates a null tween, as DOTween does.
 		public static T Pause<T>(this T t) where T : Tween
 		{
-			t.paused = true;
+			if (t != null)
+				t.paused = true;
 			return t;
 		}
 

@@ -8,16 +8,14 @@ namespace UnityEngine {
 	[AttributeUsage(AttributeTargets.Field)]
 	public sealed class HideInInspector : Attribute { }
 
-	[AttributeUsage(AttributeTargets.Field, AllowMultiple = true)]
-	public class HeaderAttribute : Attribute {
-		public readonly string header;
-		public HeaderAttribute(string header) { this.header = header; }
+	[AttributeUsage(AttributeTargets.Field)]
+	public sealed class HeaderAttribute : Attribute {
+		public HeaderAttribute(string header) { }
 	}
 
 	[AttributeUsage(AttributeTargets.Field)]
 	public sealed class RangeAttribute : Attribute {
-		public readonly float min, max;
-		public RangeAttribute(float min, float max) { this.min = min; this.max = max; }
+		public RangeAttribute(float min, float max) { }
 	}
 
 	[AttributeUsage(AttributeTargets.Class)]

@@ -12,7 +12,7 @@ namespace UnityEngine {
 
 		internal static bool IsEngine(Type t) { return t.Assembly == typeof(Object).Assembly; }
 
-		internal static T Clone<T>(T original, Transform parent, bool place, Vector3 position, Quaternion rotation) where T : Object {
+		internal static T Clone<T>(T original, bool place, Vector3 position, Quaternion rotation) where T : Object {
 			if (!original) throw new ArgumentException("The Object you want to instantiate is null.");
 			Component oc = original as Component;
 			GameObject src = (object)oc != null ? oc.go : original as GameObject;
@@ -35,17 +35,8 @@ namespace UnityEngine {
 				if (!IsEngine(t)) FillNulls(to);
 			}
 			Transform rt = root.m_transform, st = src.m_transform;
-			if ((object)parent != null) {
-				rt.m_parent = parent;
-				parent.kids.Add(rt);
-			}
-			if (place) {
-				rt.position = position;
-				rt.rotation = rotation;
-			} else if ((object)parent == null) {
-				rt.lp = st.position;
-				rt.lr = st.rotation;
-			}
+			rt.lp = place ? position : st.position;
+			rt.lr = place ? rotation : st.rotation;
 			root.m_name = src.m_name + "(Clone)";
 			root.SetActive(src.m_active);
 			return (T)map[original];
@@ -55,7 +46,6 @@ namespace UnityEngine {
 			GameObject s = st.go, g = new GameObject(s.m_name);
 			g.m_active = s.m_active;
 			g.tag = s.tag;
-			g.layer = s.layer;
 			Transform t = g.m_transform;
 			map[s] = g;
 			map[st] = t;

@@ -1,5 +1,4 @@
 // Stand-in for the Unity engine: Component, Behaviour and MonoBehaviour (coroutines, Invoke).
-using System;
 using System.Collections;
 
 namespace UnityEngine {
@@ -9,15 +8,11 @@ namespace UnityEngine {
 
 		public GameObject gameObject { get { return go; } }
 		public Transform transform { get { return go.m_transform; } }
-		public string tag { get { return go.tag; } set { go.tag = value; } }
+		public string tag { get { return go.tag; } }
 
-		public bool CompareTag(string tag) { return go.CompareTag(tag); }
 		public T GetComponent<T>() { return go.GetComponent<T>(); }
-		public Component GetComponent(Type type) { return go.GetComponent(type); }
-		public T[] GetComponents<T>() { return go.GetComponents<T>(); }
 		public T GetComponentInChildren<T>(bool includeInactive = false) { return go.GetComponentInChildren<T>(includeInactive); }
 		public T[] GetComponentsInChildren<T>(bool includeInactive = false) { return go.GetComponentsInChildren<T>(includeInactive); }
-		public void SendMessage(string methodName, object value) { go.SendMessage(methodName, value); }
 	}
 
 	public class Behaviour : Component {
@@ -31,22 +26,16 @@ namespace UnityEngine {
 				Engine.EnabledChanged(this);
 			}
 		}
-
-		public bool isActiveAndEnabled { get { return m_enabled && (object)go != null && go.activeInHierarchy; } }
 	}
 
 	public class MonoBehaviour : Behaviour {
 		public Coroutine StartCoroutine(IEnumerator routine) { return Engine.StartCoroutine(this, routine, null); }
-		public Coroutine StartCoroutine(string methodName) { return StartCoroutine(methodName, null); }
-		public Coroutine StartCoroutine(string methodName, object value) { return Engine.StartCoroutine(this, methodName, value); }
+		public Coroutine StartCoroutine(string methodName) { return Engine.StartCoroutine(this, methodName); }
 		public void StopCoroutine(IEnumerator routine) { Engine.StopCoroutines(this, c => c.routine == routine); }
-		public void StopCoroutine(Coroutine routine) { Engine.StopCoroutines(this, c => c == routine); }
 		public void StopCoroutine(string methodName) { Engine.StopCoroutines(this, c => c.methodName == methodName); }
-		public void StopAllCoroutines() { Engine.StopCoroutines(this, c => true); }
 
 		public void Invoke(string methodName, float time) { Engine.AddInvoke(this, methodName, time, -1); }
 		public void InvokeRepeating(string methodName, float time, float repeatRate) { Engine.AddInvoke(this, methodName, time, repeatRate); }
-		public void CancelInvoke() { Engine.CancelInvokes(this, null); }
 		public void CancelInvoke(string methodName) { Engine.CancelInvokes(this, methodName); }
 	}
 }

@@ -4,7 +4,6 @@ using System;
 namespace UnityEngine {
 	public static class Debug {
 		public static void Log(object message) { Write(message); }
-		public static void LogWarning(object message) { Write(message); }
 		public static void LogError(object message) { Write(message); }
 		public static void Break() { }
 

@@ -152,13 +152,13 @@ namespace UnityEngine {
 			return c;
 		}
 
-		internal static Coroutine StartCoroutine(MonoBehaviour mb, string name, object value) {
-			MethodInfo m = Find(mb.GetType(), name, value != null);
+		internal static Coroutine StartCoroutine(MonoBehaviour mb, string name) {
+			MethodInfo m = Find(mb.GetType(), name, false);
 			if (m == null || !typeof(IEnumerator).IsAssignableFrom(m.ReturnType)) {
 				Debug.Write("Coroutine '" + name + "' couldn't be started!");
 				return null;
 			}
-			IEnumerator e = (IEnumerator)Run(mb, m, m.GetParameters().Length == 1 ? new object[] { value } : null);
+			IEnumerator e = (IEnumerator)Run(mb, m, null);
 			return e == null ? null : StartCoroutine(mb, e, name);
 		}
 

@@ -1,5 +1,4 @@
 // Stand-in for the Unity engine: GameObject.
-using System;
 using System.Collections.Generic;
 
 namespace UnityEngine {
@@ -9,8 +8,6 @@ namespace UnityEngine {
 		internal bool m_active = true;
 		string m_tag = "Untagged";
 
-		public GameObject() : this("New Game Object") { }
-
 		public GameObject(string name) {
 			m_name = name;
 			Engine.objects.Add(this);
@@ -18,14 +15,9 @@ namespace UnityEngine {
 			Engine.Attach(this, m_transform);
 		}
 
-		public GameObject(string name, params Type[] components) : this(name) {
-			foreach (Type t in components) AddComponent(t);
-		}
-
 		public Transform transform { get { return m_transform; } }
 		public GameObject gameObject { get { return this; } }
 		public string tag { get { return m_tag; } set { m_tag = value; } }
-		public int layer { get; set; }
 		public bool activeSelf { get { return m_active; } }
 
 		public bool activeInHierarchy {
@@ -36,8 +28,6 @@ namespace UnityEngine {
 			}
 		}
 
-		public bool CompareTag(string tag) { return m_tag == tag; }
-
 		public void SetActive(bool value) {
 			if (m_active == value) return;
 			bool was = activeInHierarchy;
@@ -46,18 +36,11 @@ namespace UnityEngine {
 		}
 
 		public T AddComponent<T>() where T : Component { return (T)Engine.Add(this, typeof(T)); }
-		public Component AddComponent(Type componentType) { return Engine.Add(this, componentType); }
 
 		public T GetComponent<T>() {
 			foreach (Component c in comps)
 				if (c is T) return (T)(object)c;
 			return default(T);
-		}
-
-		public Component GetComponent(Type type) {
-			foreach (Component c in comps)
-				if (type.IsInstanceOfType(c)) return c;
-			return null;
 		}
 
 		public T[] GetComponents<T>() {

@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine: Object (names, ids, Unity's null, Instantiate, Destroy, Find).
+// Stand-in for the Unity engine: Object (names, ids, Unity's null, Instantiate, Destroy, FindObjectsOfType).
 using System.Collections.Generic;
 
 namespace UnityEngine {
@@ -14,8 +14,6 @@ namespace UnityEngine {
 		}
 
 		public int GetInstanceID() { return id; }
-
-		internal void NewId() { id = ++lastId; }
 
 		public override string ToString() { return name + " (" + GetType().FullName + ")"; }
 
@@ -37,10 +35,8 @@ namespace UnityEngine {
 		public static bool operator !=(Object a, Object b) { return !Same(a, b); }
 		public static implicit operator bool(Object o) { return (object)o != null && !o.destroyed; }
 
-		public static T Instantiate<T>(T original) where T : Object { return Cloner.Clone(original, null, false, Vector3.zero, Quaternion.identity); }
-		public static T Instantiate<T>(T original, Transform parent) where T : Object { return Cloner.Clone(original, parent, false, Vector3.zero, Quaternion.identity); }
-		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object { return Cloner.Clone(original, null, true, position, rotation); }
-		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object { return Cloner.Clone(original, parent, true, position, rotation); }
+		public static T Instantiate<T>(T original) where T : Object { return Cloner.Clone(original, false, Vector3.zero, Quaternion.identity); }
+		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object { return Cloner.Clone(original, true, position, rotation); }
 
 		public static void Destroy(Object obj) { Destroy(obj, 0); }
 		public static void Destroy(Object obj, float t) { if (obj) Engine.destroyQueue.Add(new KeyValuePair<Object, double>(obj, Time.now + t)); }
@@ -58,11 +54,6 @@ namespace UnityEngine {
 				}
 			}
 			return found.ToArray();
-		}
-
-		public static T FindObjectOfType<T>() where T : Object {
-			T[] all = FindObjectsOfType<T>();
-			return all.Length > 0 ? all[0] : null;
 		}
 	}
 }

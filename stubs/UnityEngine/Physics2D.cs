@@ -37,7 +37,8 @@ namespace UnityEngine
 			foreach (Collider2D c in Live()) live.Add(new Shape { c = c, rb = c.attachedRigidbody, box = c.WorldBox() });
 			foreach (Rigidbody2D rb in Object.FindObjectsOfType<Rigidbody2D>())
 			{
-				if (rb.bodyType == RigidbodyType2D.Static) { rb.moving = false; continue; }
+				// A body carried by a parent turned off the axes (AABBs would not hold) just follows its parent.
+				if (rb.bodyType == RigidbodyType2D.Static || Turned(rb.transform.parent)) { rb.moving = false; continue; }
 				Vector3 start = rb.transform.position, p = start;
 				if (rb.moving)
 				{
@@ -55,6 +56,12 @@ namespace UnityEngine
 				if (rb.bodyType == RigidbodyType2D.Dynamic) PushOut(rb, start, live);
 			}
 			SendContacts(live);
+		}
+
+		static bool Turned(Transform t)
+		{
+			float a = t != null ? t.rotation.eulerAngles.z % 90 : 0;
+			return a > 0.01f && a < 89.99f;
 		}
 
 		static void Refresh(List<Shape> live)

@@ -6,7 +6,7 @@ namespace UnityEngine {
 
 		public static void InitState(int seed) { rng = new System.Random(seed); }
 
-		public static float value { get { return (float)(rng.Next(0, (1 << 24) + 1) / (double)(1 << 24)); } }
+		static float value { get { return (float)(rng.Next(0, (1 << 24) + 1) / (double)(1 << 24)); } }
 
 		public static int Range(int min, int max) {
 			if (min < max) return min + rng.Next(max - min);
@@ -14,12 +14,5 @@ namespace UnityEngine {
 		}
 
 		public static float Range(float min, float max) { return min + (max - min) * value; }
-
-		public static Vector2 insideUnitCircle {
-			get {
-				double a = rng.NextDouble() * 2 * System.Math.PI, r = System.Math.Sqrt(rng.NextDouble());
-				return new Vector2((float)(r * System.Math.Cos(a)), (float)(r * System.Math.Sin(a)));
-			}
-		}
 	}
 }

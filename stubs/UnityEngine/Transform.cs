@@ -1,11 +1,10 @@
 // Stand-in for the Unity engine: Transform (hierarchy and TRS, world = parent * local) and Space.
-using System.Collections;
 using System.Collections.Generic;
 
 namespace UnityEngine {
 	public enum Space { World, Self }
 
-	public class Transform : Component, IEnumerable {
+	public class Transform : Component {
 		internal Transform m_parent;
 		internal readonly List<Transform> kids = new List<Transform>();
 		internal Vector3 lp;
@@ -17,7 +16,6 @@ namespace UnityEngine {
 		public Vector3 localPosition { get { return lp; } set { lp = value; } }
 		public Quaternion localRotation { get { return lr; } set { lr = value; } }
 		public Vector3 localScale { get { return ls; } set { ls = value; } }
-		public Vector3 localEulerAngles { get { return lr.eulerAngles; } set { lr = Quaternion.Euler(value); } }
 
 		public Vector3 position {
 			get { return (object)m_parent == null ? lp : m_parent.TransformPoint(lp); }
@@ -31,9 +29,6 @@ namespace UnityEngine {
 
 		public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
 		public Vector3 lossyScale { get { return (object)m_parent == null ? ls : Vector3.Scale(m_parent.lossyScale, ls); } }
-		public Vector3 right { get { return rotation * Vector3.right; } }
-		public Vector3 up { get { return rotation * Vector3.up; } }
-		public Vector3 forward { get { return rotation * Vector3.forward; } }
 
 		public Vector3 TransformPoint(Vector3 p) {
 			Vector3 v = lp + lr * Vector3.Scale(ls, p);
@@ -47,7 +42,7 @@ namespace UnityEngine {
 
 		static float Div(float a, float b) { return b == 0 ? 0 : a / b; }
 
-		public Transform parent { get { return m_parent; } set { SetParent(value, true); } }
+		public Transform parent { get { return m_parent; } set { SetParent(value); } }
 
 		public Transform root {
 			get {
@@ -59,11 +54,8 @@ namespace UnityEngine {
 
 		public int childCount { get { return kids.Count; } }
 		public Transform GetChild(int index) { return kids[index]; }
-		public IEnumerator GetEnumerator() { return kids.ToArray().GetEnumerator(); }
-
-		public void SetParent(Transform p) { SetParent(p, true); }
-
-		public void SetParent(Transform p, bool worldPositionStays) {
+		// Keeps the world position, rotation and scale, as Unity's SetParent(p) does.
+		public void SetParent(Transform p) {
 			if (ReferenceEquals(p, m_parent)) return;
 			for (Transform t = p; (object)t != null; t = t.m_parent)
 				if (t == this) { Debug.LogError("SetParent: a transform cannot be its own ancestor."); return; }
@@ -73,26 +65,18 @@ namespace UnityEngine {
 			if ((object)m_parent != null) m_parent.kids.Remove(this);
 			m_parent = p;
 			if ((object)p != null) p.kids.Add(this);
-			if (worldPositionStays) {
-				position = wp;
-				rotation = wr;
-				if ((object)p == null) ls = ws;
-				else {
-					Vector3 s = p.lossyScale;
-					ls = new Vector3(Div(ws.x, s.x), Div(ws.y, s.y), Div(ws.z, s.z));
-				}
+			position = wp;
+			rotation = wr;
+			if ((object)p == null) ls = ws;
+			else {
+				Vector3 s = p.lossyScale;
+				ls = new Vector3(Div(ws.x, s.x), Div(ws.y, s.y), Div(ws.z, s.z));
 			}
 			if (was != go.activeInHierarchy) Engine.ActiveChanged(go, !was);
 		}
 
-		public void Rotate(Vector3 eulers, Space relativeTo = Space.Self) { Turn(Quaternion.Euler(eulers), relativeTo); }
-		public void Rotate(Vector3 axis, float angle, Space relativeTo = Space.Self) {
-			Turn(Quaternion.AngleAxis(angle, relativeTo == Space.Self ? axis : Quaternion.Inverse(rotation) * axis), Space.Self);
-		}
-
-		void Turn(Quaternion q, Space relativeTo) {
-			if (relativeTo == Space.Self) lr = lr * q;
-			else rotation = q * rotation;
+		public void Rotate(Vector3 axis, float angle, Space relativeTo) {
+			lr = lr * Quaternion.AngleAxis(angle, relativeTo == Space.Self ? axis : Quaternion.Inverse(rotation) * axis);
 		}
 	}
 }
