@@ -11,6 +11,7 @@ public class ArrowMovement : MonoBehaviour {
 	}
 
 	public void Init(){
+		this.transform.DOKill ();
 		this.transform.rotation = Quaternion.Euler(0, 0, MinBottom);
 		DoArrowMoveAnim ();
 	}

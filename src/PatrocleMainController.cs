@@ -65,11 +65,10 @@ public class PatrocleMainController : MonoBehaviour {
 	{
 
 		// Scales the drain time by the bar's current fill, so draining stays at the same rate: a
-		// 10 second full drain from 40% becomes 4 seconds. The result overwrites the field, so
-		// each later call scales the already reduced value.
-		decreaseBarDuration = (patrocleBar.precentage * decreaseBarDuration) / 100;
+		// 10 second full drain from 40% becomes 4 seconds.
+		float duration = (patrocleBar.precentage * decreaseBarDuration) / 100;
 
-		barTween = DOTween.To (getBarPrecentage, setBarPrecentage, 0, decreaseBarDuration).SetEase (Ease.Linear)
+		barTween = DOTween.To (getBarPrecentage, setBarPrecentage, 0, duration).SetEase (Ease.Linear)
 			.OnComplete (BarTweenDone);
 	}
 

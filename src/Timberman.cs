@@ -40,6 +40,7 @@ public class Timberman : MonoBehaviour
 
 	private void OnScreenClick(GameObject target, MouseEventType type){
 		if (canCut && type == MouseEventType.DOWN) {		
+			changeDirection (target.transform.position.x < trunkManager.transform.position.x ? "LEFT" : "RIGHT");
 		}
 	}
 

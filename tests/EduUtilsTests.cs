@@ -37,7 +37,7 @@ public class EduUtilsTests {
 		GridRep g = Grid();
 		Assert.Equal("0,1 1,0", Pts(g.getNeighbors(new GridPoint(0, 0), false)));
 		Assert.Equal("0,1 1,0 1,1", Pts(g.getNeighbors(new GridPoint(0, 0), true)));
-		Assert.Equal("1,2 2,1", Pts(g.getNeighbors(new GridPoint(2, 3), false)));
+		Assert.Equal("1,3 2,2", Pts(g.getNeighbors(new GridPoint(2, 3), false)));
 		Assert.Equal("0,1 1,0 1,2 2,1", Pts(g.getNeighbors(new GridPoint(1, 1), false)));
 		Assert.Equal(8, g.getNeighbors(new GridPoint(1, 2), true).Length);
 	}
@@ -93,7 +93,7 @@ public class EduUtilsTests {
 
 	[Fact]
 	public void ATapOnTheFrontObjectGivesDownPressedUpClick() {
-		List<MouseEventType> behind = Box("Behind", 0, 1), front = Box("Front", 0);
+		List<MouseEventType> front = Box("Front", 0), behind = Box("Behind", 0, 1);
 		Pointer(0.5f, true);
 		Pointer(0.5f);
 		Pointer(0.5f, false);

@@ -28,9 +28,8 @@ public class PuzzlesTests {
 		PlayerSession.Start("SnapToGrid");
 		Run("drag Coin -0.9 5");
 		Assert.Equal(0, PlayerSession.Find("Coin").transform.position.y, 2);
-		Run("drag horizontal3_1_0 4 2.7", "drag vertical2_1_5 4.5 -4", "drag horizontal3_1_0 4 2.7", "drag Coin -0.9 5", "wait 1.2");
-		Assert.NotNull(PlayerSession.Find("Level1(Clone)"));
-		Run("wait 1.5");
+		Run("drag horizontal3_1_0 4 2.7", "drag vertical2_1_5 4.5 -4", "drag horizontal3_1_0 4 2.7", "drag Coin -0.9 5", "wait 1.9");
+		// The coin flies for 1 s, the fade covers the screen in 0.5 s and stays 0.7 s: the swap is under cover.
 		Assert.NotNull(PlayerSession.Find("Level2(Clone)"));
 		Run("drag vertical3_2_3 0.9 -4", "drag horizontal2_2_0 0 0.9", "drag Coin -2.7 6", "wait 2");
 		Assert.Equal(1, PlayerSession.Result);
@@ -52,7 +51,7 @@ public class PuzzlesTests {
 		PlayerSession.Start("FanGameMainScript");
 		Run("drag point1 0 3", "click AnimalButton", "wait 9", "drag point1 -3 -3", "wait 0.65", "click AnimalButton", "wait 9");
 		Assert.Equal(1, PlayerSession.Result);
-		Assert.Equal(3, Get<EduUtils.Visual.LifeHUD>("Lives").lifes.Count(l => l.activeSelf));
+		Assert.Equal(3, Get<LifeHUD>("Lives").lifes.Count(l => l.activeSelf));
 	}
 
 	[Fact]

@@ -168,4 +168,38 @@ public static partial class Scenes {
 			flight.maxIndex = 6;
 		}
 	}
+
+	/// <summary>
+	/// A stack of four trunk pieces at x 0 from y -3 (each named after its branch side), the chopper at x -1.5 or 1.5 and
+	/// two tap areas, the left and right halves of the screen; the time bar drains in 10 s and each chop adds 10%; after
+	/// six chops no new pieces come, so the ninth chop leaves the last one and wins; three lives.
+	/// </summary>
+	public static void TimbermanGame() {
+		MainCamera();
+		Transform prefabs = Prefab("Prefabs").transform;
+		TrunkManager trunks = Add<TrunkManager>(Obj("Trunk", null, 0, -3));
+		trunks.trunkPrefab = Add<Trunk>(Obj("trunk", prefabs));
+		trunks.trunkCount = 4;
+		trunks.trunkHeight = 1.2f;
+		Timberman chopper = Add<Timberman>(Obj("Timberman", null, -1.5f, -3.5f));
+		chopper.m_animator = Add<Animator>(chopper.gameObject);
+		chopper.bar = Add<ScalingBar>(Obj("Time Bar", null, 0, 4));
+		chopper.decreaseBarSpeed = 10;
+		chopper.increaseBarIndex = 10;
+		chopper.trunkManager = trunks;
+		chopper.TapTransforms = new Transform[2];
+		for (int i = 0; i < 2; i++) {
+			chopper.TapTransforms[i] = Obj(i == 0 ? "Left Tap" : "Right Tap", null, i == 0 ? -4.5f : 4.5f).transform;
+			Box(chopper.TapTransforms[i].gameObject, 9, 10);
+		}
+		TimbermanGame game = Add<TimbermanGame>(Obj("Timberman Game"));
+		game.lifeHud = ActLives(3);
+		game.GoodFX = Clip("Good Sound");
+		game.BadFX = Clip("Bad Sound");
+		game.CutFX = Clip("Cut Sound");
+		game.starsFX = ActStars(prefabs);
+		game.timberman = chopper;
+		game.trunkManager = trunks;
+		game.maxTrunks = 6;
+	}
 }

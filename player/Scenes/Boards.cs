@@ -179,7 +179,7 @@ public static partial class Scenes {
 		manager.GoodFX = Clip("good");
 		manager.ClickFX = Clip("click");
 		manager.ButtonSounds = new[] { Clip("bark"), Clip("mow"), Clip("jump") };
-		manager.starsFX = BoardStars(prefabs); manager.levelIndex = 1;
+		manager.starsFX = BoardStars(prefabs);
 		manager.Levels = new[] {
 			FrogLevel("Level1", new[] { "........", "..s.....", "....b...", "........", "........" }, frame, 1, 3),
 			FrogLevel("Level2", new[] { "........", "ss..s...", ".....b..", "..s.....", "......s." }, frame, 0, 0, 0, 1, 3, 3),
