@@ -13,11 +13,10 @@ public static partial class Scenes {
 		return scaling;
 	}
 
-	static GameObject StandPickup(string name, string tag, Transform parent, float x, float y) {
-		GameObject go = Obj(name, parent, x, y);
+	static void StandPickup(string name, string tag, Transform parent, float x) {
+		GameObject go = Obj(name, parent, x, -2);
 		go.tag = tag;
 		Box(go, 0.5f, 0.5f).isTrigger = true;
-		return go;
 	}
 
 	/// <summary>
@@ -34,12 +33,12 @@ public static partial class Scenes {
 		fly.Mover = Add<ArrowKeyMover>(patrocle);
 		fly.sprite = AddSprite(patrocle);
 		Transform field = Obj("Sky").transform;
-		StandPickup("Laser 1", "laser", field, -2.5f, -2);
-		StandPickup("Magnet 3", "magnet", field, -5, -2);
-		StandPickup("Laser 2", "laser", field, -7, -2);
-		StandPickup("Energy", "energy", field, 2.5f, -2);
-		StandPickup("Magnet 1", "magnet", field, 4, -2);
-		StandPickup("Magnet 2", "magnet", field, 7.5f, -2);
+		StandPickup("Laser 1", "laser", field, -2.5f);
+		StandPickup("Magnet 3", "magnet", field, -5);
+		StandPickup("Laser 2", "laser", field, -7);
+		StandPickup("Energy", "energy", field, 2.5f);
+		StandPickup("Magnet 1", "magnet", field, 4);
+		StandPickup("Magnet 2", "magnet", field, 7.5f);
 		EnergyElementsManager m = Add<EnergyElementsManager>(Obj("Energy Elements"));
 		m.Patrocle = fly;
 		m.LifeBar = StandBar("Life Bar", 4.3f, 100);
