@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using EduUtils.GameUtil;
+using EduUtils.Visual;
 using UnityEngine;
 using Xunit;
 
