@@ -302,7 +302,7 @@ public class PatrocleBonneGridElement :MainGameScript
 		// opening refills produce plain tiles only.
 		epochIndex++;
 		// New tiles always enter in the last column and start 1.8 units to the right of their cell.
-		int y = CellGrid.Length-1;
+		int y = CellGrid[0].elements.Length-1;
 		for (int x = 0; x < CellGrid.Length; x++)
 		{
 			CrushCell cellToFill = CellGrid[x][y];	

@@ -9,7 +9,6 @@ public static partial class Scenes {
 	/// <summary>A holder of prefabs that the code instantiates without activating: it stays inactive, they are active.</summary>
 	static Transform BoardPrefabs() => Prefab("Prefabs").transform;
 
-	/// <summary>A stars effect prefab: a ParticleSystemCleaner over a particle system of one second.</summary>
 	/// <summary>Adds an ObjectSequence of type T to go over new children named childNames; it shows child 0.</summary>
 	static T BoardSeq<T>(GameObject go, params string[] childNames) where T : ObjectSequence {
 		bool active = go.activeSelf;
@@ -24,6 +23,7 @@ public static partial class Scenes {
 		return seq;
 	}
 
+	/// <summary>A stars effect prefab: a ParticleSystemCleaner over a particle system of one second.</summary>
 	static ParticleSystemCleaner BoardStars(Transform holder) {
 		GameObject go = Obj("Stars", holder);
 		Add<ParticleSystem>(Obj("particles", go.transform));
