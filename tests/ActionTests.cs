@@ -23,13 +23,13 @@ public class ActionTests {
 	}
 
 	[Fact]
-	public void FishCrossingTheMiddleTakeTheLivesAndLose() {
+	public void SwimmingByTheArrowsThenWaitingForTheFishLoses() {
 		PlayerSession.Start("ShellMainAction");
-		PlayerSession.Execute("press Right Arrow");
-		PlayerSession.Execute("wait 0.6");
+		PlayerSession.Execute("press Left Arrow");
+		PlayerSession.Execute("wait 0.5");
 		PlayerSession.Execute("release");
-		Assert.InRange(PlayerSession.Find("Patrocle").transform.position.x, -0.2f, 0.2f);
-		PlayerSession.Execute("wait 12");
+		Assert.InRange(PlayerSession.Find("Patrocle").transform.position.x, -6, -5.5f);
+		PlayerSession.Execute("wait 60");
 		Assert.Equal(0, PlayerSession.Result);
 		Assert.Equal(3, PlayerSession.Lines.Count(l => l.EndsWith("Take life!")));
 	}
@@ -58,7 +58,7 @@ public class ActionTests {
 		for (int hits = 1; hits <= 2; hits++) {
 			PlayerSession.Execute("click Bush");
 			for (int i = 0; i < 40 && lives.lifes.Count(l => l.activeSelf) > 3 - hits; i++) {
-				PlayerSession.Execute("click Slot 4");
+				PlayerSession.Execute("click Slot 6");
 				PlayerSession.Execute("wait 0.5");
 			}
 			PlayerSession.Execute("wait 4");

@@ -3,36 +3,31 @@ using EduUtils.Visual;
 using UnityEngine;
 
 public static partial class Scenes {
-	static LifeHUD ActLives(int count) {
-		LifeHUD hud = Add<LifeHUD>(Obj("Lives", null, -7, 4.3f));
-		hud.lifes = new GameObject[count];
-		for (int i = 0; i < count; i++)
+	/// <summary>Three lives at the top left of the screen.</summary>
+	static LifeHUD ActLives(float x = -7) {
+		LifeHUD hud = Add<LifeHUD>(Obj("Lives", null, x, 4.3f));
+		hud.lifes = new GameObject[3];
+		for (int i = 0; i < 3; i++)
 			hud.lifes[i] = Obj("life" + (i + 1), hud.transform, i * 0.8f);
 		return hud;
 	}
 
 	/// <summary>An effect prefab (active under the inactive holder): a ParticleSystemCleaner over a one-second ParticleSystem.</summary>
-	static ParticleSystemCleaner ActStars(Transform prefabs) {
-		GameObject go = Obj("Stars", prefabs);
+	static ParticleSystemCleaner ActEffect(string name, Transform prefabs) {
+		GameObject go = Obj(name, prefabs);
 		Add<ParticleSystem>(go);
 		return Add<ParticleSystemCleaner>(go);
 	}
 
-	static GameObject ActTrigger(string name, Transform parent, float x, float y, float w, float h) {
-		GameObject go = Obj(name, parent, x, y);
-		Box(go, w, h).isTrigger = true;
-		return go;
-	}
-
 	/// <summary>
-	/// The sea floor line y = -1: Patrocle (kinematic body, the only one, so only his colliders meet shells and fish) swims
-	/// along it between x = -8 and 8 past three shells; three map pieces to reveal; fish every 2 s cross the screen through
+	/// The sea floor line y = -2: Patrocle (kinematic body, the only one, so only his colliders meet shells and fish) swims
+	/// along it between x = -8 and 8 past three shells; three map pieces to reveal; fish every 2.5 s cross the screen through
 	/// its centre; on-screen arrows at the bottom corners; three lives.
 	/// </summary>
 	public static void ShellMainAction() {
 		MainCamera();
 		Transform prefabs = Prefab("Prefabs").transform;
-		GameObject patrocle = Obj("Patrocle", null, -3, -1);
+		GameObject patrocle = Obj("Patrocle", null, -3, -2);
 		Box(patrocle, 1.6f, 1.6f);
 		Add<Rigidbody2D>(patrocle).bodyType = RigidbodyType2D.Kinematic;
 		ArrowKeyMover mover = Add<ArrowKeyMover>(patrocle);
@@ -54,19 +49,20 @@ public static partial class Scenes {
 		UnderwaterEnemySpawner spawner = Add<UnderwaterEnemySpawner>(Obj("Fish Spawner"));
 		spawner.Patrocle = player;
 		spawner.EnemyPrefab = fishKinds;
-		spawner.spawnRate = 2;
+		spawner.spawnRate = 2.5f;
 
 		ShellMainAction game = Add<ShellMainAction>(Obj("Shell Game"));
-		game.lifeHud = ActLives(3);
+		game.lifeHud = ActLives();
 		game.GoodFX = Clip("Good Sound");
 		game.BadFX = Clip("Bad Sound");
-		game.starsFX = ActStars(prefabs);
+		game.starsFX = ActEffect("Stars", prefabs);
 		game.Patrocle = player;
 		game.Spawner = spawner;
 		game.Shells = new Shell[3];
 		GameObject shells = Obj("Shells");
 		for (int i = 0; i < 3; i++) {
-			Shell shell = Add<Shell>(ActTrigger("Shell " + (i + 1), shells.transform, -6 + 6 * i, -1.5f, 1.2f, 1));
+			Shell shell = Add<Shell>(Obj("Shell " + (i + 1), shells.transform, -6 + 6 * i, -2.5f));
+			Box(shell.gameObject, 1.2f, 1).isTrigger = true;
 			shell.shellAnim = Add<Animator>(shell.gameObject);
 			shell.maxTimeToBeOpen = 4;
 			game.Shells[i] = shell;
@@ -87,10 +83,11 @@ public static partial class Scenes {
 	}
 
 	/// <summary>
-	/// The camera looks at x 0..18 (centre 9); the bush at (9, -3), Patrocle walks along y -2.5. Four bone slots on that line
-	/// at x 1, 2.5, 15.5, 17 (each farther than 6 from the bush), two bones at a time lasting 8-12 s, each slot with a
-	/// bubble indicator (the outer slots, 8 from the camera, show an edge bubble); two fireflies fly along his line; the
-	/// hunger bar above his head drains in 20 s and each bone adds 40%; three bones win, three lives.
+	/// The camera looks at x 0..18 (centre 9); the bush at (9, -3), Patrocle walks along y -2.5. Six bone slots on that line
+	/// at x 1, 2.5, 4, 14, 15.5, 17 (each farther than 6 from the bush, and wherever he is, three are farther than 6 from
+	/// him, so a new bone always finds a slot), two bones at a time lasting 8-12 s, each slot with a bubble indicator (the
+	/// outer slots, 8 from the camera, show an edge bubble); two fireflies fly in and out from beyond the edges along his
+	/// line; the hunger bar above his head drains in 20 s and each bone adds 40%; three bones win, three lives.
 	/// </summary>
 	public static void PatrocleMainScript() {
 		Transform cam = MainCamera().transform;
@@ -120,8 +117,7 @@ public static partial class Scenes {
 		game.patrocle = controller;
 		game.ToCollectNumber = ActNumber("To Collect", 16, 4.3f);
 		game.CollectedNumber = ActNumber("Collected", 14.5f, 4.3f);
-		game.PoofFX = ActStars(prefabs);
-		game.PoofFX.name = "Poof";
+		game.PoofFX = ActEffect("Poof", prefabs);
 		GameObject bone = Obj("Bone", prefabs);
 		bone.tag = "bone";
 		Box(bone, 0.8f, 0.6f).isTrigger = true;
@@ -139,7 +135,7 @@ public static partial class Scenes {
 				sides[side][i].gameObject.SetActive(false);
 			}
 		}
-		float[] slots = { 1, 2.5f, 15.5f, 17 };
+		float[] slots = { 1, 2.5f, 4, 14, 15.5f, 17 };
 		game.Bones = new Transform[slots.Length];
 		Transform slotHolder = Obj("Bone Slots").transform;
 		for (int i = 0; i < slots.Length; i++) {
@@ -154,18 +150,17 @@ public static partial class Scenes {
 		Box(game.Bush.gameObject, 2, 2);
 		game.maxBonesOnScene = 2;
 		game.maxBonesToCollect = 3;
-		game.lifeHud = ActLives(3);
-		game.lifeHud.transform.position = new Vector3(1, 4.3f);
-		float[][] flies = { new[] { 0.5f, 3, 8 }, new[] { 17.5f, 10, 15 } };
+		game.lifeHud = ActLives(1);
+		float[][] flies = { new[] { -1f, 2, 7 }, new[] { 19f, 11, 16 } };
 		foreach (float[] fly in flies) {
-			GameObject firefly = Obj("Firefly", null, fly[0], -2.3f);
+			GameObject firefly = Obj(fly[0] < 9 ? "Left Firefly" : "Right Firefly", null, fly[0], -2.3f);
 			firefly.tag = "fireFly";
 			Box(firefly, 0.6f, 0.6f).isTrigger = true;
 			FireFlyController flight = Add<FireFlyController>(firefly);
 			flight.min_X = fly[1];
 			flight.max_X = fly[2];
-			flight.minIndex = 2;
-			flight.maxIndex = 6;
+			flight.minIndex = 3;
+			flight.maxIndex = 8;
 		}
 	}
 
@@ -193,11 +188,11 @@ public static partial class Scenes {
 			Box(chopper.TapTransforms[i].gameObject, 9, 10);
 		}
 		TimbermanGame game = Add<TimbermanGame>(Obj("Timberman Game"));
-		game.lifeHud = ActLives(3);
+		game.lifeHud = ActLives();
 		game.GoodFX = Clip("Good Sound");
 		game.BadFX = Clip("Bad Sound");
 		game.CutFX = Clip("Cut Sound");
-		game.starsFX = ActStars(prefabs);
+		game.starsFX = ActEffect("Stars", prefabs);
 		game.timberman = chopper;
 		game.trunkManager = trunks;
 		game.maxTrunks = 6;
