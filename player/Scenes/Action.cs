@@ -3,22 +3,6 @@ using EduUtils.Visual;
 using UnityEngine;
 
 public static partial class Scenes {
-	/// <summary>Three lives at the top left of the screen.</summary>
-	static LifeHUD ActLives(float x = -7) {
-		LifeHUD hud = Add<LifeHUD>(Obj("Lives", null, x, 4.3f));
-		hud.lifes = new GameObject[3];
-		for (int i = 0; i < 3; i++)
-			hud.lifes[i] = Obj("life" + (i + 1), hud.transform, i * 0.8f);
-		return hud;
-	}
-
-	/// <summary>An effect prefab (active under the inactive holder): a ParticleSystemCleaner over a one-second ParticleSystem.</summary>
-	static ParticleSystemCleaner ActEffect(string name, Transform prefabs) {
-		GameObject go = Obj(name, prefabs);
-		Add<ParticleSystem>(go);
-		return Add<ParticleSystemCleaner>(go);
-	}
-
 	/// <summary>
 	/// The sea floor line y = -2: Patrocle (kinematic body, the only one, so only his colliders meet shells and fish) swims
 	/// along it between x = -8 and 8 past three shells; three map pieces to reveal; fish every 2.5 s cross the screen through
@@ -26,7 +10,7 @@ public static partial class Scenes {
 	/// </summary>
 	public static void ShellMainAction() {
 		MainCamera();
-		Transform prefabs = Prefab("Prefabs").transform;
+		Transform prefabs = Prefabs();
 		GameObject patrocle = Obj("Patrocle", null, -3, -2);
 		Box(patrocle, 1.6f, 1.6f);
 		Add<Rigidbody2D>(patrocle).bodyType = RigidbodyType2D.Kinematic;
@@ -52,10 +36,10 @@ public static partial class Scenes {
 		spawner.spawnRate = 2.5f;
 
 		ShellMainAction game = Add<ShellMainAction>(Obj("Shell Game"));
-		game.lifeHud = ActLives();
+		game.lifeHud = Lives(-7, 4.3f, 0.8f);
 		game.GoodFX = Clip("Good Sound");
 		game.BadFX = Clip("Bad Sound");
-		game.starsFX = ActEffect("Stars", prefabs);
+		game.starsFX = Effect("Stars", prefabs);
 		game.Patrocle = player;
 		game.Spawner = spawner;
 		game.Shells = new Shell[3];
@@ -76,12 +60,6 @@ public static partial class Scenes {
 		game.maxOpenedShells = 2;
 	}
 
-	static ObjectSequenceNumberDisplay ActNumber(string name, float x, float y) {
-		ObjectSequenceNumberDisplay display = Add<ObjectSequenceNumberDisplay>(Obj(name, null, x, y));
-		display.numbers = new[] { Seq("Digit", display.transform, "0", "1", "2", "3", "4", "5", "6", "7", "8", "9") };
-		return display;
-	}
-
 	/// <summary>
 	/// The camera looks at x 0..18 (centre 9); the bush at (9, -3), Patrocle walks along y -2.5. Six bone slots on that line
 	/// at x 1, 2.5, 4, 14, 15.5, 17 (each farther than 6 from the bush, and wherever he is, three are farther than 6 from
@@ -92,7 +70,7 @@ public static partial class Scenes {
 	public static void PatrocleMainScript() {
 		Transform cam = MainCamera().transform;
 		cam.position = new Vector3(9, 0, -10);
-		Transform prefabs = Prefab("Prefabs").transform;
+		Transform prefabs = Prefabs();
 		GameObject patrocle = Obj("Patrocle", null, 9, -3);
 		ObjectSequence views = AddSeq(patrocle, "Front", "Side", "Back");
 		foreach (GameObject view in views.children) {
@@ -115,9 +93,9 @@ public static partial class Scenes {
 		game.GoodFX = Clip("Good Sound");
 		game.BadFX = Clip("Bad Sound");
 		game.patrocle = controller;
-		game.ToCollectNumber = ActNumber("To Collect", 16, 4.3f);
-		game.CollectedNumber = ActNumber("Collected", 14.5f, 4.3f);
-		game.PoofFX = ActEffect("Poof", prefabs);
+		game.ToCollectNumber = Number("To Collect", null, 16, 4.3f, "Digit");
+		game.CollectedNumber = Number("Collected", null, 14.5f, 4.3f, "Digit");
+		game.PoofFX = Effect("Poof", prefabs);
 		GameObject bone = Obj("Bone", prefabs);
 		bone.tag = "bone";
 		Box(bone, 0.8f, 0.6f).isTrigger = true;
@@ -150,7 +128,7 @@ public static partial class Scenes {
 		Box(game.Bush.gameObject, 2, 2);
 		game.maxBonesOnScene = 2;
 		game.maxBonesToCollect = 3;
-		game.lifeHud = ActLives(1);
+		game.lifeHud = Lives(1, 4.3f, 0.8f);
 		float[][] flies = { new[] { -1f, 2, 7 }, new[] { 19f, 11, 16 } };
 		foreach (float[] fly in flies) {
 			GameObject firefly = Obj(fly[0] < 9 ? "Left Firefly" : "Right Firefly", null, fly[0], -2.3f);
@@ -171,7 +149,7 @@ public static partial class Scenes {
 	/// </summary>
 	public static void TimbermanGame() {
 		MainCamera();
-		Transform prefabs = Prefab("Prefabs").transform;
+		Transform prefabs = Prefabs();
 		TrunkManager trunks = Add<TrunkManager>(Obj("Trunk", null, 0, -3));
 		trunks.trunkPrefab = Add<Trunk>(Obj("trunk", prefabs));
 		trunks.trunkCount = 4;
@@ -188,11 +166,11 @@ public static partial class Scenes {
 			Box(chopper.TapTransforms[i].gameObject, 9, 10);
 		}
 		TimbermanGame game = Add<TimbermanGame>(Obj("Timberman Game"));
-		game.lifeHud = ActLives();
+		game.lifeHud = Lives(-7, 4.3f, 0.8f);
 		game.GoodFX = Clip("Good Sound");
 		game.BadFX = Clip("Bad Sound");
 		game.CutFX = Clip("Cut Sound");
-		game.starsFX = ActEffect("Stars", prefabs);
+		game.starsFX = Effect("Stars", prefabs);
 		game.timberman = chopper;
 		game.trunkManager = trunks;
 		game.maxTrunks = 6;

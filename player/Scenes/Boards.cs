@@ -4,25 +4,6 @@ using UnityEngine;
 
 // The board mini-games: Pacman words, the bone board, catching frogs, the hex puzzle.
 public static partial class Scenes {
-	static readonly string[] bDigits = { "0", "1", "2", "3", "4", "5", "6", "7", "8", "9" };
-
-	/// <summary>A holder of prefabs that the code instantiates without activating: it stays inactive, they are active.</summary>
-	static Transform BoardPrefabs() => Prefab("Prefabs").transform;
-
-	/// <summary>Adds an ObjectSequence of type T to go over new children named childNames; it shows child 0.</summary>
-	static T BoardSeq<T>(GameObject go, params string[] childNames) where T : ObjectSequence {
-		bool active = go.activeSelf;
-		go.SetActive(false);
-		T seq = go.AddComponent<T>();
-		seq.children = new GameObject[childNames.Length];
-		for (int i = 0; i < childNames.Length; i++) {
-			seq.children[i] = Obj(childNames[i], go.transform);
-			seq.children[i].SetActive(i == 0);
-		}
-		go.SetActive(active);
-		return seq;
-	}
-
 	/// <summary>A stars effect prefab: a ParticleSystemCleaner over a particle system of one second.</summary>
 	static ParticleSystemCleaner BoardStars(Transform holder) {
 		GameObject go = Obj("Stars", holder);
@@ -59,11 +40,7 @@ public static partial class Scenes {
 		for (int i = 0; i < words.Length; i++)
 			array.question[i] = new Question { stringArray = words[i] };
 
-		GameObject lives = Obj("Lives", null, -7, 4);
-		LifeHUD hud = Add<LifeHUD>(lives);
-		hud.lifes = new GameObject[3];
-		for (int i = 0; i < 3; i++)
-			hud.lifes[i] = Obj("life" + (i + 1), lives.transform, i * 0.8f);
+		LifeHUD hud = Lives(-7, 4, 0.8f);
 
 		PacmanWordGameManager manager = Add<PacmanWordGameManager>(Obj("PacmanWordGame"));
 		manager.goodFX = Clip("good");
@@ -79,7 +56,7 @@ public static partial class Scenes {
 
 	public static void PatrocleBonneGridElement() {
 		MainCamera();
-		Transform prefabs = BoardPrefabs();
+		Transform prefabs = Prefabs();
 		string[] types = { "red", "green", "blue", "yellow" };
 		const int rows = 5, cols = 7;
 		const float pitch = 1.8f;
@@ -94,7 +71,7 @@ public static partial class Scenes {
 			}
 		}
 
-		CrushCellElement element = BoardSeq<CrushCellElement>(Obj("Tile", prefabs), types[0], types[1], types[2], types[3], "bone");
+		CrushCellElement element = AddSeq<CrushCellElement>(Obj("Tile", prefabs), types[0], types[1], types[2], types[3], "bone");
 		Transform[] poofs = new Transform[types.Length];
 		for (int i = 0; i < types.Length; i++)
 			poofs[i] = Obj("poof_" + types[i], prefabs).transform;
@@ -103,10 +80,8 @@ public static partial class Scenes {
 		PatrocleBonneGridElement manager = Add<PatrocleBonneGridElement>(Obj("BoneBoard"));
 		manager.GoodFX = Clip("good");
 		manager.BamfFX = Clip("bamf");
-		manager.ToCollect = Add<ObjectSequenceNumberDisplay>(Obj("ToCollect", null, -7.5f, 4));
-		manager.ToCollect.numbers = new[] { Seq("digit", manager.ToCollect.transform, bDigits) };
-		manager.Collected = Add<ObjectSequenceNumberDisplay>(Obj("Collected", null, -7.5f, 3));
-		manager.Collected.numbers = new[] { Seq("digit", manager.Collected.transform, bDigits) };
+		manager.ToCollect = Number("ToCollect", null, -7.5f, 4, "digit");
+		manager.Collected = Number("Collected", null, -7.5f, 3, "digit");
 		manager.BonneJumpPosition = Obj("BoneJumpPosition", null, -7.5f, -2).transform;
 		manager.patrocleEatAnim = Add<Animator>(patrocle);
 		manager.bonePrefab = Obj("Bone", prefabs).transform;
@@ -127,7 +102,7 @@ public static partial class Scenes {
 			Transform row = Obj("row_" + x, gridObject.transform).transform;
 			for (int y = 0; y < layout[x].Length; y++) {
 				GameObject cell = Obj("cell_" + x + "_" + y, row, y * pitch - 3.6f, 2.4f - x * pitch);
-				CellType type = BoardSeq<CellType>(cell, "empty", "stone", "bush");
+				CellType type = AddSeq<CellType>(cell, "empty", "stone", "bush");
 				AddSeq(type.children[2], "bush", "frog in bush");
 				type.cellType = layout[x][y] == 's' ? CellType.Type.STONE : layout[x][y] == 'b' ? CellType.Type.BUSH : CellType.Type.EMPTY;
 				AddSprite(cell);
@@ -150,7 +125,7 @@ public static partial class Scenes {
 		}
 
 		string[] faces = { "down", "up", "left", "right" };
-		PatrocleGridController controller = BoardSeq<PatrocleGridController>(Obj("Patrocle", level.transform), faces);
+		PatrocleGridController controller = AddSeq<PatrocleGridController>(Obj("Patrocle", level.transform), faces);
 		foreach (GameObject face in controller.children)
 			Add<Animator>(face);
 		controller.Grid = grid;
@@ -161,7 +136,7 @@ public static partial class Scenes {
 		manager.Buttons = buttons;
 		manager.Frogs = new FrogGridController[frogCells.Length / 2];
 		for (int i = 0; i < manager.Frogs.Length; i++) {
-			FrogGridController f = BoardSeq<FrogGridController>(Obj("Frog" + (i + 1), level.transform), faces);
+			FrogGridController f = AddSeq<FrogGridController>(Obj("Frog" + (i + 1), level.transform), faces);
 			f.Patrocle = controller;
 			f.Grid = grid;
 			f.x_pos = frogCells[2 * i];
@@ -173,7 +148,7 @@ public static partial class Scenes {
 
 	public static void PatrocleCatchFrogGame() {
 		MainCamera();
-		Transform prefabs = BoardPrefabs();
+		Transform prefabs = Prefabs();
 		Transform frame = Obj("ButtonFrame", prefabs).transform;
 		PatrocleCatchFrogGame manager = Add<PatrocleCatchFrogGame>(Obj("CatchFrogGame"));
 		manager.GoodFX = Clip("good");
@@ -223,7 +198,7 @@ public static partial class Scenes {
 
 	public static void HexPuzzleMain() {
 		MainCamera();
-		Transform prefabs = BoardPrefabs();
+		Transform prefabs = Prefabs();
 		HexPuzzleMain manager = Add<HexPuzzleMain>(Obj("HexPuzzle"));
 		manager.GoodFX = Clip("good");
 		manager.dropFX = Clip("drop");

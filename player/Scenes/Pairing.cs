@@ -3,37 +3,13 @@ using UnityEngine;
 
 // The pairing mini-games: crowns and framed words, garden balls, snow tiles, the synonym duel, butterflies.
 public static partial class Scenes {
-	static LifeHUD PairLives() {
-		GameObject lives = Obj("Lives", null, -7.5f, 4.3f);
-		LifeHUD hud = Add<LifeHUD>(lives);
-		hud.lifes = new GameObject[3];
-		for (int i = 0; i < 3; i++)
-			hud.lifes[i] = Obj("life" + (i + 1), lives.transform, i * 0.7f);
-		return hud;
-	}
-
-	/// <summary>AddSeq with a SpriteRenderer on every child.</summary>
-	static ObjectSequence PairSprites(GameObject go, params string[] childNames) {
-		ObjectSequence seq = AddSeq(go, childNames);
-		foreach (GameObject child in seq.children)
-			AddSprite(child);
-		return seq;
-	}
-
 	static Transform PairPlace(Transform places, string name, float x, float y) => Obj(name, places, x, y).transform;
-
-	/// <summary>An effect prefab that removes itself when its particles are done.</summary>
-	static ParticleSystem PairEffect(string name, Transform prefabs) {
-		GameObject go = Obj(name, prefabs);
-		Add<ParticleSystemCleaner>(go);
-		return Add<ParticleSystem>(go);
-	}
 
 	/// <summary>A sentence made of variants, each a text sprite whose child "gap" shows the hidden answer "(word)" at alpha 0.</summary>
 	static void PairSentence(GameObject go, string[] variants, string answer) {
-		ObjectSequence seq = PairSprites(go, variants);
+		ObjectSequence seq = AddSprites(go, variants);
 		foreach (GameObject variant in seq.children)
-			PairSprites(Obj("gap", variant.transform, 2.5f), "(" + answer + ")").children[0].GetComponent<SpriteRenderer>().color = new Color(1, 1, 1, 0);
+			AddSprites(Obj("gap", variant.transform, 2.5f), "(" + answer + ")").children[0].GetComponent<SpriteRenderer>().color = new Color(1, 1, 1, 0);
 	}
 
 	/// <summary>Letters in pairs (b/p, m/n); two crowns; four frames a round, each a word of one crown's letter.</summary>
@@ -41,12 +17,12 @@ public static partial class Scenes {
 		MainCamera();
 		string[] letters = { "b", "p", "m", "n" };
 		string[][] words = { new[] { "ball", "bed", "bus" }, new[] { "pig", "pen", "pot" }, new[] { "map", "mug", "milk" }, new[] { "nest", "net", "nut" } };
-		Transform prefabs = Prefab("Prefabs").transform, places = Obj("Places").transform;
+		Transform prefabs = Prefabs(), places = Obj("Places").transform;
 		CrownWordGameManager m = Add<CrownWordGameManager>(Obj("CrownWordGame"));
 		m.goodFX = Clip("good");
 		m.badFX = Clip("bad");
 		m.clickFX = Clip("click");
-		m.lifeHUD = PairLives();
+		m.lifeHUD = Lives(-7.5f, 4.3f, 0.7f);
 		m.letters = AddSeq(Prefab("Letters"), letters);
 		m.words = AddSeq(Prefab("Words"), letters);
 		GameObject frame = Obj("Frame", prefabs);
@@ -56,7 +32,7 @@ public static partial class Scenes {
 		Obj("Highlight", frame.transform).SetActive(false);
 		for (int i = 0; i < letters.Length; i++) {
 			AddSeq(m.words.children[i], words[i]);
-			foreach (GameObject word in PairSprites(byLetter.children[i], words[i]).children) {
+			foreach (GameObject word in AddSprites(byLetter.children[i], words[i]).children) {
 				GameObject spot = Obj("Crown Spot", word.transform, 0, 0.9f);
 				AddSprite(spot);
 				spot.SetActive(false);
@@ -74,7 +50,7 @@ public static partial class Scenes {
 		for (int k = 0; k < 2; k++) {
 			GameObject crown = Obj("Crown " + (k + 1), null, -6.5f, 2 - 4 * k);
 			AddSprite(crown);
-			Box(PairSprites(Obj("Letter", crown.transform), letters).gameObject, 1.6f, 1.6f);
+			Box(AddSprites(Obj("Letter", crown.transform), letters).gameObject, 1.6f, 1.6f);
 			Obj("Highlight", crown.transform).SetActive(false);
 			m.crowns[k] = crown.transform;
 			m.crownsPositions[k] = PairPlace(places, "Crown Place " + (k + 1), -6.5f, 2 - 4 * k);
@@ -90,12 +66,12 @@ public static partial class Scenes {
 			new[] { "The cat drinks _", "A glass of _" }, new[] { "The cow eats _", "The _ is green" },
 			new[] { "I sleep in my _", "My _ is soft" }, new[] { "I read a _", "The _ has pages" },
 			new[] { "The _ is hot", "The _ shines by day" }, new[] { "The _ shines at night", "The _ is round" } };
-		Transform prefabs = Prefab("Prefabs").transform, places = Obj("Places").transform;
+		Transform prefabs = Prefabs(), places = Obj("Places").transform;
 		GardenWordGameManager m = Add<GardenWordGameManager>(Obj("GardenWordGame"));
 		m.goodFX = Clip("good");
 		m.badFX = Clip("bad");
-		m.lifeHUD = PairLives();
-		m.head = PairSprites(Obj("Head", null, -6, 2), "neutral", "happy", "sad");
+		m.lifeHUD = Lives(-7.5f, 4.3f, 0.7f);
+		m.head = AddSprites(Obj("Head", null, -6, 2), "neutral", "happy", "sad");
 		m.sentences = AddSeq(Obj("Sentence", null, -1, 2), System.Array.ConvertAll(answers, a => "sentence about " + a));
 		for (int i = 0; i < answers.Length; i++)
 			PairSentence(m.sentences.children[i], variants[i], answers[i]);
@@ -105,10 +81,10 @@ public static partial class Scenes {
 			m.ballsPosition[i] = PairPlace(places, "Ball Place " + (i + 1), -3 + 6 * i, -3);
 			GameObject ball = Obj("Ball " + (i + 1), null, -3 + 6 * i, -3);
 			AddSprite(ball);
-			m.ballsWords[i] = PairSprites(Obj("Words", ball.transform), answers);
+			m.ballsWords[i] = AddSprites(Obj("Words", ball.transform), answers);
 			Box(m.ballsWords[i].gameObject, 1.8f, 1.8f);
 		}
-		m.poofFX = PairEffect("Poof", prefabs);
+		m.poofFX = Effect("Poof", prefabs).GetComponent<ParticleSystem>();
 		m.toAsk = 3;
 	}
 
@@ -120,12 +96,12 @@ public static partial class Scenes {
 			new[] { "The _ is white", "We play in the _" }, new[] { "I ride my _", "The _ goes fast" },
 			new[] { "I wear a warm _", "My _ is red" }, new[] { "A _ for my neck", "Her _ is long" } };
 		string[] questions = System.Array.ConvertAll(answers, a => "question about " + a);
-		Transform prefabs = Prefab("Prefabs").transform, places = Obj("Places").transform;
+		Transform prefabs = Prefabs(), places = Obj("Places").transform;
 		SnowWordGameManager m = Add<SnowWordGameManager>(Obj("SnowWordGame"));
 		m.goodFX = Clip("good");
 		m.badFX = Clip("bad");
 		m.clickFX = Clip("click");
-		m.lifeHUD = PairLives();
+		m.lifeHUD = Lives(-7.5f, 4.3f, 0.7f);
 		m.sentencePrefab = AddSeq(Prefab("Sentence Template"), questions);
 		for (int i = 0; i < answers.Length; i++)
 			AddSeq(m.sentencePrefab.children[i], variants[i]);
@@ -139,7 +115,7 @@ public static partial class Scenes {
 		GameObject tile = Obj("Snow Tile", prefabs);
 		AddSprite(tile);
 		Box(tile, 1.8f, 1.2f);
-		PairSprites(Obj("Word", tile.transform), answers);
+		AddSprites(Obj("Word", tile.transform), answers);
 		Obj("Highlight", tile.transform).SetActive(false);
 		m.snowPrefab = tile.transform;
 		m.snowsPositionsSpawn = new Transform[2];
@@ -159,19 +135,19 @@ public static partial class Scenes {
 		string[][] synAnt = { new[] { "large", "small" }, new[] { "glad", "sad" }, new[] { "quick", "slow" } };
 		Transform places = Obj("Places").transform;
 		System.Func<GameObject, ObjectSequence> words = go => {
-			ObjectSequence seq = PairSprites(go, shieldWords);
+			ObjectSequence seq = AddSprites(go, shieldWords);
 			for (int i = 0; i < shieldWords.Length; i++)
-				PairSprites(seq.children[i], synAnt[i]);
+				AddSprites(seq.children[i], synAnt[i]);
 			return seq;
 		};
 		WordsDuelManager m = Add<WordsDuelManager>(Obj("WordsDuel"));
 		m.goodFX = Clip("good");
 		m.badFX = Clip("bad");
 		m.clickFX = Clip("click");
-		m.lifeHUD = PairLives();
+		m.lifeHUD = Lives(-7.5f, 4.3f, 0.7f);
 		ObjectSequence[] heroes = new ObjectSequence[2];
 		for (int h = 0; h < 2; h++) {
-			heroes[h] = PairSprites(Obj(h == 0 ? "Patrocle" : "Tailor", null, -6.5f + 3 * h, -1), "idle", "good", "bad");
+			heroes[h] = AddSprites(Obj(h == 0 ? "Patrocle" : "Tailor", null, -6.5f + 3 * h, -1), "idle", "good", "bad");
 			Box(heroes[h].gameObject, 2, 3);
 			foreach (GameObject pose in heroes[h].children)
 				Add<_2dxFX_Outline>(pose).enabled = false;
@@ -181,7 +157,7 @@ public static partial class Scenes {
 		m.croitoras = heroes[1];
 		m.shield = Obj("Shield", null, 2, 8).transform;
 		AddSprite(m.shield.gameObject);
-		m.sheildWords = PairSprites(Obj("Word", m.shield), shieldWords);
+		m.sheildWords = AddSprites(Obj("Word", m.shield), shieldWords);
 		m.shieldPositionInOut = new[] { PairPlace(places, "Shield In", 2, 2.5f), PairPlace(places, "Shield Out", 2, 8) };
 		m.flags = new SpriteRenderer[4];
 		m.flagsWords = new ObjectSequence[4];
@@ -206,17 +182,17 @@ public static partial class Scenes {
 		string[] colours = { "red", "yellow", "blue", "green" };
 		string[][] words = { new[] { "cat", "dog", "cow" }, new[] { "apple", "pear", "plum" }, new[] { "ball", "doll", "kite" }, new[] { "hat", "sock", "coat" } };
 		string[] groupWords = System.Array.ConvertAll(groupNames, g => g.ToLower() + " words");
-		Transform prefabs = Prefab("Prefabs").transform, places = Obj("Places").transform;
+		Transform prefabs = Prefabs(), places = Obj("Places").transform;
 		ButterflyGameManager m = Add<ButterflyGameManager>(Obj("ButterflyGame"));
 		m.goodFX = Clip("good");
 		m.badFX = Clip("bad");
 		m.clickFX = Clip("click");
-		m.lifeHUD = PairLives();
+		m.lifeHUD = Lives(-7.5f, 4.3f, 0.7f);
 		m.wordsGroup = new ObjectSequence[groupNames.Length];
 		m.groups = new ObjectSequence[groupNames.Length];
 		for (int i = 0; i < groupNames.Length; i++) {
 			m.wordsGroup[i] = AddSeq(Prefab(groupWords[i]), words[i]);
-			m.groups[i] = PairSprites(Obj(groupNames[i], null, 1 + 2 * i, -4), colours);
+			m.groups[i] = AddSprites(Obj(groupNames[i], null, 1 + 2 * i, -4), colours);
 			m.groups[i].setCurrentChildIndex(i);
 			Box(m.groups[i].gameObject, 1.8f, 1);
 		}
@@ -224,7 +200,7 @@ public static partial class Scenes {
 		GameObject butterfly = Obj("Butterfly", prefabs);
 		Box(butterfly, 1.8f, 1.4f);
 		ButterflyPrefabScript script = Add<ButterflyPrefabScript>(butterfly);
-		script.butterfly = PairSprites(Obj("Wings", butterfly.transform), colours[0], colours[1], colours[2], colours[3], "white");
+		script.butterfly = AddSprites(Obj("Wings", butterfly.transform), colours[0], colours[1], colours[2], colours[3], "white");
 		script.butterfly.setCurrentChildIndex(4);
 		script.frame = Obj("Frame", butterfly.transform);
 		AddSprite(script.frame).color = new Color(1, 1, 1, 0);
@@ -240,18 +216,18 @@ public static partial class Scenes {
 			m.butterflyPositionOut[i] = PairPlace(places, "Butterfly Out " + (i + 1), -4 + 2.5f * i, 7);
 		}
 
-		m.patrocle = PairSprites(Obj("Patrocle", null, -6.5f, -3), "idle", "hit", "splashed");
-		PairSprites(Obj("Splash", m.patrocle.children[2].transform), colours);
+		m.patrocle = AddSprites(Obj("Patrocle", null, -6.5f, -3), "idle", "hit", "splashed");
+		AddSprites(Obj("Splash", m.patrocle.children[2].transform), colours);
 		m.gun = Obj("Gun", null, -5.5f, -2.5f).transform;
 		m.gunPosition = PairPlace(places, "Gun Position", -5.5f, -2.5f);
-		m.gunColor = PairSprites(Obj("Paint", m.gun), colours[0], colours[1], colours[2], colours[3], "none");
+		m.gunColor = AddSprites(Obj("Paint", m.gun), colours[0], colours[1], colours[2], colours[3], "none");
 		m.gunColor.setCurrentChildIndex(4);
 		m.bulletStartPosition = Obj("Muzzle", m.gun, 1, 0).transform;
-		m.bulletPrefab = PairSprites(Obj("Bullet", prefabs), colours);
+		m.bulletPrefab = AddSprites(Obj("Bullet", prefabs), colours);
 		ButterflyBullet bullet = Add<ButterflyBullet>(m.bulletPrefab.gameObject);
 		bullet.butterflyPositions = m.butterflyPositionIn;
 		bullet.patroclePosition = m.patrocle.transform;
-		m.starFXPrefab = PairEffect("Stars", prefabs);
+		m.starFXPrefab = Effect("Stars", prefabs).GetComponent<ParticleSystem>();
 		m.toAsk = 2;
 	}
 }

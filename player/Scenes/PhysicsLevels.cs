@@ -10,23 +10,23 @@ public static partial class Scenes {
 	/// the bomb on the trash wall, exit.</summary>
 	public static void GuliverPuzzleGame() {
 		GameObject camera = MainCamera();
-		Transform cam = camera.transform, prefabs = Prefab("Prefabs").transform;
+		Transform cam = camera.transform, prefabs = Prefabs();
 		FollowerCam follower = Add<FollowerCam>(camera);
 		GuliverPuzzleGame game = Add<GuliverPuzzleGame>(Obj("GuliverPuzzleGame"));
 		game.cam = camera.GetComponent<Camera>();
 		game.GoodFX = Clip("good");
 		game.badFX = Clip("bad");
-		game.lifeHud = PhysLives(cam, 3);
+		game.lifeHud = Lives(-7, 4, 0.8f, cam);
 		game.Arrows = new[] { Obj("left_arrow", cam, -7.5f, -4).transform, Obj("right_arrow", cam, -5.5f, -4).transform };
 		foreach (Transform arrow in game.Arrows)
 			Box(arrow.gameObject, 1.5f, 1).isTrigger = true;
-		game.ReloadBtn = PhysSolid("ReloadButton", cam, 8, 4, 1, 1, trigger: true).transform;
+		game.ReloadBtn = Solid("ReloadButton", cam, 8, 4, 1, 1, trigger: true).transform;
 		game.frame = Obj("MinimapFrame", cam, 6, 3.5f);
 		game.minimap = Seq("Minimap", cam, "minimap_level1", "minimap_level2");
 		game.minimap.transform.localPosition = new Vector3(6, 3.5f, 1);
 		game.minimap.transform.localScale = Vector3.one / 4;
 		Box(game.minimap.gameObject, 4, 3).isTrigger = true;
-		ParticleSystemCleaner electrocution = PhysEffect("ElectrocutionFX", prefabs), explosion = PhysEffect("ExplosionFX", prefabs);
+		ParticleSystemCleaner electrocution = Effect("ElectrocutionFX", prefabs), explosion = Effect("ExplosionFX", prefabs);
 		game.Levels = new LevelActionActivity[2];
 		for (int l = 0; l < 2; l++) {
 			LevelActionActivity level = Add<LevelActionActivity>(Obj("Level" + (l + 1), prefabs));
@@ -34,7 +34,7 @@ public static partial class Scenes {
 			level.cam = follower;
 			level.maxFollow_Index = 6;
 			level.Cranes = new CraneTransformActivity[0];
-			GameObject g = PhysSolid("Guliver", lv, -7, -2.5f, 0.8f, 1, "Player");
+			GameObject g = Solid("Guliver", lv, -7, -2.5f, 0.8f, 1, "Player");
 			Add<Rigidbody2D>(g);
 			Add<Animator>(g);
 			AddSprite(g);
@@ -45,37 +45,37 @@ public static partial class Scenes {
 			level.guliver.electrocutionFX = electrocution;
 			level.guliver.LeftArrow = game.Arrows[0];
 			level.guliver.RightArrow = game.Arrows[1];
-			GameObject box = PhysSolid("Box", lv, -4, -2.5f, 1, 1, "box");
+			GameObject box = Solid("Box", lv, -4, -2.5f, 1, 1, "box");
 			Add<Rigidbody2D>(box);
 			AddSprite(box);
-			ButtonActionController button = Add<ButtonActionController>(AddSeq(PhysSolid("Button", lv, l == 0 ? -1 : 4, -2.9f, 1, 0.2f, trigger: true), "button_up", "button_down").gameObject);
-			PhysSolid("Exit", lv, 14, -2, 1, 2, "exit", true);
+			ButtonActionController button = Add<ButtonActionController>(AddSeq(Solid("Button", lv, l == 0 ? -1 : 4, -2.9f, 1, 0.2f, trigger: true), "button_up", "button_down").gameObject);
+			Solid("Exit", lv, 14, -2, 1, 2, "exit", true);
 			if (l == 0) {
-				PhysSolid("Ground", lv, -3, -3.5f, 13, 1);
-				PhysSolid("Ground", lv, 11, -3.5f, 11, 1);
-				TeleportDoor door = Add<TeleportDoor>(PhysSolid("TeleportDoor", lv, 2, -2, 1.5f, 2, "teleport", true));
+				Solid("Ground", lv, -3, -3.5f, 13, 1);
+				Solid("Ground", lv, 11, -3.5f, 11, 1);
+				TeleportDoor door = Add<TeleportDoor>(Solid("TeleportDoor", lv, 2, -2, 1.5f, 2, "teleport", true));
 				door.SecondDoor = Obj("TeleportExit", lv, 7, -2.5f).transform;
-				door.tpButton = PhysSolid("TeleportButton", lv, 2, 0, 1, 1, trigger: true);
+				door.tpButton = Solid("TeleportButton", lv, 2, 0, 1, 1, trigger: true);
 				AddSprite(door.tpButton);
 				DoorController gate = Add<DoorController>(Obj("DoorFrame", lv, 10, 0.907f));
-				gate.Door = PhysSolid("Door", gate.transform, 0, -2.407f, 1, 3).transform;
+				gate.Door = Solid("Door", gate.transform, 0, -2.407f, 1, 3).transform;
 				gate.ScreenNumber = Seq("DoorNumber", gate.transform, "0", "1", "2", "3", "4", "5");
 				gate.DoorNumberChildIndex = 5;
 				gate.decreaseNumberRate = 1;
 				button.ActivableTargets.Add(gate);
 			} else {
-				PhysSolid("Ground", lv, 5, -3.5f, 28, 1);
-				LaserActivity laser = Add<LaserActivity>(PhysSolid("Laser", lv, -2, -1, 0.6f, 4, "laser", true));
+				Solid("Ground", lv, 5, -3.5f, 28, 1);
+				LaserActivity laser = Add<LaserActivity>(Solid("Laser", lv, -2, -1, 0.6f, 4, "laser", true));
 				laser.children = new[] { Obj("laser_off", laser.transform), Obj("laser_on", laser.transform) };
 				laser.colorSwitchRate = 1.5f;
-				PhysSolid("TrashWall", lv, 12, -1.5f, 1, 3, "trash");
-				CraneTransformActivity crane = Add<CraneTransformActivity>(PhysSolid("Crane", Obj("CraneRail", lv, 0, 5).transform, 8, 3.3236f, 1, 1, trigger: true));
+				Solid("TrashWall", lv, 12, -1.5f, 1, 3, "trash");
+				CraneTransformActivity crane = Add<CraneTransformActivity>(Solid("Crane", Obj("CraneRail", lv, 0, 5).transform, 8, 3.3236f, 1, 1, trigger: true));
 				crane.right = Obj("CraneRight", lv, 8, 5).transform;
 				crane.left = Obj("CraneLeft", lv, 12, 5).transform;
 				crane.point = Obj("Point", crane.transform).transform;
 				crane.CraneHands = new[] { Obj("hand_left", crane.transform, -0.3f).transform, Obj("hand_right", crane.transform, 0.3f).transform };
 				crane.moveDuration = 1;
-				BombDestroyCounter bomb = Add<BombDestroyCounter>(PhysSolid("Bomb", lv, 8, 0, 1, 1, trigger: true));
+				BombDestroyCounter bomb = Add<BombDestroyCounter>(Solid("Bomb", lv, 8, 0, 1, 1, trigger: true));
 				bomb.rb = Add<Rigidbody2D>(bomb.gameObject);
 				bomb.rb.gravityScale = 0;
 				bomb.Crane = crane;
@@ -92,42 +92,16 @@ public static partial class Scenes {
 		}
 	}
 
-	static readonly string[] PhysDigits = { "0", "1", "2", "3", "4", "5", "6", "7", "8", "9" };
-
-	static LifeHUD PhysLives(Transform parent, int count) {
-		LifeHUD hud = Add<LifeHUD>(Obj("Lives", parent, -7, 4));
-		hud.lifes = new GameObject[count];
-		for (int i = 0; i < count; i++)
-			hud.lifes[i] = Obj("life" + (i + 1), hud.transform, i * 0.8f);
-		return hud;
-	}
-
-	/// <summary>An object with a box collider of its size.</summary>
-	static GameObject PhysSolid(string name, Transform parent, float x, float y, float w, float h, string tag = null, bool trigger = false) {
-		GameObject go = Obj(name, parent, x, y);
-		Box(go, w, h).isTrigger = trigger;
-		if (tag != null)
-			go.tag = tag;
-		return go;
-	}
-
-	/// <summary>An effect prefab: a ParticleSystemCleaner over a one-second ParticleSystem.</summary>
-	static ParticleSystemCleaner PhysEffect(string name, Transform prefabs) {
-		GameObject go = Obj(name, prefabs);
-		Add<ParticleSystem>(go);
-		return Add<ParticleSystemCleaner>(go);
-	}
-
 	/// <summary>A 9x9 panel of walls with Degetica on its floor. Level 1: turn it clockwise (hand_left), walk right over the
 	/// star to the exit. Level 2: turn it counter-clockwise (hand_right), walk left over both stars (one counts down from 9)
 	/// to the exit.</summary>
 	public static void RotateProperMain() {
 		MainCamera();
-		Transform prefabs = Prefab("Prefabs").transform;
+		Transform prefabs = Prefabs();
 		RotateProperMain main = Add<RotateProperMain>(Obj("RotateProperMain"));
 		main.GoodFX = Clip("good");
 		main.ClickFX = Clip("click");
-		main.ReloadButton = PhysSolid("ReloadButton", null, 8, 4, 1, 1, trigger: true).transform;
+		main.ReloadButton = Solid("ReloadButton", null, 8, 4, 1, 1, trigger: true).transform;
 		// Per level: the exit's x, y, then x, y, countdown (0 for none) of each star, in the panel's coordinates before it turns.
 		float[][] levels = { new[] { 3.25f, 3.2f, 3.3f, 1, 0 }, new[] { -3.25f, 3.2f, -3.3f, 1, 9, -3.3f, -1, 0 } };
 		main.Levels = new LevelManager[levels.Length];
@@ -136,28 +110,28 @@ public static partial class Scenes {
 			Transform lv = level.transform, panel = Obj("Panel", lv).transform;
 			level.main = main;
 			level.needToCollectAll = true;
-			level.ToCollect = PhysNumber("ToCollect", lv, 7, 2);
-			level.Collected = PhysNumber("Collected", lv, 7, 1);
-			PhysSolid("Floor", panel, 0, -4.25f, 9, 0.5f, "wall");
-			PhysSolid("Ceiling", panel, 0, 4.25f, 9, 0.5f, "wall");
-			PhysSolid("LeftWall", panel, -4.25f, 0, 0.5f, 9, "wall");
-			PhysSolid("RightWall", panel, 4.25f, 0, 0.5f, 9, "wall");
-			GameObject d = PhysSolid("Degetica", panel, 0, -3.5f, 0.8f, 1);
+			level.ToCollect = Number("ToCollect", lv, 7, 2, "digit1", "digit2");
+			level.Collected = Number("Collected", lv, 7, 1, "digit1", "digit2");
+			Solid("Floor", panel, 0, -4.25f, 9, 0.5f, "wall");
+			Solid("Ceiling", panel, 0, 4.25f, 9, 0.5f, "wall");
+			Solid("LeftWall", panel, -4.25f, 0, 0.5f, 9, "wall");
+			Solid("RightWall", panel, 4.25f, 0, 0.5f, 9, "wall");
+			GameObject d = Solid("Degetica", panel, 0, -3.5f, 0.8f, 1);
 			DegeticaController degetica = level.Degetica = Add<DegeticaController>(d);
 			degetica.coll = d.GetComponent<BoxCollider2D>();
 			degetica.degeticaRb = Add<Rigidbody2D>(d);
 			Add<Animator>(d);
 			degetica.Feet = Obj("Feet", d.transform, 0, -0.5f).transform;
 			degetica.moveSpeed = 4;
-			degetica.LeftArrow = PhysSolid("left_arrow", lv, -7.5f, -4, 1.5f, 1, trigger: true).transform;
-			degetica.RightArrow = PhysSolid("right_arrow", lv, -5.5f, -4, 1.5f, 1, trigger: true).transform;
+			degetica.LeftArrow = Solid("left_arrow", lv, -7.5f, -4, 1.5f, 1, trigger: true).transform;
+			degetica.RightArrow = Solid("right_arrow", lv, -5.5f, -4, 1.5f, 1, trigger: true).transform;
 			float[] p = levels[l];
-			level.ExitWall = PhysSolid("ExitWall", panel, p[0], p[1], 1, 1).transform;
-			level.ExitTransform = PhysSolid("Exit", panel, p[0], p[1], 1, 1, trigger: true).transform;
+			level.ExitWall = Solid("ExitWall", panel, p[0], p[1], 1, 1).transform;
+			level.ExitTransform = Solid("Exit", panel, p[0], p[1], 1, 1, trigger: true).transform;
 			level.Stars = new StarsEventController[p.Length / 3];
 			for (int s = 0; s < level.Stars.Length; s++) {
-				StarsEventController star = level.Stars[s] = Add<StarsEventController>(AddSeq(PhysSolid("Star" + (s + 1), panel, p[2 + 3 * s], p[3 + 3 * s],
-					0.6f, 0.6f, trigger: true), PhysDigits).gameObject);
+				StarsEventController star = level.Stars[s] = Add<StarsEventController>(AddSeq(Solid("Star" + (s + 1), panel, p[2 + 3 * s], p[3 + 3 * s],
+					0.6f, 0.6f, trigger: true), Digits).gameObject);
 				star.GetComponent<ObjectSequence>().setCurrentChildIndex((int)p[4 + 3 * s]);
 				star.displayNumber = p[4 + 3 * s] > 0;
 				star.Degetica = d.transform;
@@ -168,19 +142,9 @@ public static partial class Scenes {
 			rot.Level = level;
 			rot.Panel = panel;
 			rot.Arrows = new[] { degetica.LeftArrow, degetica.RightArrow };
-			rot.Buttons = new[] { PhysSolid("hand_left", lv, -6.5f, 0, 1.5f, 1.5f, trigger: true), PhysSolid("hand_right", lv, 6.5f, 0, 1.5f, 1.5f, trigger: true) };
+			rot.Buttons = new[] { Solid("hand_left", lv, -6.5f, 0, 1.5f, 1.5f, trigger: true), Solid("hand_right", lv, 6.5f, 0, 1.5f, 1.5f, trigger: true) };
 			main.Levels[l] = level;
 		}
-	}
-
-	/// <summary>A two-digit ObjectSequenceNumberDisplay.</summary>
-	static ObjectSequenceNumberDisplay PhysNumber(string name, Transform parent, float x, float y) {
-		ObjectSequenceNumberDisplay display = Add<ObjectSequenceNumberDisplay>(Obj(name, parent, x, y));
-		display.numbers = new ObjectSequence[2];
-		for (int i = 0; i < 2; i++)
-			display.numbers[i] = Seq("digit" + (i + 1), display.transform, PhysDigits);
-		display.numbers[1].transform.localPosition = new Vector3(0.5f, 0);
-		return display;
 	}
 
 	/// <summary>Choose the dog (patrocle) or the cat (motan); they stand on a floor at y -3 and throw cheese at each other.
@@ -188,25 +152,25 @@ public static partial class Scenes {
 	/// throws (a lower bar throws harder). The rival loses 50 a hit, the player 34. Two arenas, 12 and 10 apart.</summary>
 	public static void CatDogBattle() {
 		MainCamera();
-		Transform prefabs = Prefab("Prefabs").transform;
+		Transform prefabs = Prefabs();
 		CatDogBattle game = Add<CatDogBattle>(Obj("CatDogBattle"));
 		game.GoodFX = Clip("good");
 		game.BadFX = Clip("bad");
 		game.SwishFX = Clip("swish");
 		game.selector = Add<BattleCharacterSelector>(Obj("Selector"));
-		game.selector.Characters = new[] { PhysSolid("patrocle_choice", game.selector.transform, -3, 0, 2, 2).transform,
-			PhysSolid("motan_choice", game.selector.transform, 3, 0, 2, 2).transform };
-		GameObject cheese = PhysSolid("Cheese", prefabs, 0, 0, 0.4f, 0.4f);
+		game.selector.Characters = new[] { Solid("patrocle_choice", game.selector.transform, -3, 0, 2, 2).transform,
+			Solid("motan_choice", game.selector.transform, 3, 0, 2, 2).transform };
+		GameObject cheese = Solid("Cheese", prefabs, 0, 0, 0.4f, 0.4f);
 		Add<Rigidbody2D>(cheese);
 		Add<CheesePrefab>(cheese);
 		game.Levels = new BattleLevelManager[2];
 		for (int l = 0; l < 2; l++) {
 			BattleLevelManager level = Add<BattleLevelManager>(Obj("Arena" + (l + 1), prefabs));
-			PhysSolid("Floor", level.transform, 0, -3.5f, 40, 1);
+			Solid("Floor", level.transform, 0, -3.5f, 40, 1);
 			PlayerBattleActionController[] sides = new PlayerBattleActionController[2];
 			for (int s = 0; s < 2; s++) {
 				int dir = s == 0 ? 1 : -1;
-				GameObject animal = PhysSolid(s == 0 ? "patrocle" : "motan", level.transform, -dir * (6 - l), -1.75f, 1.5f, 2.5f, s == 0 ? "dog" : "cat", true);
+				GameObject animal = Solid(s == 0 ? "patrocle" : "motan", level.transform, -dir * (6 - l), -1.75f, 1.5f, 2.5f, s == 0 ? "dog" : "cat", true);
 				PlayerBattleActionController side = sides[s] = Add<PlayerBattleActionController>(animal);
 				side.charAnim = Add<Animator>(animal);
 				side.CheesePrefab = cheese.transform;

@@ -99,9 +99,8 @@ public static partial class Scenes {
 		game.GoodFX = Clip("good");
 		game.ReloadButton = Obj("ReloadButton", null, 7.5f, 4).transform;
 		Box(game.ReloadButton.gameObject, 1, 1);
-		Transform prefabs = Prefab("Prefabs").transform;
-		game.StarsFX = Add<ParticleSystemCleaner>(Obj("Stars", prefabs));
-		Add<ParticleSystem>(game.StarsFX.gameObject);
+		Transform prefabs = Prefabs();
+		game.StarsFX = Effect("Stars", prefabs);
 		game.Levels = new InputHandler[points.Length];
 		for (int l = 0; l < points.Length; l++) {
 			InputHandler level = game.Levels[l] = Add<InputHandler>(Prefab("Figure" + (l + 1)));
@@ -149,20 +148,15 @@ public static partial class Scenes {
 		game.GoodFX = Clip("good");
 		game.BadFX = Clip("bad");
 		game.ClickFX = Clip("click");
-		game.lifeHud = Add<LifeHUD>(Obj("Lives", null, -7.5f, 4.4f));
-		game.lifeHud.lifes = new GameObject[3];
-		for (int i = 0; i < 3; i++)
-			game.lifeHud.lifes[i] = Obj("life" + (i + 1), game.lifeHud.transform, i * 0.6f, 0);
+		game.lifeHud = Lives(-7.5f, 4.4f, 0.6f);
 		game.AnimalButton = Seq("AnimalButton", null, "play", "pause");
 		game.AnimalButton.transform.position = new Vector3(-2, 4.4f);
 		Box(game.AnimalButton.gameObject, 1, 1);
 		game.ReloadButton = Obj("ReloadButton", null, 7.5f, 4.4f).transform;
 		Box(game.ReloadButton.gameObject, 1, 1);
-		Transform prefabs = Prefab("Prefabs").transform;
-		game.StarsFX = Add<ParticleSystemCleaner>(Obj("Stars", prefabs));
-		Add<ParticleSystem>(game.StarsFX.gameObject);
-		game.PoofFX = Add<ParticleSystemCleaner>(Obj("Poof", prefabs));
-		Add<ParticleSystem>(game.PoofFX.gameObject);
+		Transform prefabs = Prefabs();
+		game.StarsFX = Effect("Stars", prefabs);
+		game.PoofFX = Effect("Poof", prefabs);
 		game.Levels = new BooringLevelManager[2];
 		for (int l = 0; l < 2; l++) {
 			BooringLevelManager level = game.Levels[l] = Add<BooringLevelManager>(Prefab("Level" + (l + 1)));
@@ -194,22 +188,14 @@ public static partial class Scenes {
 			}
 			Vector2[] hay = l == 0 ? new[] { new Vector2(0, 3) } : new[] { new Vector2(-3, -3), new Vector2(3, 2) };
 			foreach (Vector2 h in hay)
-				Item("hay", "fan", root, h);
+				Solid("hay", root, h.x, h.y, 1, 1, "fan", true);
 			if (l == 0) {
-				Item("stone", "stone", root, new Vector2(3.5f, 0));
-				ObstacleController guard = Add<ObstacleController>(Item("guard", "obstacle", root, new Vector2(-7, 4.5f)));
+				Solid("stone", root, 3.5f, 0, 1, 1, "stone", true);
+				ObstacleController guard = Add<ObstacleController>(Solid("guard", root, -7, 4.5f, 1, 1, "obstacle", true));
 				guard.Left = Obj("guardBottom", root, -7, -4.5f).transform;
 				guard.Right = Obj("guardTop", root, -7, 4.5f).transform;
 			}
 		}
-	}
-
-	/// <summary>A trigger item of the path run, tagged with its hit type.</summary>
-	static GameObject Item(string name, string tag, Transform parent, Vector2 at) {
-		GameObject go = Obj(name, parent, at.x, at.y);
-		go.tag = tag;
-		Box(go, 1, 1).isTrigger = true;
-		return go;
 	}
 
 	/// <summary>Four big circles carry the marks; each sheet is a sentence whose slots expect marks in order; two sheets are asked.</summary>
@@ -221,13 +207,10 @@ public static partial class Scenes {
 		PunctonMarksManager game = Add<PunctonMarksManager>(Obj("PunctonMarksManager"));
 		game.goodFX = Clip("good");
 		game.badFX = Clip("bad");
-		game.lifeHUD = Add<LifeHUD>(Obj("Lives", null, -7.5f, 4.4f));
-		game.lifeHUD.lifes = new GameObject[3];
-		for (int i = 0; i < 3; i++)
-			game.lifeHUD.lifes[i] = Obj("life" + (i + 1), game.lifeHUD.transform, i * 0.6f, 0);
+		game.lifeHUD = Lives(-7.5f, 4.4f, 0.6f);
 		game.bigCircles = new ObjectSequence[marks.Length];
 		for (int i = 0; i < marks.Length; i++) {
-			ObjectSequence circle = game.bigCircles[i] = MarkSeq("circle" + (i + 1), null, marks);
+			ObjectSequence circle = game.bigCircles[i] = SpriteSeq("circle" + (i + 1), null, marks);
 			circle.transform.position = new Vector3(-6 + 4 * i, -3);
 			circle.setCurrentChildIndex(i);
 			AddSprite(circle.gameObject);
@@ -245,22 +228,14 @@ public static partial class Scenes {
 			Add<MarksOrder>(sheet.gameObject).marksOrder = new List<int>(orders[s]);
 			for (int m = 0; m < orders[s].Length; m++) {
 				GameObject slot = Obj("slot" + (m + 1), sheet, -2 + 4 * m, 0);
-				MarkSeq("mark", slot.transform, marks).gameObject.SetActive(false);
+				SpriteSeq("mark", slot.transform, marks).gameObject.SetActive(false);
 				AddSeq(slot, "dim", "lit");
 			}
 		}
-		game.spoof = Add<ParticleSystem>(Obj("Spoof", Prefab("Prefabs").transform));
+		game.spoof = Add<ParticleSystem>(Obj("Spoof", Prefabs()));
 		game.boatExitXSecene = 11;
 		game.boatEnterXSecene = -11;
 		game.boatWaitXScene = -6;
 		game.toAsk = 2;
-	}
-
-	/// <summary>An ObjectSequence over the marks, each with a SpriteRenderer.</summary>
-	static ObjectSequence MarkSeq(string name, Transform parent, string[] marks) {
-		ObjectSequence seq = Seq(name, parent, marks);
-		foreach (GameObject mark in seq.children)
-			AddSprite(mark);
-		return seq;
 	}
 }

@@ -65,10 +65,13 @@ public static partial class Scenes {
 	static ObjectSequence Seq(string name, Transform parent, params string[] childNames) => AddSeq(Obj(name, parent), childNames);
 
 	/// <summary>Adds an ObjectSequence to go over new children named childNames; it shows child 0.</summary>
-	static ObjectSequence AddSeq(GameObject go, params string[] childNames) {
+	static ObjectSequence AddSeq(GameObject go, params string[] childNames) => AddSeq<ObjectSequence>(go, childNames);
+
+	/// <summary>Adds an ObjectSequence of type T to go over new children named childNames; it shows child 0.</summary>
+	static T AddSeq<T>(GameObject go, params string[] childNames) where T : ObjectSequence {
 		bool active = go.activeSelf;
 		go.SetActive(false);
-		ObjectSequence seq = go.AddComponent<ObjectSequence>();
+		T seq = go.AddComponent<T>();
 		seq.children = new GameObject[childNames.Length];
 		for (int i = 0; i < childNames.Length; i++) {
 			seq.children[i] = Obj(childNames[i], go.transform);
@@ -76,5 +79,55 @@ public static partial class Scenes {
 		}
 		go.SetActive(active);
 		return seq;
+	}
+
+	/// <summary>A new object with an ObjectSequence over new children named childNames, each with a SpriteRenderer.</summary>
+	static ObjectSequence SpriteSeq(string name, Transform parent, params string[] childNames) => AddSprites(Obj(name, parent), childNames);
+
+	/// <summary>AddSeq with a SpriteRenderer on every child.</summary>
+	static ObjectSequence AddSprites(GameObject go, params string[] childNames) {
+		ObjectSequence seq = AddSeq(go, childNames);
+		foreach (GameObject child in seq.children)
+			AddSprite(child);
+		return seq;
+	}
+
+	/// <summary>A holder of prefabs that the code instantiates without activating: it stays inactive, they are active.</summary>
+	static Transform Prefabs() => Prefab("Prefabs").transform;
+
+	/// <summary>An effect prefab: a ParticleSystemCleaner over a one-second ParticleSystem.</summary>
+	static ParticleSystemCleaner Effect(string name, Transform prefabs) {
+		GameObject go = Obj(name, prefabs);
+		Add<ParticleSystem>(go);
+		return Add<ParticleSystemCleaner>(go);
+	}
+
+	/// <summary>A LifeHUD "Lives" at (x, y) with three lives life1..life3, step apart.</summary>
+	static LifeHUD Lives(float x, float y, float step, Transform parent = null) {
+		LifeHUD hud = Add<LifeHUD>(Obj("Lives", parent, x, y));
+		hud.lifes = new GameObject[3];
+		for (int i = 0; i < 3; i++)
+			hud.lifes[i] = Obj("life" + (i + 1), hud.transform, i * step);
+		return hud;
+	}
+
+	static readonly string[] Digits = { "0", "1", "2", "3", "4", "5", "6", "7", "8", "9" };
+
+	/// <summary>An ObjectSequenceNumberDisplay with one digit sequence per name in digitNames, 0.5 apart.</summary>
+	static ObjectSequenceNumberDisplay Number(string name, Transform parent, float x, float y, params string[] digitNames) {
+		ObjectSequenceNumberDisplay display = Add<ObjectSequenceNumberDisplay>(Obj(name, parent, x, y));
+		display.numbers = new ObjectSequence[digitNames.Length];
+		for (int i = 0; i < digitNames.Length; i++)
+			display.numbers[i] = AddSeq(Obj(digitNames[i], display.transform, 0.5f * i), Digits);
+		return display;
+	}
+
+	/// <summary>An object with a box collider of its size.</summary>
+	static GameObject Solid(string name, Transform parent, float x, float y, float w, float h, string tag = null, bool trigger = false) {
+		GameObject go = Obj(name, parent, x, y);
+		Box(go, w, h).isTrigger = trigger;
+		if (tag != null)
+			go.tag = tag;
+		return go;
 	}
 }

@@ -13,11 +13,7 @@ public static partial class Scenes {
 		return scaling;
 	}
 
-	static void StandPickup(string name, string tag, Transform parent, float x) {
-		GameObject go = Obj(name, parent, x, -2);
-		go.tag = tag;
-		Box(go, 0.5f, 0.5f).isTrigger = true;
-	}
+	static void StandPickup(string name, string tag, Transform parent, float x) => Solid(name, parent, x, -2, 0.5f, 0.5f, tag, true);
 
 	/// <summary>
 	/// Patrocle flies along y = -2 between x = -8 and 8 (arrow keys; Space throws). Left of him two lasers with a magnet
@@ -55,12 +51,6 @@ public static partial class Scenes {
 		m.energyIncreaseIndex = 50;
 	}
 
-	static ParticleSystemCleaner StandEffect(string name, Transform prefabs) {
-		GameObject go = Obj(name, prefabs);
-		Add<ParticleSystem>(go);
-		return Add<ParticleSystemCleaner>(go);
-	}
-
 	/// <summary>
 	/// A level along y = -1: the tailor (arrow keys walk and turn, Space swats) starts at x 0; a fly between x 3 and 6,
 	/// bees at 10 and 13, a piranha leaping out of the water at 17, three breads and the castle door (closed) at 22. The camera
@@ -68,8 +58,8 @@ public static partial class Scenes {
 	/// </summary>
 	public static void TailorBodyController() {
 		GameObject camera = MainCamera();
-		Transform prefabs = Prefab("Prefabs").transform;
-		ParticleSystemCleaner poof = StandEffect("Poof", prefabs);
+		Transform prefabs = Prefabs();
+		ParticleSystemCleaner poof = Effect("Poof", prefabs);
 		GameObject tailorObject = Obj("Tailor", null, 0, -1);
 		tailorObject.tag = "Player";
 		Box(tailorObject, 1, 2);
@@ -101,7 +91,7 @@ public static partial class Scenes {
 		Add<Rigidbody2D>(piranha).bodyType = RigidbodyType2D.Kinematic;
 		PiranhaController fish = Add<PiranhaController>(piranha);
 		fish.moveTime = 1;
-		fish.WatherFX = StandEffect("Splash", prefabs);
+		fish.WatherFX = Effect("Splash", prefabs);
 
 		LevelElementsManager manager = Add<LevelElementsManager>(level.gameObject);
 		manager.Breads = new GameObject[3];

@@ -11,19 +11,6 @@ public static partial class Scenes {
 		return hud;
 	}
 
-	/// <summary>An ObjectSequence over childNames whose children (and, with sprite, itself) carry SpriteRenderers.</summary>
-	static ObjectSequence SpriteSeq(string name, Transform parent, bool sprite, params string[] childNames) {
-		ObjectSequence seq = Seq(name, parent, childNames);
-		if (sprite)
-			AddSprite(seq.gameObject);
-		foreach (GameObject child in seq.children)
-			AddSprite(child);
-		return seq;
-	}
-
-	/// <summary>A holder of prefabs that the code instantiates without activating: it stays inactive, they are active.</summary>
-	static Transform WordPrefabs() => Prefab("Prefabs").transform;
-
 	static Transform[] Points(string name, Transform parent, params Vector2[] at) {
 		Transform[] points = new Transform[at.Length];
 		for (int i = 0; i < at.Length; i++)
@@ -36,17 +23,18 @@ public static partial class Scenes {
 		MainCamera();
 		string[] words = { "sun", "moon", "star", "tree", "fish" };
 		BeansExpressionGameManager manager = Add<BeansExpressionGameManager>(Obj("Beans Expression"));
-		manager.boneWords = SpriteSeq("Bone", null, true, words);
+		manager.boneWords = SpriteSeq("Bone", null, words);
+		AddSprite(manager.boneWords.gameObject);
 		manager.boneWords.transform.position = new Vector3(0, 3);
 		manager.beansWords = new ObjectSequence[3];
 		for (int i = 0; i < 3; i++) {
 			GameObject spoon = Obj("Spoon " + (i + 1), null, -4 + 4 * i, -2);
 			AddSprite(spoon);
-			manager.beansWords[i] = SpriteSeq("Spoon Word " + (i + 1), spoon.transform, false, words);
+			manager.beansWords[i] = SpriteSeq("Spoon Word " + (i + 1), spoon.transform, words);
 			Add<PolygonCollider2D>(manager.beansWords[i].gameObject);
 		}
 		manager.patrocle = Add<Animator>(Obj("Patrocle", null, 0, 0));
-		manager.starFX = Add<ParticleSystem>(Obj("Stars", WordPrefabs()));
+		manager.starFX = Add<ParticleSystem>(Obj("Stars", Prefabs()));
 		manager.lifeHUD = WordLives();
 		manager.goodFX = Clip("Good");
 		manager.badFX = Clip("Bad");
@@ -78,7 +66,8 @@ public static partial class Scenes {
 		Vector2[] signAt = { new Vector2(6.4f, 3.6f), new Vector2(6.8f, 1.45f), new Vector2(7.3f, -1.17f), new Vector2(7.4f, -4.09f) };
 		manager.littleSigns = new ObjectSequence[4];
 		for (int i = 0; i < 4; i++) {
-			ObjectSequence sign = SpriteSeq("Little Sign " + (i + 1), null, true, letters);
+			ObjectSequence sign = SpriteSeq("Little Sign " + (i + 1), null, letters);
+			AddSprite(sign.gameObject);
 			sign.transform.position = signAt[i];
 			sign.setCurrentChildIndex(i);
 			Box(sign.gameObject, 1.2f, 1);
@@ -114,9 +103,9 @@ public static partial class Scenes {
 				AddSeq(word, "Hole", "Sad").children[0].transform.localPosition = new Vector3(1, 0);
 			}
 		}
-		Transform cheese = Obj("Cheese", WordPrefabs()).transform;
+		Transform cheese = Obj("Cheese", Prefabs()).transform;
 		Box(cheese.gameObject, 1.5f, 1);
-		SpriteSeq("Letter", cheese, false, letters);
+		SpriteSeq("Letter", cheese, letters);
 		AddSprite(Obj("Crumb", cheese));
 		manager.cheesePrefab = cheese;
 		manager.cheesePositions = Points("Cheese Place", Obj("Cheese Places").transform, new Vector2(-3, -3), new Vector2(0, -3), new Vector2(3, -3));
@@ -134,11 +123,11 @@ public static partial class Scenes {
 	public static void PatrocleContestGameManager() {
 		MainCamera();
 		PatrocleContestGameManager manager = Add<PatrocleContestGameManager>(Obj("Patrocle Contest"));
-		GameObject log = Obj("Log", WordPrefabs());
+		GameObject log = Obj("Log", Prefabs());
 		Box(log, 3, 1);
 		AddSprite(log).color = new Color(1, 1, 1, 0);
 		Add<Animator>(log).enabled = false;
-		SpriteSeq("Word", log.transform, false, "house", "hause", "friend", "frend", "school", "skool", "water", "woter");
+		SpriteSeq("Word", log.transform, "house", "hause", "friend", "frend", "school", "skool", "water", "woter");
 		manager.woodPrefab = log.GetComponent<Animator>();
 		manager.woodPositions = Points("Log Place", Obj("Log Places").transform, new Vector2(2, 1.5f), new Vector2(2, -2));
 		Transform ladder = Obj("Ladder", null, -6, -3).transform;
@@ -163,13 +152,12 @@ public static partial class Scenes {
 		MainCamera();
 		string[][] spellings = { new[] { "because", "becuz", "becose" }, new[] { "friend", "frend", "freind" }, new[] { "people", "peeple", "pepole" } };
 		PergamentGameManager manager = Add<PergamentGameManager>(Obj("Pergament"));
-		PergamentPrefabScript parchment = Add<PergamentPrefabScript>(Obj("Parchment", WordPrefabs()));
+		PergamentPrefabScript parchment = Add<PergamentPrefabScript>(Obj("Parchment", Prefabs()));
 		AddSprite(parchment.gameObject);
 		parchment.wordGroup = Seq("Word", parchment.transform, "Word 1", "Word 2", "Word 3");
 		Box(parchment.wordGroup.gameObject, 3, 1.5f);
 		for (int w = 0; w < 3; w++)
-			foreach (GameObject spelling in AddSeq(parchment.wordGroup.children[w], spellings[w]).children)
-				AddSprite(spelling);
+			AddSprites(parchment.wordGroup.children[w], spellings[w]);
 		AddSprite((parchment.pergamentRightMargin = Obj("Right Margin", parchment.transform, 0.5f, 0).transform).gameObject);
 		AddSprite((parchment.pergamentLeftMargin = Obj("Left Margin", parchment.transform, -0.5f, 0).transform).gameObject);
 		manager.pergamentPrefab = parchment;
@@ -193,14 +181,13 @@ public static partial class Scenes {
 		MainCamera();
 		string[][] answers = { new[] { "drinks", "sings", "laps", "reads" }, new[] { "fly", "swim", "soar", "dig" }, new[] { "barks", "moos", "growls", "quacks" } };
 		TabletSentenceGameManager manager = Add<TabletSentenceGameManager>(Obj("Tablet Sentence"));
-		manager.sentences = SpriteSeq("Sentences", null, false, "The cat ___ milk.", "Birds ___ in the sky.", "The dog ___ at the cat.");
+		manager.sentences = SpriteSeq("Sentences", null, "The cat ___ milk.", "Birds ___ in the sky.", "The dog ___ at the cat.");
 		manager.sentences.transform.position = new Vector3(0, 8);
-		ObjectSequence paper = AddSeq(Obj("Paper", WordPrefabs()), "Answers 1", "Answers 2", "Answers 3");
+		ObjectSequence paper = AddSeq(Obj("Paper", Prefabs()), "Answers 1", "Answers 2", "Answers 3");
 		Box(paper.gameObject, 3, 1.2f);
 		AddSprite(paper.gameObject);
 		for (int s = 0; s < 3; s++)
-			foreach (GameObject answer in AddSeq(paper.children[s], answers[s]).children)
-				AddSprite(answer);
+			AddSprites(paper.children[s], answers[s]);
 		manager.paperPrefab = paper;
 		manager.paperSpawnPositions = Points("Paper Spawn", Obj("Paper Spawns").transform, new Vector2(12, 0.5f), new Vector2(12, -1.5f), new Vector2(12, -3.5f));
 		manager.mouth = Seq("Mouth", null, "Neutral", "Happy", "Sad");
@@ -226,13 +213,12 @@ public static partial class Scenes {
 		SunflowerManager manager = Add<SunflowerManager>(Obj("Sunflowers"));
 		manager.silabe = Seq("Syllable", null, syllables);
 		manager.silabe.transform.position = new Vector3(0, 4);
-		Transform flower = Obj("Sunflower", WordPrefabs()).transform;
+		Transform flower = Obj("Sunflower", Prefabs()).transform;
 		AddSprite(flower.gameObject);
 		ObjectSequence head = Seq("Head", flower, syllables);
 		Box(head.gameObject, 1.8f, 1.8f);
 		for (int s = 0; s < 3; s++)
-			foreach (GameObject word in AddSeq(head.children[s], words[s]).children)
-				AddSprite(word);
+			AddSprites(head.children[s], words[s]);
 		manager.sunflowerPrefab = flower;
 		manager.sunflowerPositions = Points("Sunflower Place", Obj("Sunflower Places").transform, new Vector2(-6, -13), new Vector2(-2, -13), new Vector2(2, -13), new Vector2(6, -13));
 		manager.lizuca = Seq("Lizuca", null, "Idle", "Happy", "Sad");
@@ -257,8 +243,7 @@ public static partial class Scenes {
 		manager.lockHole = Obj("Hole", manager.lacat, 0, -1).transform;
 		manager.lockGroupWord = Seq("Words", manager.lacat, "B Words", "D Words", "P Words", "Q Words");
 		for (int g = 0; g < 4; g++)
-			foreach (GameObject word in AddSeq(manager.lockGroupWord.children[g], words[g]).children)
-				AddSprite(word);
+			AddSprites(manager.lockGroupWord.children[g], words[g]);
 		manager.keysPositions = Points("Key Place", Obj("Key Places").transform, new Vector2(-3, -3), new Vector2(3, -3));
 		manager.keys = new Transform[2];
 		manager.keysGroupWord = new ObjectSequence[2];
@@ -267,7 +252,7 @@ public static partial class Scenes {
 			AddSprite(key);
 			Box(key, 1, 2);
 			manager.keys[i] = key.transform;
-			manager.keysGroupWord[i] = SpriteSeq("Letter", key.transform, false, letters);
+			manager.keysGroupWord[i] = SpriteSeq("Letter", key.transform, letters);
 		}
 		manager.lifeHUD = WordLives();
 		manager.goodFX = Clip("Good");
