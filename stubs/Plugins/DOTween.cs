@@ -111,11 +111,6 @@ namespace DG.Tweening
 		internal Tweener() { }
 	}
 
-	public sealed class Sequence : Tween
-	{
-		internal Sequence() { }
-	}
-
 	public static class DOTween
 	{
 		public static Tweener To(DOGetter<float> getter, DOSetter<float> setter, float endValue, float duration)

@@ -66,12 +66,12 @@ namespace DG.Tweening
 			return Tween.Float(target, duration, () => target.localScale.x, x => { Vector3 v = target.localScale; v.x = x; target.localScale = v; }, endValue);
 		}
 
-		public static Sequence DOJump(this Transform target, Vector3 endValue, float jumpPower, int numJumps, float duration, bool snapping = false)
+		public static Tweener DOJump(this Transform target, Vector3 endValue, float jumpPower, int numJumps, float duration, bool snapping = false)
 		{
 			return Jump(target, duration, () => target.position, v => target.position = v, endValue, jumpPower, numJumps);
 		}
 
-		public static Sequence DOLocalJump(this Transform target, Vector3 endValue, float jumpPower, int numJumps, float duration)
+		public static Tweener DOLocalJump(this Transform target, Vector3 endValue, float jumpPower, int numJumps, float duration)
 		{
 			return Jump(target, duration, () => target.localPosition, v => target.localPosition = v, endValue, jumpPower, numJumps);
 		}
@@ -115,11 +115,11 @@ namespace DG.Tweening
 		}
 
 		// Straight from start to end, plus numJumps arcs of height jumpPower; lands exactly on the end.
-		static Sequence Jump(Transform target, float duration, Func<Vector3> get, Action<Vector3> set, Vector3 end, float jumpPower, int numJumps)
+		static Tweener Jump(Transform target, float duration, Func<Vector3> get, Action<Vector3> set, Vector3 end, float jumpPower, int numJumps)
 		{
 			int jumps = Math.Max(1, numJumps);
 			Vector3 from = Vector3.zero;
-			return Tween.Make(new Sequence(), target, duration, () => from = get(), p => {
+			return Tween.Make(new Tweener(), target, duration, () => from = get(), p => {
 				Vector3 v = from * (1 - p) + end * p;
 				float f = p * jumps % 1;
 				v.y += jumpPower * 4 * f * (1 - f);

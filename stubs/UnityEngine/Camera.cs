@@ -3,7 +3,6 @@ namespace UnityEngine
 {
 	public class Camera : Behaviour
 	{
-		public bool orthographic = true;
 		public float orthographicSize = 5;
 		public int pixelWidth = 1920;
 		public int pixelHeight = 1080;

@@ -55,7 +55,7 @@ namespace UnityEngine
 			get
 			{
 				Physics2D.Box b = WorldBox();
-				return new Bounds(new Vector3((b.xMin + b.xMax) / 2, (b.yMin + b.yMax) / 2, transform.position.z), new Vector3(b.xMax - b.xMin, b.yMax - b.yMin, 0));
+				return new Bounds(new Vector3((b.xMin + b.xMax) / 2, (b.yMin + b.yMax) / 2, transform.position.z));
 			}
 		}
 
@@ -104,17 +104,11 @@ namespace UnityEngine
 	public class Collision2D
 	{
 		public Collider2D collider { get; internal set; }
-		public Collider2D otherCollider { get; internal set; }
-		public GameObject gameObject { get { return collider.gameObject; } }
-		public Transform transform { get { return collider.transform; } }
 	}
 
 	public struct RaycastHit2D
 	{
 		public Collider2D collider { get; internal set; }
-		public Vector2 point { get; internal set; }
 		public Transform transform { get { return collider != null ? collider.transform : null; } }
-
-		public static implicit operator bool(RaycastHit2D hit) { return hit.collider != null; }
 	}
 }

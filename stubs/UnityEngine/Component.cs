@@ -11,8 +11,8 @@ namespace UnityEngine {
 		public string tag { get { return go.tag; } }
 
 		public T GetComponent<T>() { return go.GetComponent<T>(); }
-		public T GetComponentInChildren<T>(bool includeInactive = false) { return go.GetComponentInChildren<T>(includeInactive); }
-		public T[] GetComponentsInChildren<T>(bool includeInactive = false) { return go.GetComponentsInChildren<T>(includeInactive); }
+		public T GetComponentInChildren<T>() { return go.GetComponentInChildren<T>(); }
+		public T[] GetComponentsInChildren<T>() { return go.GetComponentsInChildren<T>(); }
 	}
 
 	public class Behaviour : Component {

@@ -3,14 +3,12 @@ using System.Collections;
 using System.Collections.Generic;
 
 namespace UnityEngine {
-	public class YieldInstruction { }
-
-	public sealed class WaitForSeconds : YieldInstruction {
+	public sealed class WaitForSeconds {
 		internal readonly float seconds;
 		public WaitForSeconds(float seconds) { this.seconds = seconds; }
 	}
 
-	public sealed class Coroutine : YieldInstruction {
+	public sealed class Coroutine {
 		internal MonoBehaviour owner;
 		internal IEnumerator routine;
 		internal string methodName;

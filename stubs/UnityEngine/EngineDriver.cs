@@ -12,7 +12,7 @@ namespace UnityEngine {
 			Engine.RunStarts();
 			Engine.Broadcast("FixedUpdate");
 			try {
-				Physics2D.Step(Time.fixedDeltaTime);
+				Physics2D.Step(Time.Frame);
 			} catch (Exception e) {
 				Debug.Write(Debug.Describe(e));
 			}

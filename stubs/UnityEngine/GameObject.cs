@@ -50,23 +50,23 @@ namespace UnityEngine {
 			return list.ToArray();
 		}
 
-		public T GetComponentInChildren<T>(bool includeInactive = false) {
-			T[] all = GetComponentsInChildren<T>(includeInactive);
+		public T GetComponentInChildren<T>() {
+			T[] all = GetComponentsInChildren<T>();
 			return all.Length > 0 ? all[0] : default(T);
 		}
 
-		public T[] GetComponentsInChildren<T>(bool includeInactive = false) {
+		public T[] GetComponentsInChildren<T>() {
 			List<T> list = new List<T>();
-			Collect(m_transform, includeInactive, list);
+			Collect(m_transform, list);
 			return list.ToArray();
 		}
 
-		static void Collect<T>(Transform t, bool includeInactive, List<T> list) {
+		static void Collect<T>(Transform t, List<T> list) {
 			GameObject g = t.go;
-			if (!includeInactive && !g.activeInHierarchy) return;
+			if (!g.activeInHierarchy) return;
 			foreach (Component c in g.comps)
 				if (c is T) list.Add((T)(object)c);
-			foreach (Transform k in t.kids) Collect(k, includeInactive, list);
+			foreach (Transform k in t.kids) Collect(k, list);
 		}
 
 		public void SendMessage(string methodName, object value) {

@@ -12,9 +12,6 @@ namespace UnityEngine {
 
 		public static float Distance(Vector2 a, Vector2 b) { float dx = a.x - b.x, dy = a.y - b.y; return (float)Math.Sqrt(dx * dx + dy * dy); }
 
-		public static Vector2 operator +(Vector2 a, Vector2 b) { return new Vector2(a.x + b.x, a.y + b.y); }
-		public static Vector2 operator -(Vector2 a, Vector2 b) { return new Vector2(a.x - b.x, a.y - b.y); }
-		public static Vector2 operator *(Vector2 a, float d) { return new Vector2(a.x * d, a.y * d); }
 		public static implicit operator Vector2(Vector3 v) { return new Vector2(v.x, v.y); }
 		public static implicit operator Vector3(Vector2 v) { return new Vector3(v.x, v.y, 0); }
 
@@ -72,7 +69,6 @@ namespace UnityEngine {
 		public static Quaternion Euler(float x, float y, float z) {
 			return AngleAxis(y, Vector3.up) * AngleAxis(x, Vector3.right) * AngleAxis(z, Vector3.forward);
 		}
-		public static Quaternion Euler(Vector3 e) { return Euler(e.x, e.y, e.z); }
 
 		public Vector3 eulerAngles {
 			get {
@@ -92,7 +88,6 @@ namespace UnityEngine {
 				}
 				return new Vector3(Deg(ex), Deg(ey), Deg(ez));
 			}
-			set { this = Euler(value); }
 		}
 
 		static float Deg(double rad) {
@@ -177,16 +172,8 @@ namespace UnityEngine {
 	}
 
 	public struct Bounds {
-		Vector3 m_center, m_extents;
+		public Bounds(Vector3 center) { this.center = center; }
 
-		public Bounds(Vector3 center, Vector3 size) { m_center = center; m_extents = size * 0.5f; }
-
-		public Vector3 center { get { return m_center; } set { m_center = value; } }
-		public Vector3 size { get { return m_extents * 2; } set { m_extents = value * 0.5f; } }
-		public Vector3 extents { get { return m_extents; } set { m_extents = value; } }
-		public Vector3 min { get { return m_center - m_extents; } }
-		public Vector3 max { get { return m_center + m_extents; } }
-
-		public override string ToString() { return "Center: " + m_center + ", Extents: " + m_extents; }
+		public Vector3 center { get; }
 	}
 }

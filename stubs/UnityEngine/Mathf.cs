@@ -6,7 +6,6 @@ namespace UnityEngine {
 		public const float Rad2Deg = (float)(180 / Math.PI);
 
 		public static float Clamp(float v, float min, float max) { return v < min ? min : v > max ? max : v; }
-		public static float Clamp01(float v) { return Clamp(v, 0, 1); }
 		public static float Abs(float v) { return Math.Abs(v); }
 		public static float Min(float a, float b) { return a < b ? a : b; }
 		public static float Max(float a, float b) { return a > b ? a : b; }

@@ -11,13 +11,12 @@ namespace UnityEngine
 		struct Pair { public Collider2D a, b; public bool trigger; }
 
 		const float Skin = 1e-4f, Touch = 0.01f;
-		public static Vector2 gravity = new Vector2(0, -9.81f);
+		static readonly Vector2 gravity = new Vector2(0, -9.81f);
 		static List<Pair> pairs = new List<Pair>();
 
 		internal static void Reset()
 		{
 			pairs.Clear();
-			gravity = new Vector2(0, -9.81f);
 		}
 
 		// A live collider with its body and world AABB; the box of a collider with a body is refreshed after moves.
@@ -169,7 +168,7 @@ namespace UnityEngine
 		static void Send(Collider2D self, Collider2D other, bool trigger, string phase)
 		{
 			if (self == null || self.gameObject == null || !self.gameObject.activeInHierarchy) return;
-			object arg = trigger ? (object)other : new Collision2D { collider = other, otherCollider = self };
+			object arg = trigger ? (object)other : new Collision2D { collider = other };
 			string name = (trigger ? "OnTrigger" : "OnCollision") + phase + "2D";
 			self.gameObject.SendMessage(name, arg);
 			Rigidbody2D rb = self.attachedRigidbody;
@@ -193,11 +192,6 @@ namespace UnityEngine
 			return best;
 		}
 
-		public static Collider2D OverlapPoint(Vector2 point)
-		{
-			return Front(Hits(point, 0));
-		}
-
 		public static Collider2D[] OverlapPointAll(Vector2 point)
 		{
 			return Hits(point, 0).ToArray();
@@ -212,8 +206,8 @@ namespace UnityEngine
 		{
 			if (direction.x == 0 && direction.y == 0)
 			{
-				Collider2D c = OverlapPoint(origin);
-				return new RaycastHit2D { collider = c, point = c != null ? origin : new Vector2(0, 0) };
+				Collider2D c = Front(Hits(origin, 0));
+				return new RaycastHit2D { collider = c };
 			}
 			float len = (float)Math.Sqrt(direction.x * direction.x + direction.y * direction.y), ux = direction.x / len, uy = direction.y / len;
 			Collider2D hit = null;
@@ -225,7 +219,7 @@ namespace UnityEngine
 				if (!Slab(origin.x, ux, b.xMin, b.xMax, ref t0, ref t1) || !Slab(origin.y, uy, b.yMin, b.yMax, ref t0, ref t1) || t0 >= dist) continue;
 				hit = c; dist = t0;
 			}
-			return new RaycastHit2D { collider = hit, point = hit != null ? new Vector2(origin.x + ux * dist, origin.y + uy * dist) : new Vector2(0, 0) };
+			return new RaycastHit2D { collider = hit };
 		}
 
 		static bool Slab(float o, float d, float min, float max, ref float t0, ref float t1)

@@ -1,25 +1,20 @@
 // Stand-in for the Unity engine: renderers and sprites (state only, nothing is drawn).
 namespace UnityEngine
 {
-	public class Renderer : Component
-	{
-		public bool enabled = true;
-		public int sortingOrder;
-		public string sortingLayerName = "Default";
-	}
-
 	public class Sprite : Object
 	{
 	}
 
-	public class SpriteRenderer : Renderer
+	public class SpriteRenderer : Component
 	{
+		public int sortingOrder;
+		public string sortingLayerName = "Default";
 		public Color color = Color.white;
 		public Vector2 size = new Vector2(1, 1);
 		public Sprite sprite;
 	}
 
-	public class LineRenderer : Renderer
+	public class LineRenderer : Component
 	{
 		public Color startColor = Color.white;
 		public Color endColor = Color.white;

@@ -7,7 +7,6 @@ namespace UnityEngine {
 
 		public static float time { get { return (float)now; } }
 		public static float deltaTime { get { return Frame; } }
-		public static float fixedDeltaTime { get { return Frame; } }
 
 		internal static void Advance() { frames++; now = frames * (double)Frame; }
 		internal static void Reset() { now = 0; frames = 0; }

@@ -2,7 +2,7 @@
 using System.Collections.Generic;
 
 namespace UnityEngine {
-	public enum Space { World, Self }
+	public enum Space { Self }
 
 	public class Transform : Component {
 		internal Transform m_parent;
@@ -27,7 +27,7 @@ namespace UnityEngine {
 			set { lr = (object)m_parent == null ? value : Quaternion.Inverse(m_parent.rotation) * value; }
 		}
 
-		public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
+		public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value.x, value.y, value.z); } }
 		public Vector3 lossyScale { get { return (object)m_parent == null ? ls : Vector3.Scale(m_parent.lossyScale, ls); } }
 
 		public Vector3 TransformPoint(Vector3 p) {
@@ -76,7 +76,7 @@ namespace UnityEngine {
 		}
 
 		public void Rotate(Vector3 axis, float angle, Space relativeTo) {
-			lr = lr * Quaternion.AngleAxis(angle, relativeTo == Space.Self ? axis : Quaternion.Inverse(rotation) * axis);
+			lr = lr * Quaternion.AngleAxis(angle, axis);
 		}
 	}
 }

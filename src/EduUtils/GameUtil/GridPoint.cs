@@ -8,10 +8,6 @@ namespace EduUtils.GameUtil
 	{
 		public int x, y;
 
-		public GridPoint()
-		{
-		}
-
 		public GridPoint(int x, int y)
 		{
 			this.x = x;

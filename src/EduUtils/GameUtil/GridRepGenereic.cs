@@ -61,7 +61,6 @@ namespace EduUtils.GameUtil
 		public GridPoint getPositionToRight(GridPoint p) { return new GridPoint(p.x, p.y + 1); }
 		public GridPoint getPositionAbove(TCell cell) { return getPositionAbove(getPositionOfDirectChild(cell)); }
 		public GridPoint getPositionBelow(TCell cell) { return getPositionBelow(getPositionOfDirectChild(cell)); }
-		public GridPoint getPositionToLeft(TCell cell) { return getPositionToLeft(getPositionOfDirectChild(cell)); }
 		public GridPoint getPositionToRight(TCell cell) { return getPositionToRight(getPositionOfDirectChild(cell)); }
 
 		// The in-board neighbours: 4, or 8 with the diagonals.
