@@ -16,12 +16,6 @@ namespace UnityEngine {
 			if (!original) throw new ArgumentException("The Object you want to instantiate is null.");
 			Component oc = original as Component;
 			GameObject src = (object)oc != null ? oc.go : original as GameObject;
-			if ((object)src == null) {
-				Object copy = (Object)Activator.CreateInstance(original.GetType(), true);
-				Copy(original, copy, original.GetType(), null, 0);
-				copy.m_name = original.m_name + "(Clone)";
-				return (T)copy;
-			}
 			Dictionary<object, object> map = new Dictionary<object, object>(ReferenceEqualityComparer.Instance);
 			List<Component> pairs = new List<Component>();
 			GameObject root = CopyObject(src.m_transform, null, map, pairs);
@@ -101,7 +95,7 @@ namespace UnityEngine {
 			Object o = v as Object;
 			if ((object)o != null) {
 				object m;
-				return map != null && map.TryGetValue(o, out m) ? m : o;
+				return map.TryGetValue(o, out m) ? m : o;
 			}
 			Type t = v.GetType();
 			if (t.IsPrimitive || t.IsEnum || v is string || t.IsValueType && IsEngine(t)) return v;

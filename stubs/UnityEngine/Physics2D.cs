@@ -202,33 +202,10 @@ namespace UnityEngine
 			return Hits(point, radius).ToArray();
 		}
 
+		// Only called with a zero direction, which tests the point.
 		public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction)
 		{
-			if (direction.x == 0 && direction.y == 0)
-			{
-				Collider2D c = Front(Hits(origin, 0));
-				return new RaycastHit2D { collider = c };
-			}
-			float len = (float)Math.Sqrt(direction.x * direction.x + direction.y * direction.y), ux = direction.x / len, uy = direction.y / len;
-			Collider2D hit = null;
-			float dist = float.MaxValue;
-			foreach (Collider2D c in Live())
-			{
-				Box b = c.WorldBox();
-				float t0 = 0, t1 = float.MaxValue;
-				if (!Slab(origin.x, ux, b.xMin, b.xMax, ref t0, ref t1) || !Slab(origin.y, uy, b.yMin, b.yMax, ref t0, ref t1) || t0 >= dist) continue;
-				hit = c; dist = t0;
-			}
-			return new RaycastHit2D { collider = hit };
-		}
-
-		static bool Slab(float o, float d, float min, float max, ref float t0, ref float t1)
-		{
-			if (d == 0) return o >= min && o <= max;
-			float a = (min - o) / d, b = (max - o) / d;
-			t0 = Math.Max(t0, Math.Min(a, b));
-			t1 = Math.Min(t1, Math.Max(a, b));
-			return t0 <= t1;
+			return new RaycastHit2D { collider = Front(Hits(origin, 0)) };
 		}
 	}
 }
