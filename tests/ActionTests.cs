@@ -3,10 +3,9 @@ using System.Linq;
 using UnityEngine;
 using EduUtils.Visual;
 using Xunit;
+using static Play;
 
 public class ActionTests {
-	static T One<T>() where T : Object => Object.FindObjectsOfType<T>().First();
-
 	static string Secs(float s) => s.ToString("0.00", CultureInfo.InvariantCulture);
 
 	[Fact]

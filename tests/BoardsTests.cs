@@ -5,15 +5,9 @@ using EduUtils.GameUtil;
 using EduUtils.Visual;
 using UnityEngine;
 using Xunit;
+using static Play;
 
 public class BoardsTests {
-	static void Run(params string[] commands) {
-		foreach (string command in commands)
-			PlayerSession.Execute(command);
-	}
-
-	static T Get<T>(string name) where T : Component => PlayerSession.Find(name).GetComponent<T>();
-
 	[Fact]
 	public void PacmanEatsTheTargetWordsAndPaysALifeForAWrongLetter() {
 		PlayerSession.Start("PacmanWordGameManager");

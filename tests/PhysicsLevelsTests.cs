@@ -4,19 +4,13 @@ using DG.Tweening;
 using EduUtils.Visual;
 using UnityEngine;
 using Xunit;
+using static Play;
 
 public class PhysicsLevelsTests {
-	static void Run(params string[] commands) {
-		foreach (string c in commands)
-			PlayerSession.Execute(c);
-	}
-
 	static void WaitFor(Func condition) {
 		for (int i = 0; i < 1000 && !condition(); i++)
 			PlayerSession.Execute("wait 0.02");
 	}
-
-	static T One<T>() where T : Object => Object.FindObjectsOfType<T>()[0];
 
 	static bool Faulted => PlayerSession.Lines.Any(l => l.Contains("Exception"));
 

@@ -2,15 +2,9 @@ using System.Linq;
 using EduUtils.Visual;
 using UnityEngine;
 using Xunit;
+using static Play;
 
 public class PuzzlesTests {
-	static void Run(params string[] commands) {
-		foreach (string c in commands)
-			PlayerSession.Execute(c);
-	}
-
-	static T Get<T>(string name) => PlayerSession.Find(name).GetComponent<T>();
-
 	[Fact]
 	public void CoinDraggerBlocksStopAtBlocksAndWallsAndBothLevelsWin() {
 		PlayerSession.Start("CoinDragerGame");

@@ -1,26 +1,20 @@
 using EduUtils.Visual;
 using UnityEngine;
 using Xunit;
+using static Play;
 
 public class StandaloneTests {
-	static T The<T>() where T : Object => Object.FindObjectsOfType<T>()[0];
-
-	static void Do(params string[] commands) {
-		foreach (string command in commands)
-			PlayerSession.Execute(command);
-	}
-
 	[Fact]
 	public void ThrowsSpendEnergyUntilAPickupAndMagnetsFillAndSpendSlots() {
 		PlayerSession.Start("EnergyElementsManager");
-		EnergyElementsManager m = The<EnergyElementsManager>();
-		Do("key Space", "key Space", "key Space");
+		EnergyElementsManager m = One<EnergyElementsManager>();
+		Run("key Space", "key Space", "key Space");
 		Assert.Equal(0, m.EnergyBar.precentage);
 		Assert.True(m.Patrocle.stopFire);
-		Do("hold RightArrow 1.4", "wait 0.6");
+		Run("hold RightArrow 1.4", "wait 0.6");
 		Assert.Equal(50, m.EnergyBar.precentage);
 		Assert.Equal(new[] { true, true, false }, System.Array.ConvertAll(m.Magnets, s => s.gameObject.activeSelf));
-		Do("click Magnet Slot 1", "key Space");
+		Run("click Magnet Slot 1", "key Space");
 		Assert.Equal(new[] { true, false, false }, System.Array.ConvertAll(m.Magnets, s => s.gameObject.activeSelf));
 		Assert.Equal(25, m.EnergyBar.precentage);
 	}
@@ -28,14 +22,14 @@ public class StandaloneTests {
 	[Fact]
 	public void LasersCostLifeOncePerImmunityAndNoLifeStopsPatrocleAndTweens() {
 		PlayerSession.Start("EnergyElementsManager");
-		EnergyElementsManager m = The<EnergyElementsManager>();
-		Do("hold LeftArrow 0.5");
+		EnergyElementsManager m = One<EnergyElementsManager>();
+		Run("hold LeftArrow 0.5");
 		Assert.True(m.Patrocle.isImune);
-		Do("hold RightArrow 0.3", "hold LeftArrow 0.3");
+		Run("hold RightArrow 0.3", "hold LeftArrow 0.3");
 		Assert.Equal(50, m.LifeBar.precentage);
-		Do("wait 1", "hold LeftArrow 1");
+		Run("wait 1", "hold LeftArrow 1");
 		float x = m.Patrocle.transform.position.x;
-		Do("wait 1", "hold LeftArrow 0.5", "key Space");
+		Run("wait 1", "hold LeftArrow 0.5", "key Space");
 		Assert.Equal(0, m.LifeBar.precentage);
 		Assert.Equal(x, m.Patrocle.transform.position.x);
 		Assert.Equal(50, m.EnergyBar.precentage);
@@ -51,19 +45,19 @@ public class StandaloneTests {
 	[Fact]
 	public void SwatsKillTheFacedFlyAndTheNearBeeAndThePiranhaSplashesOnlyFalling() {
 		PlayerSession.Start("TailorBodyController");
-		Do("wait 0.8");
+		Run("wait 0.8");
 		Assert.Null(PlayerSession.Find("Splash(Clone)"));
-		Do("wait 0.6");
+		Run("wait 0.6");
 		Assert.Equal(-2.65f, PlayerSession.Find("Splash(Clone)").transform.position.y, 3);
-		Do("hold RightArrow 0.5", "key LeftArrow");
+		Run("hold RightArrow 0.5", "key LeftArrow");
 		WaitForFlyNear();
-		Do("key Space", "wait 1");
+		Run("key Space", "wait 1");
 		Assert.NotNull(PlayerSession.Find("Fly"));
-		Do("key RightArrow");
+		Run("key RightArrow");
 		WaitForFlyNear();
-		Do("key Space", "wait 1");
+		Run("key Space", "wait 1");
 		Assert.Null(PlayerSession.Find("Fly"));
-		Do("hold RightArrow 1.4", "key Space", "wait 1", "key Space", "wait 1");
+		Run("hold RightArrow 1.4", "key Space", "wait 1", "key Space", "wait 1");
 		Assert.Null(PlayerSession.Find("Bee 1"));
 		Assert.NotNull(PlayerSession.Find("Bee 2"));
 	}
@@ -71,7 +65,7 @@ public class StandaloneTests {
 	[Fact]
 	public void TheLevelCountsItsBreadsSetsTheCameraLimitAndOpensTheDoor() {
 		PlayerSession.Start("TailorBodyController");
-		LevelElementsManager level = The<LevelElementsManager>();
+		LevelElementsManager level = One<LevelElementsManager>();
 		level.GetIndex();
 		Assert.Equal(3, level.breadsCount);
 		Assert.Equal(20, level.cam.maxX);
@@ -79,7 +73,7 @@ public class StandaloneTests {
 		Assert.Equal(0u, level.CastleDoor.CurrentChildIndex);
 		level.OpenDoor(false);
 		Assert.Equal("Closed Door", level.CastleDoor.CurrentChild.name);
-		Do("hold RightArrow 1");
+		Run("hold RightArrow 1");
 		Assert.Equal(5, Camera.main.transform.position.x, 1);
 	}
 }

@@ -4,10 +4,9 @@ using System.Linq;
 using EduUtils.Visual;
 using UnityEngine;
 using Xunit;
+using static Play;
 
 public class WordChoiceTests {
-	static T Game<T>() where T : UnityEngine.Object => UnityEngine.Object.FindObjectsOfType<T>()[0];
-
 	static IEnumerable<ObjectSequence> Seqs(string name) => UnityEngine.Object.FindObjectsOfType<ObjectSequence>().Where(s => s.name == name);
 
 	static string Word(ObjectSequence seq) => seq.CurrentChild.name;
@@ -21,7 +20,7 @@ public class WordChoiceTests {
 	/// </summary>
 	static void WinAfterOneWrongPick(string game, string firstWait, string roundWait, Func<(string[] right, string wrong)> pick) {
 		PlayerSession.Start(game);
-		LifeHUD hud = Game<LifeHUD>();
+		LifeHUD hud = One<LifeHUD>();
 		for (int round = 0; PlayerSession.Result == null && round < 10; round++) {
 			var (right, wrong) = pick();
 			if (round == 0) {
@@ -40,20 +39,20 @@ public class WordChoiceTests {
 
 	[Fact]
 	public void BeansSpoonOfTheBoneWordWinsAndNoSpoonRepeatsAWord() => WinAfterOneWrongPick("BeansExpressionGameManager", "0.5", "3.5", () => {
-		BeansExpressionGameManager g = Game<BeansExpressionGameManager>();
+		BeansExpressionGameManager g = One<BeansExpressionGameManager>();
 		Assert.Equal(3, g.beansWords.Select(s => s.CurrentChildIndex).Distinct().Count());
 		return Split(g.beansWords, s => s.CurrentChildIndex == g.boneWords.CurrentChildIndex, s => s.transform.parent.name);
 	});
 
 	[Fact]
 	public void BuratinoLittleSignOfTheBigSignWins() => WinAfterOneWrongPick("BuratinoSpellingGameManager", "0", "5", () => {
-		BuratinoSpellingGameManager g = Game<BuratinoSpellingGameManager>();
+		BuratinoSpellingGameManager g = One<BuratinoSpellingGameManager>();
 		return Split(g.littleSigns, s => s.CurrentChildIndex == g.bigSign.CurrentChildIndex, s => s.name);
 	});
 
 	[Fact]
 	public void CheeseOfTheWordSetWins() => WinAfterOneWrongPick("CheeseWordGameManager", "0", "7", () =>
-		Split(Seqs("Letter"), s => s.CurrentChildIndex == Game<CheeseWordGameManager>().wordSets.CurrentChildIndex, Word));
+		Split(Seqs("Letter"), s => s.CurrentChildIndex == One<CheeseWordGameManager>().wordSets.CurrentChildIndex, Word));
 
 	[Fact]
 	public void PergamentCorrectSpellingWins() => WinAfterOneWrongPick("PergamentGameManager", "0.5", "3", () =>
@@ -66,12 +65,12 @@ public class WordChoiceTests {
 
 	[Fact]
 	public void SunflowersOfTheSyllableWin() => WinAfterOneWrongPick("SunflowerManager", "1.6", "5.6", () =>
-		Split(Seqs("Head"), s => s.CurrentChildIndex == Game<SunflowerManager>().silabe.CurrentChildIndex,
+		Split(Seqs("Head"), s => s.CurrentChildIndex == One<SunflowerManager>().silabe.CurrentChildIndex,
 			s => Word(s.GetCurrentSavedComponent<ObjectSequence>())));
 
 	[Fact]
 	public void LockKeyOfTheLockWordWins() => WinAfterOneWrongPick("LockGameManager", "0", "4.8", () => {
-		LockGameManager g = Game<LockGameManager>();
+		LockGameManager g = One<LockGameManager>();
 		return Split(g.keysGroupWord, s => s.CurrentChildIndex == g.lockGroupWord.CurrentChildIndex, s => s.transform.parent.name);
 	});
 
@@ -86,6 +85,6 @@ public class WordChoiceTests {
 			PlayerSession.Execute("wait 2");
 		}
 		Assert.Equal(right ? 1 : 0, PlayerSession.Result);
-		Assert.Equal(right ? 3 : 0, Game<PatrocleContestGameManager>().ladder);
+		Assert.Equal(right ? 3 : 0, One<PatrocleContestGameManager>().ladder);
 	}
 }
