@@ -40,7 +40,7 @@ public class PlayerBattleActionController : MonoBehaviour {
 
 	[ReadOnly]
 	public bool isPlayer = false;
-	bool started = false;
+	bool started = true;
 	public bool threw = false;
 
 	public bool death = false;

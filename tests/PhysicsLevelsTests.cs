@@ -85,6 +85,15 @@ public class PhysicsLevelsTests {
 	}
 
 	[Fact]
+	public void ClicksBeforeTheFirstArrowThrowNothingAndTheTurnThrowsOnce() {
+		PlayerSession.Start("CatDogBattle");
+		Run("click motan_choice", "wait 0.5", "click motan", "click motan", "wait 1.2");
+		Assert.DoesNotContain(PlayerSession.Lines, l => l.Contains("Player threw!"));
+		Run("click motan", "wait 0.2", "click motan", "wait 6");
+		Assert.Single(PlayerSession.Lines, l => l.Contains("Player threw!"));
+	}
+
+	[Fact]
 	public void TheRivalArrowKeepsOneTweenChainOverTurnsAndMissingLoses() {
 		PlayerSession.Start("CatDogBattle");
 		Run("click motan_choice", "wait 1");
