@@ -348,8 +348,9 @@ public class PatrocleBonneGridElement :MainGameScript
 			bonneFound =true;
 			TakeBonne();
 		}
-		// If the board has no legal move, input stays locked until ShuffleGrid finishes.
-		if(NoMoreMoves() && epochIndex>=2)
+		// Once the board is full and no bone was taken (the nested fill goes on refilling), a board
+		// with no legal move is shuffled once; input stays locked until ShuffleGrid finishes.
+		else if(!flag && canClick && NoMoreMoves() && epochIndex>=2)
 		{
 			Debug.Log("No more moves...mix grid!");
 			canClick =false;

@@ -34,12 +34,12 @@ public class BoardsTests {
 		Assert.Equal(1, PlayerSession.Result);
 	}
 
-	// Seed 21 runs out of moves while the first fill has still empty cells; the board is wider than tall.
+	// Seed 21 has no move after two of the first fill's columns: the half-filled board is not shuffled. The board is wider than tall.
 	[Fact]
 	public void BoneBoardFillsEveryColumnAndClearingTheBonesWayWins() {
 		PlayerSession.Start("PatrocleBonneGridElement", 21);
 		Run("wait 2");
-		Assert.Contains(PlayerSession.Lines, l => l.Contains("No more moves"));
+		Assert.DoesNotContain(PlayerSession.Lines, l => l.Contains("No more moves"));
 		CrushGrid grid = Get<CrushGrid>("Board");
 		Assert.All(grid, cell => Assert.Single(cell.GetComponentsInChildren<CrushCellElement>()));
 		for (int move = 0; move < 200 && PlayerSession.Result == null; move++) {
