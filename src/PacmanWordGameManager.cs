@@ -157,6 +157,8 @@ public class PacmanWordGameManager : MainGameScript
                 Debug.Log("Bad");
 				TakeLife ();
 				ball.setCurrentChildIndex (2);
+				// The hurt pose stays until the next move; loadLevel is already false here.
+				yield break;
             }
 		} else {
 			sManager.Play (clickFXClip);
