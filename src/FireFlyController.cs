@@ -62,9 +62,9 @@ public class FireFlyController : MonoBehaviour {
 			            {
 			                
 							thisScale = transform.localScale;
-							// Mirrors the sprite by setting x scale to plus or minus one, so the
-							// firefly faces back toward its start position.
-							thisScale.x = transform.localScale.x > 0 ? -1: 1;
+							// Mirrors the sprite by negating its x scale, so the firefly faces back
+							// toward its start position.
+							thisScale.x = -transform.localScale.x;
 							transform.localScale = thisScale;
 
 			            });

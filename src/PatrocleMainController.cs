@@ -146,9 +146,6 @@ public class PatrocleMainController : MonoBehaviour {
 
 		if (other.tag == "fireFly")
 		{
-			if(Hit != null)
-				Hit();
-			
 			isImune = true;
 
 			barTween.Kill(false);
@@ -182,6 +179,9 @@ public class PatrocleMainController : MonoBehaviour {
 				               PatrocleReset();
 							});
 
+			// Raised after the flee starts, so a last-life hit that kills all tweens stops it too.
+			if(Hit != null)
+				Hit();
 		}
 
 	}
@@ -213,7 +213,7 @@ public class PatrocleMainController : MonoBehaviour {
 
 
 
-	void FixedUpdate()
+	void Update()
 	{
 
 		// A click anywhere brings the pet out of hiding, not only a click on the bush.
@@ -245,7 +245,7 @@ public class PatrocleMainController : MonoBehaviour {
 
 		}
 
-		// Runs every step, turning toward the last click and choosing the walk or idle animation.
+		// Runs every frame, turning toward the last click and choosing the walk or idle animation.
 		DoSwitchDirection(clickPosition);
 	}
 

@@ -69,8 +69,6 @@ public class TimbermanGame : MainGameScript
 				Debug.Log ("END GAME BAD!");
 				die (0);				
 				this.enabled = false;
-			} else {
-				BadFXClip.Play ();
 			}
 		}
 	}

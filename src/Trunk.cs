@@ -17,7 +17,7 @@ public class Trunk : MonoBehaviour
 	{
 		if (isAnimate) {
 			currentTime += Time.deltaTime;
-			this.gameObject.transform.localPosition = new Vector3 (this.gameObject.transform.localPosition.x + velocity * currentTime, this.gameObject.transform.localPosition.y, this.gameObject.transform.localPosition.z);
+			this.gameObject.transform.localPosition = new Vector3 (this.gameObject.transform.localPosition.x + velocity * Time.deltaTime, this.gameObject.transform.localPosition.y, this.gameObject.transform.localPosition.z);
 			this.gameObject.transform.Rotate (Vector3.forward, 5, Space.Self);
 			if (currentTime >= totalTime) {
 				Destroy (this.gameObject);

@@ -70,6 +70,18 @@ public class ActionTests {
 	}
 
 	[Fact]
+	public void TheThirdFireflyHitLosesOnce() {
+		PlayerSession.Start("PatrocleMainScript");
+		for (int i = 0; i < 200 && PlayerSession.Result == null; i++) {
+			PlayerSession.Execute("click Slot 6");
+			PlayerSession.Execute("wait 0.5");
+		}
+		Assert.Equal(0, PlayerSession.Result);
+		PlayerSession.Execute("wait 30");
+		Assert.Single(PlayerSession.Lines, l => l.EndsWith("END GAME BAD!"));
+	}
+
+	[Fact]
 	public void TappingAwayFromTheBranchesWins() {
 		PlayerSession.Start("TimbermanGame");
 		TrunkManager trunks = One<TrunkManager>();
@@ -91,5 +103,14 @@ public class ActionTests {
 		}
 		Assert.Equal(0, PlayerSession.Result);
 		Assert.Equal(4, trunks.branches.Count);
+	}
+
+	[Fact]
+	public void AChoppedPieceFliesFiveUnitsAsideInTwoSeconds() {
+		PlayerSession.Start("TimbermanGame");
+		Trunk piece = One<TrunkManager>().branches[0];
+		PlayerSession.Execute(piece.direction == "LEFT" ? "key RightArrow" : "key LeftArrow");
+		PlayerSession.Execute("wait 1.5");
+		Assert.InRange(Mathf.Abs(piece.transform.localPosition.x), 3.5f, 5);
 	}
 }
