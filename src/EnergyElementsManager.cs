@@ -1,4 +1,5 @@
 using UnityEngine;
+using System.Collections.Generic;
 using EduUtils.Events;
 using DG.Tweening;
 
@@ -19,6 +20,7 @@ public class EnergyElementsManager : MonoBehaviour {
     private float startLifeBarIndex;
     private float startEnergyBarIndex;
     public bool canClick = true;
+    private List<Transform> fillingMagnets = new List<Transform>();
 
     void Start()
     {
@@ -87,6 +89,7 @@ public class EnergyElementsManager : MonoBehaviour {
             magnet.gameObject.SetActive(false);
 
         }
+        fillingMagnets.Clear();
 
 
     }
@@ -144,7 +147,7 @@ public class EnergyElementsManager : MonoBehaviour {
 
         if (tag == "magnet")
         {
-            // With every slot full, a picked up magnet is just destroyed.
+            // With every slot full or claimed by a magnet in flight, a picked up magnet is just destroyed.
             if (!HasPlace())
             {
                 Destroy(target.gameObject);
@@ -152,13 +155,14 @@ public class EnergyElementsManager : MonoBehaviour {
             }
             for (int i = 0; i < Magnets.Length; i++)
             {
-                if (!Magnets[i].gameObject.activeSelf)
+                if (!Magnets[i].gameObject.activeSelf && !fillingMagnets.Contains(Magnets[i]))
                 {
 
                     // A copy of i is captured so the callback fills the slot chosen now.
                     int index = i;
+                    fillingMagnets.Add(Magnets[index]);
                     target.DOMove(Magnets[i].position, 0.5f).SetEase(Ease.Linear).OnComplete(
-                        () => { Magnets[index].gameObject.SetActive(true); Destroy(target.gameObject); }
+                        () => { Magnets[index].gameObject.SetActive(true); fillingMagnets.Remove(Magnets[index]); Destroy(target.gameObject); }
                      );
 
 
@@ -184,7 +188,7 @@ public class EnergyElementsManager : MonoBehaviour {
     {
         for (int i = 0; i < Magnets.Length; i++)
         {
-            if (!Magnets[i].gameObject.activeSelf)
+            if (!Magnets[i].gameObject.activeSelf && !fillingMagnets.Contains(Magnets[i]))
             {
                 return true;
             }

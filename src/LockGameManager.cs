@@ -172,7 +172,7 @@ public class LockGameManager : MainGameScript {
 
     private void doFadeScreen(FadeScreen target, FadeState state)
     {
-        if (state == FadeState.INVISIBLE)
+        if (state == FadeState.VISIBLE)
         {
             PutQuestion();
         }

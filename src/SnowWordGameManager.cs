@@ -237,11 +237,11 @@ public class SnowWordGameManager : EduUtils.Interface.MainGameScript
     private void MoveSnowToEmptySpot()
     {
         ObjectSequence emptyChild = GetSentenceEmptySpot(tempSentence);
-        // Halfway point from absolute x values: tile at x = -3 and gap at x = 5 give 8 / 2 = 4, so
+        // Halfway point from the signed distance: tile at x = -3 and gap at x = 5 give 8 / 2 = 4, so
         // the arc peaks at x = 1.
-        float snowXPos = Mathf.Abs(tempSnow.transform.position.x);
-        float sentenceWordXpos = Mathf.Abs(emptyChild.transform.position.x);
-        float totalPosDistance = snowXPos + sentenceWordXpos;
+        float snowXPos = tempSnow.transform.position.x;
+        float sentenceWordXpos = emptyChild.transform.position.x;
+        float totalPosDistance = sentenceWordXpos - snowXPos;
         float xStepDistance = totalPosDistance / 2;
         Vector3 center = new Vector3(tempSnow.transform.position.x + xStepDistance, 0, 0);
 

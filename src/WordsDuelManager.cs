@@ -256,12 +256,12 @@ public class WordsDuelManager : EduUtils.Interface.MainGameScript
         // along with it.
         Transform tempFlag = tempFlagWord.transform.parent;
         tempFlag.DOMove(wordSword.position, 1f).SetEase(Ease.Linear);
-        wordSword.gameObject.SetActive(true);
         tempFlagWord.gameObject.SetActive(false);
 
         SpriteRenderer renderer = tempFlag.GetComponent<SpriteRenderer>();
         renderer.DOFade(0, 1).SetEase(Ease.Linear).OnComplete(() =>
         {
+            wordSword.gameObject.SetActive(true);
             tempFlag.gameObject.SetActive(false);
             tempFlagWord.gameObject.SetActive(true);
 
