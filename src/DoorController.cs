@@ -43,6 +43,7 @@ public class DoorController : TargetActivable
 
 	void OpenDor() {
 
+		Door.DOKill ();
 		if (WillBeTriggerWhenOpen) {
 			// With WillBeTriggerWhenOpen set, the door stops blocking as soon as it starts
 			// opening, before the move finishes.

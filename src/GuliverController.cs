@@ -98,6 +98,7 @@ public class GuliverController : MonoBehaviour
             TeleportDoor teleport = other.GetComponent<TeleportDoor>();
             teleport.tpButton.GetComponent<SpriteRenderer>().DOFade(0,0.2f).SetEase(Ease.Linear);
             teleport.isActive = false;
+            teleport.TeleportDelegate -= Teleport_TeleportDelegate;
         }
     }
 
@@ -157,8 +158,7 @@ public class GuliverController : MonoBehaviour
             TeleportDoor teleport = other.GetComponent<TeleportDoor>();
             teleport.tpButton.GetComponent<SpriteRenderer>().DOFade(1f, 0.2f).SetEase(Ease.Linear);
             teleport.isActive = true;
-            // The handler is added on every entry and never removed, so repeated entries into the
-            // same door stack subscriptions.
+            // The handler is added on every entry and removed again on exit.
             teleport.TeleportDelegate += Teleport_TeleportDelegate;
             moving = false;
             moveAxis = 0;

@@ -128,6 +128,10 @@ public class GuliverPuzzleGame : MainGameScript
         // that.
         CurrentLevel = Instantiate(Levels[levelIndex], Vector3.zero, Quaternion.identity);
         minimap.setCurrentChildIndex(levelIndex);
+        if (isPreviewOpen)
+        {
+            CurrentLevel.guliver.canMove = false;
+        }
         CurrentLevel.gameObject.SetActive(true);
         CurrentLevel.LevelDoneEvent += DoneLevel;
         CurrentLevel.OnReloadEvent += DoReload;

@@ -30,11 +30,11 @@ public class LevelManager : MonoBehaviour
     bool exited, open;
     void Start()
     {
+        toCollectIndex = Stars.Length;
         this.SetCadruIndex();
         this.SetNumberPositition();
         this.ExitTransform.gameObject.SetActive(false);
         this.ExitTransform.gameObject.AddComponent<ColliderEventSystem>().TriggerEntered += DoExit;
-        toCollectIndex = Stars.Length;
         foreach (StarsEventController s in Stars)
         {
             s.StarDestroyEvent += DestroyDone;
