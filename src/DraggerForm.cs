@@ -109,6 +109,8 @@ public class DraggerForm : Normalizer
             }
 
             //Check neighbouring cells
+            if (overlapCells.Count == 0)
+                return;
             GridPoint overlapPointForRaycast = Grid.getPositionOfDirectChild(overlapCells[0]);
             canGo = new bool[2];
             for(int a = 0;a<ToCheckPositions.Length;a++)

@@ -46,8 +46,8 @@ public class LevelGrid : MonoBehaviour {
 
 	void Form_CurrentChildChanged (ObjectSequence target, uint index)
 	{
-		// Index 0 is the empty child, so only a real form gets a mouse handler.
-		if (index > 0){ // form
+		// Index 0 is the empty child, so only a real form gets a mouse handler, and only once.
+		if (index > 0 && target.CurrentChild.GetComponent<MouseEventSystem>() == null){ // form
 			target.CurrentChild.AddComponent<MouseEventSystem>().MouseEvent += new GenericMouseEvent<GameObject>.MouseDelegate(LevelGrid_MouseEvent);
 		}
 	}

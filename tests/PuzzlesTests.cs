@@ -30,6 +30,13 @@ public class PuzzlesTests {
 	}
 
 	[Fact]
+	public void SnapToGridBlockFlungPastTheGridEdgeThrowsNothing() {
+		PlayerSession.Start("SnapToGrid");
+		Run("press horizontal2_4_4", "point -8 -2.7", "wait 0.1", "release");
+		Assert.DoesNotContain(PlayerSession.Lines, l => l.Contains("Exception"));
+	}
+
+	[Fact]
 	public void LineGameDrawsEachFigureInOneStroke() {
 		PlayerSession.Start("LineGame");
 		Run("drag A 3 -2", "drag C -3 -2", "drag B -3 -2");
