@@ -67,6 +67,10 @@ public class BubbleIndicator : MonoBehaviour
 		// Only x decides which edge is used.
 		bool left = this.transform.position.x < cam.transform.position.x; 
 		int random = -1;
+		// With every slot on the chosen side active no bubble is shown; Update asks again next frame.
+		if (System.Array.FindIndex (left ? LeftBubble : RightBubble, 0, LeftBubble.Length, b => !b.gameObject.activeSelf) < 0) {
+			return;
+		}
 		// Draws indices from LeftBubble's randomizer until the slot on the chosen side is
 		// inactive. RightBubble therefore needs at least as many entries as LeftBubble.
 		while(true){

@@ -36,11 +36,14 @@ public class Shell : MonoBehaviour {
 		// collected blocks repeat triggers until the next OpenShellAnim resets it.
 		if (hasPapper && !collected) {
 			collected = true;
+			hasPapper = false;
 			Debug.Log ("Paper collected");
 			isOpen = false;
 			maxTimeToBeOpen = constantTime;
 			if (PaperCollected != null)
 				PaperCollected (gameObject.transform);
+			// A paper taken during the opening clip ends the opening, so the shell stays closed.
+			StopCoroutine ("OpenShellAnim");
 			CloseShell ();
 		}
 	}
@@ -58,15 +61,14 @@ public class Shell : MonoBehaviour {
 
 	public void OpenShell()
 	{
-		StartCoroutine (OpenShellAnim ());
+		StartCoroutine ("OpenShellAnim");
 	}
 
 	public void CloseShell()
 	{
-		// hasPapper is cleared before the close animation, so the close clip is always the empty
-		// one.
-		hasPapper = false;
+		// The close clip reads hasPapper as the coroutine starts, so it is cleared after.
 		StartCoroutine (CloseShellAnim ());
+		hasPapper = false;
 	}
 
 	IEnumerator OpenShellAnim()

@@ -110,8 +110,8 @@ public class ShellMainAction : MainGameScript {
 
 	void OpenShell()
 	{
-		// At most two shells are open at once: opening stops once more than one is open.
-		if (OpenedShells () > 1)
+		// At most maxOpenedShells shells are open at once.
+		if (OpenedShells () >= maxOpenedShells)
 			return;
 		int i = shellRandom.getRandom (false);
 		// Picks another shell by recursion when the chosen one is already open.

@@ -90,7 +90,8 @@ public class UnderwaterPatrocle : MonoBehaviour {
 
 				child.gameObject.SetActive (false);
 				coll.enabled = true;
-				StartCoroutine (DoAnimSequence (false));
+				animCoroutine = DoAnimSequence (false);
+				StartCoroutine (animCoroutine);
 			}
 
 			if (Input.GetMouseButtonUp (0)) {

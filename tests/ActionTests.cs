@@ -34,6 +34,14 @@ public class ActionTests {
 	}
 
 	[Fact]
+	public void TakingThePaperWhileTheShellOpensLeavesItClosed() {
+		PlayerSession.Start("ShellMainAction");
+		Run("hold D 0.6", "wait 0.36", "key D", "wait 0.15");
+		Assert.Contains(PlayerSession.Lines, l => l.EndsWith("Paper collected"));
+		Assert.False(Get<Shell>("Shell 2").isOpen);
+	}
+
+	[Fact]
 	public void EatingTheBonesWins() {
 		PlayerSession.Start("PatrocleMainScript");
 		PatrocleMainController patrocle = One<PatrocleMainController>();
