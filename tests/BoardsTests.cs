@@ -137,11 +137,11 @@ public class BoardsTests {
 	[Fact]
 	public void HexPiecesFillBothLevelsAfterABadDropAndAReload() {
 		PlayerSession.Start("HexPuzzleMain");
-		PartDragger a = HexLevel().LevelParts[0];
-		Vector3 start = a.transform.position;
-		Run("drag " + a.AllShapes[0].name + " 0 -1", "wait 1");
-		Assert.False(a.isPlaced);
-		Assert.Equal(start, a.transform.position);
+		PartDragger firstPiece = HexLevel().LevelParts[0];
+		Vector3 start = firstPiece.transform.position;
+		Run("drag " + firstPiece.AllShapes[0].name + " 0 -1", "wait 1");
+		Assert.False(firstPiece.isPlaced);
+		Assert.Equal(start, firstPiece.transform.position);
 		foreach (PartDragger piece in HexLevel().LevelParts.Where(p => !p.notUsed))
 			PlaceHexPiece(piece);
 		Run("wait 5");

@@ -44,7 +44,7 @@ public static partial class Scenes {
 		game.Spawner = spawner;
 		game.Shells = new Shell[3];
 		GameObject shells = Obj("Shells");
-		for (int i = 0; i < 3; i++) {
+		for (int i = 0; i < game.Shells.Length; i++) {
 			Shell shell = Add<Shell>(Obj("Shell " + (i + 1), shells.transform, -6 + 6 * i, -2.5f));
 			Box(shell.gameObject, 1.2f, 1).isTrigger = true;
 			shell.shellAnim = Add<Animator>(shell.gameObject);
@@ -53,7 +53,7 @@ public static partial class Scenes {
 		}
 		GameObject map = Obj("Map", null, 0, 3);
 		game.Maps = new Transform[3];
-		for (int i = 0; i < 3; i++) {
+		for (int i = 0; i < game.Maps.Length; i++) {
 			game.Maps[i] = Obj("Map Piece " + (i + 1), map.transform, -2 + 2 * i).transform;
 			game.Maps[i].gameObject.SetActive(false);
 		}
@@ -105,9 +105,9 @@ public static partial class Scenes {
 		game.Bone.maxSpeed = 12;
 		Transform bubbles = Obj("Bubbles").transform;
 		Transform[][] sides = new Transform[2][];
-		for (int side = 0; side < 2; side++) {
+		for (int side = 0; side < sides.Length; side++) {
 			sides[side] = new Transform[2];
-			for (int i = 0; i < 2; i++) {
+			for (int i = 0; i < sides[side].Length; i++) {
 				sides[side][i] = Obj((side == 0 ? "Left" : "Right") + " Bubble " + (i + 1), bubbles, side == 0 ? 0.7f : 17.3f, 1 - 1.5f * i).transform;
 				Add<ScalingBar>(Obj("Bubble Time", sides[side][i]));
 				sides[side][i].gameObject.SetActive(false);
@@ -161,7 +161,7 @@ public static partial class Scenes {
 		chopper.increaseBarIndex = 10;
 		chopper.trunkManager = trunks;
 		chopper.TapTransforms = new Transform[2];
-		for (int i = 0; i < 2; i++) {
+		for (int i = 0; i < chopper.TapTransforms.Length; i++) {
 			chopper.TapTransforms[i] = Obj(i == 0 ? "Left Tap" : "Right Tap", null, i == 0 ? -4.5f : 4.5f).transform;
 			Box(chopper.TapTransforms[i].gameObject, 9, 10);
 		}

@@ -41,13 +41,13 @@ public static partial class Scenes {
 		m.framePrefab = frame.transform;
 		m.frameCreatePositions = new Transform[4];
 		m.frameInScenePositions = new Transform[4];
-		for (int i = 0; i < 4; i++) {
+		for (int i = 0; i < m.frameCreatePositions.Length; i++) {
 			m.frameCreatePositions[i] = PairPlace(places, "Frame Drop " + (i + 1), -2 + i * 2.5f, 7);
 			m.frameInScenePositions[i] = PairPlace(places, "Frame Place " + (i + 1), -2 + i * 2.5f, 0);
 		}
 		m.crowns = new Transform[2];
 		m.crownsPositions = new Transform[2];
-		for (int k = 0; k < 2; k++) {
+		for (int k = 0; k < m.crowns.Length; k++) {
 			GameObject crown = Obj("Crown " + (k + 1), null, -6.5f, 2 - 4 * k);
 			AddSprite(crown);
 			Box(AddSprites(Obj("Letter", crown.transform), letters).gameObject, 1.6f, 1.6f);
@@ -77,7 +77,7 @@ public static partial class Scenes {
 			PairSentence(m.sentences.children[i], variants[i], answers[i]);
 		m.ballsWords = new ObjectSequence[2];
 		m.ballsPosition = new Transform[2];
-		for (int i = 0; i < 2; i++) {
+		for (int i = 0; i < m.ballsWords.Length; i++) {
 			m.ballsPosition[i] = PairPlace(places, "Ball Place " + (i + 1), -3 + 6 * i, -3);
 			GameObject ball = Obj("Ball " + (i + 1), null, -3 + 6 * i, -3);
 			AddSprite(ball);
@@ -106,7 +106,7 @@ public static partial class Scenes {
 		for (int i = 0; i < answers.Length; i++)
 			AddSeq(m.sentencePrefab.children[i], variants[i]);
 		m.sentences = new ObjectSequence[3];
-		for (int s = 0; s < 3; s++) {
+		for (int s = 0; s < m.sentences.Length; s++) {
 			m.sentences[s] = AddSeq(Obj("Sentence " + (s + 1), null, -2, 3 - 2 * s), questions);
 			Box(m.sentences[s].gameObject, 7, 1.5f);
 			for (int i = 0; i < answers.Length; i++)
@@ -120,7 +120,7 @@ public static partial class Scenes {
 		m.snowPrefab = tile.transform;
 		m.snowsPositionsSpawn = new Transform[2];
 		m.snowsPositionsScene = new Transform[2];
-		for (int i = 0; i < 2; i++) {
+		for (int i = 0; i < m.snowsPositionsSpawn.Length; i++) {
 			m.snowsPositionsSpawn[i] = PairPlace(places, "Snow Spawn " + (i + 1), -3 + 6 * i, 7);
 			m.snowsPositionsScene[i] = PairPlace(places, "Snow Place " + (i + 1), -3 + 6 * i, -3.5f);
 		}
@@ -146,7 +146,7 @@ public static partial class Scenes {
 		m.clickFX = Clip("click");
 		m.lifeHUD = Lives(-7.5f, 4.3f, 0.7f);
 		ObjectSequence[] heroes = new ObjectSequence[2];
-		for (int h = 0; h < 2; h++) {
+		for (int h = 0; h < heroes.Length; h++) {
 			heroes[h] = AddSprites(Obj(h == 0 ? "Patrocle" : "Tailor", null, -6.5f + 3 * h, -1), "idle", "good", "bad");
 			Box(heroes[h].gameObject, 2, 3);
 			foreach (GameObject pose in heroes[h].children)
@@ -163,7 +163,7 @@ public static partial class Scenes {
 		m.flagsWords = new ObjectSequence[4];
 		m.flagPositionsIn = new Transform[4];
 		m.flagPositionsOut = new Transform[4];
-		for (int i = 0; i < 4; i++) {
+		for (int i = 0; i < m.flags.Length; i++) {
 			GameObject flag = Obj("Flag " + (i + 1), null, 12 + 2 * i, -3.5f);
 			m.flags[i] = AddSprite(flag);
 			Add<_2dxFX_Outline>(flag).enabled = false;
@@ -211,7 +211,7 @@ public static partial class Scenes {
 		m.butterflyPrefab = script;
 		m.butterflyPositionIn = new Transform[5];
 		m.butterflyPositionOut = new Transform[5];
-		for (int i = 0; i < 5; i++) {
+		for (int i = 0; i < m.butterflyPositionIn.Length; i++) {
 			m.butterflyPositionIn[i] = PairPlace(places, "Butterfly In " + (i + 1), -4 + 2.5f * i, i % 2 == 0 ? 3 : 1);
 			m.butterflyPositionOut[i] = PairPlace(places, "Butterfly Out " + (i + 1), -4 + 2.5f * i, 7);
 		}

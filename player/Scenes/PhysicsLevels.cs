@@ -1,7 +1,7 @@
 using EduUtils.Visual;
 using UnityEngine;
 
-/// <summary>The physics levels (issue 10). Prefabs that the code instantiates without activating them are active children
+/// <summary>The physics levels. Prefabs that the code instantiates without activating them are active children
 /// of an inactive holder, as prefab assets are active but outside the scene. What is only clicked has a trigger, so
 /// nothing lands on it.</summary>
 public static partial class Scenes {
@@ -28,7 +28,7 @@ public static partial class Scenes {
 		Box(game.minimap.gameObject, 4, 3).isTrigger = true;
 		ParticleSystemCleaner electrocution = Effect("ElectrocutionFX", prefabs), explosion = Effect("ExplosionFX", prefabs);
 		game.Levels = new LevelActionActivity[2];
-		for (int l = 0; l < 2; l++) {
+		for (int l = 0; l < game.Levels.Length; l++) {
 			LevelActionActivity level = Add<LevelActionActivity>(Obj("Level" + (l + 1), prefabs));
 			Transform lv = level.transform;
 			level.cam = follower;
@@ -125,15 +125,15 @@ public static partial class Scenes {
 			degetica.moveSpeed = 4;
 			degetica.LeftArrow = Solid("left_arrow", lv, -7.5f, -4, 1.5f, 1, trigger: true).transform;
 			degetica.RightArrow = Solid("right_arrow", lv, -5.5f, -4, 1.5f, 1, trigger: true).transform;
-			float[] p = levels[l];
-			level.ExitWall = Solid("ExitWall", panel, p[0], p[1], 1, 1).transform;
-			level.ExitTransform = Solid("Exit", panel, p[0], p[1], 1, 1, trigger: true).transform;
-			level.Stars = new StarsEventController[p.Length / 3];
+			float[] layout = levels[l];
+			level.ExitWall = Solid("ExitWall", panel, layout[0], layout[1], 1, 1).transform;
+			level.ExitTransform = Solid("Exit", panel, layout[0], layout[1], 1, 1, trigger: true).transform;
+			level.Stars = new StarsEventController[layout.Length / 3];
 			for (int s = 0; s < level.Stars.Length; s++) {
-				StarsEventController star = level.Stars[s] = Add<StarsEventController>(AddSeq(Solid("Star" + (s + 1), panel, p[2 + 3 * s], p[3 + 3 * s],
+				StarsEventController star = level.Stars[s] = Add<StarsEventController>(AddSeq(Solid("Star" + (s + 1), panel, layout[2 + 3 * s], layout[3 + 3 * s],
 					0.6f, 0.6f, trigger: true), Digits).gameObject);
-				star.GetComponent<ObjectSequence>().setCurrentChildIndex((int)p[4 + 3 * s]);
-				star.displayNumber = p[4 + 3 * s] > 0;
+				star.GetComponent<ObjectSequence>().setCurrentChildIndex((int)layout[4 + 3 * s]);
+				star.displayNumber = layout[4 + 3 * s] > 0;
 				star.Degetica = d.transform;
 			}
 			level.toCollectIndex = level.Stars.Length;
@@ -164,11 +164,11 @@ public static partial class Scenes {
 		Add<Rigidbody2D>(cheese);
 		Add<CheesePrefab>(cheese);
 		game.Levels = new BattleLevelManager[2];
-		for (int l = 0; l < 2; l++) {
+		for (int l = 0; l < game.Levels.Length; l++) {
 			BattleLevelManager level = Add<BattleLevelManager>(Obj("Arena" + (l + 1), prefabs));
 			Solid("Floor", level.transform, 0, -3.5f, 40, 1);
 			PlayerBattleActionController[] sides = new PlayerBattleActionController[2];
-			for (int s = 0; s < 2; s++) {
+			for (int s = 0; s < sides.Length; s++) {
 				int dir = s == 0 ? 1 : -1;
 				GameObject animal = Solid(s == 0 ? "patrocle" : "motan", level.transform, -dir * (6 - l), -1.75f, 1.5f, 2.5f, s == 0 ? "dog" : "cat", true);
 				PlayerBattleActionController side = sides[s] = Add<PlayerBattleActionController>(animal);
@@ -192,7 +192,7 @@ public static partial class Scenes {
 				side.noActionDelay = 3;
 			}
 			(level.Dog, level.Cat) = (sides[0], sides[1]);
-			for (int s = 0; s < 2; s++)
+			for (int s = 0; s < sides.Length; s++)
 				sides[s].RivalHeadPosition = Obj("Head", sides[1 - s].transform, 0, 1).transform;
 			game.Levels[l] = level;
 		}

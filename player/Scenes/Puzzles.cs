@@ -3,7 +3,7 @@ using EduUtils.GameUtil;
 using EduUtils.Visual;
 using UnityEngine;
 
-/// <summary>The level puzzles with dragging (issue 9).</summary>
+/// <summary>The level puzzles with dragging.</summary>
 public static partial class Scenes {
 	/// <summary>Rush hour on a 6x6 grid of 1.8-unit cells: row x goes down, column y right; blocks as "row,col,type".</summary>
 	public static void CoinDragerGame() {
@@ -29,13 +29,13 @@ public static partial class Scenes {
 				}
 			}
 			foreach (string block in levels[l]) {
-				string[] p = block.Split(',');
-				int x = int.Parse(p[0]), y = int.Parse(p[1]);
-				var type = System.Enum.Parse<CoinDraggerShape.ShapeType>(p[2]);
+				string[] fields = block.Split(',');
+				int x = int.Parse(fields[0]), y = int.Parse(fields[1]);
+				var type = System.Enum.Parse<CoinDraggerShape.ShapeType>(fields[2]);
 				bool horizontal = type == CoinDraggerShape.ShapeType.HORIZONTAL2 || type == CoinDraggerShape.ShapeType.HORIZONTAL3;
 				int length = type == CoinDraggerShape.ShapeType.HORIZONTAL3 || type == CoinDraggerShape.ShapeType.VERTICAL3 ? 3 : 2;
 				Transform cell = level.grid.transform.GetChild(x).GetChild(y);
-				CoinDraggerShape shape = Add<CoinDraggerShape>(Obj(p[2] == "COIN" ? "Coin" : p[2].ToLower() + "_" + x + "_" + y, cell,
+				CoinDraggerShape shape = Add<CoinDraggerShape>(Obj(fields[2] == "COIN" ? "Coin" : fields[2].ToLower() + "_" + x + "_" + y, cell,
 					CoinDraggerCell.shapePosition.x, CoinDraggerCell.shapePosition.y));
 				shape.shapeType = type;
 				shape.gridPosition = new GridPoint(x, y);
@@ -69,18 +69,17 @@ public static partial class Scenes {
 			}
 			level.AllForms = new DraggerForm[levels[l].Length];
 			for (int b = 0; b < levels[l].Length; b++) {
-				string[] p = levels[l][b].Split(',');
-				GridCell cell = level.Grid.transform.GetChild(int.Parse(p[0])).GetChild(int.Parse(p[1])).GetComponent<GridCell>();
-				cell.cellType = System.Enum.Parse<GridCell.CellType>(p[2]);
-				GameObject form = Obj(p[2] == "COIN" ? "Coin" : p[2].ToLower().Replace("_", "") + "_" + p[0] + "_" + p[1], cell.transform);
-				Rigidbody2D body = Add<Rigidbody2D>(form);
-				body.bodyType = RigidbodyType2D.Kinematic;
+				string[] fields = levels[l][b].Split(',');
+				GridCell cell = level.Grid.transform.GetChild(int.Parse(fields[0])).GetChild(int.Parse(fields[1])).GetComponent<GridCell>();
+				cell.cellType = System.Enum.Parse<GridCell.CellType>(fields[2]);
+				GameObject form = Obj(fields[2] == "COIN" ? "Coin" : fields[2].ToLower().Replace("_", "") + "_" + fields[0] + "_" + fields[1], cell.transform);
+				Add<Rigidbody2D>(form).bodyType = RigidbodyType2D.Kinematic;
 				cell.formSequence = AddSeq(form, "empty", "H2", "H3", "V2", "V3", "coin");
-				for (int i = 1; i < 6; i++)
+				for (int i = 1; i < cell.formSequence.children.Length; i++)
 					Box(cell.formSequence.children[i], (i == 1 ? 2 : i == 2 ? 3 : 1) * 1.8f - 0.2f, (i == 3 || i == 5 ? 2 : i == 4 ? 3 : 1) * 1.8f - 0.2f);
 				DraggerForm drag = level.AllForms[b] = Add<DraggerForm>(form);
 				drag.Grid = level.Grid;
-				drag.horizontal = p[2].StartsWith("H");
+				drag.horizontal = fields[2].StartsWith("H");
 				drag.vertical = !drag.horizontal;
 			}
 		}
@@ -158,7 +157,7 @@ public static partial class Scenes {
 		game.StarsFX = Effect("Stars", prefabs);
 		game.PoofFX = Effect("Poof", prefabs);
 		game.Levels = new BooringLevelManager[2];
-		for (int l = 0; l < 2; l++) {
+		for (int l = 0; l < game.Levels.Length; l++) {
 			BooringLevelManager level = game.Levels[l] = Add<BooringLevelManager>(Prefab("Level" + (l + 1)));
 			Transform root = level.transform;
 			level.character = Obj("Animal", root, -7, 0).transform;

@@ -106,7 +106,7 @@ public static partial class Scenes {
 	static LifeHUD Lives(float x, float y, float step, Transform parent = null) {
 		LifeHUD hud = Add<LifeHUD>(Obj("Lives", parent, x, y));
 		hud.lifes = new GameObject[3];
-		for (int i = 0; i < 3; i++)
+		for (int i = 0; i < hud.lifes.Length; i++)
 			hud.lifes[i] = Obj("life" + (i + 1), hud.transform, i * step);
 		return hud;
 	}

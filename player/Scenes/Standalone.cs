@@ -2,7 +2,7 @@ using EduUtils.Characters;
 using EduUtils.Visual;
 using UnityEngine;
 
-/// <summary>Two scenes whose manager is not in the files (issue 12), named after their main class.</summary>
+/// <summary>Two scenes whose manager is not in the files, named after their main class.</summary>
 public static partial class Scenes {
 	/// <summary>A bar whose child "Fill End" shows its fill in the tree: bar x + 2 at 100, bar x at 0.</summary>
 	static ScalingBar StandBar(string name, float y, float fill) {
@@ -41,7 +41,7 @@ public static partial class Scenes {
 		m.EnergyBar = StandBar("Energy Bar", 3.6f, 50);
 		m.Magnets = new Transform[3];
 		Transform slots = Obj("Magnet Slots").transform;
-		for (int i = 0; i < 3; i++) {
+		for (int i = 0; i < m.Magnets.Length; i++) {
 			m.Magnets[i] = Obj("Magnet Slot " + (i + 1), slots, 4.5f + i, 4).transform;
 			Box(m.Magnets[i].gameObject, 0.8f, 0.8f);
 			m.Magnets[i].gameObject.SetActive(false);
@@ -95,7 +95,7 @@ public static partial class Scenes {
 
 		LevelElementsManager manager = Add<LevelElementsManager>(level.gameObject);
 		manager.Breads = new GameObject[3];
-		for (int i = 0; i < 3; i++) {
+		for (int i = 0; i < manager.Breads.Length; i++) {
 			manager.Breads[i] = Obj("Bread " + (i + 1), level, 7 + 5 * i, -1);
 			manager.Breads[i].tag = "bread";
 		}

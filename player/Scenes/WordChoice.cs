@@ -6,7 +6,7 @@ public static partial class Scenes {
 	static LifeHUD WordLives() {
 		LifeHUD hud = Add<LifeHUD>(Obj("Lives", null, -7, 4));
 		hud.lifes = new GameObject[3];
-		for (int i = 0; i < 3; i++)
+		for (int i = 0; i < hud.lifes.Length; i++)
 			AddSprite(hud.lifes[i] = Obj("Life " + (i + 1), hud.transform, i * 0.6f, 0));
 		return hud;
 	}
@@ -27,7 +27,7 @@ public static partial class Scenes {
 		AddSprite(manager.boneWords.gameObject);
 		manager.boneWords.transform.position = new Vector3(0, 3);
 		manager.beansWords = new ObjectSequence[3];
-		for (int i = 0; i < 3; i++) {
+		for (int i = 0; i < manager.beansWords.Length; i++) {
 			GameObject spoon = Obj("Spoon " + (i + 1), null, -4 + 4 * i, -2);
 			AddSprite(spoon);
 			manager.beansWords[i] = SpriteSeq("Spoon Word " + (i + 1), spoon.transform, words);
@@ -56,7 +56,7 @@ public static partial class Scenes {
 		manager.bigSign = Seq("Big Sign", null, "Letter a", "Letter o", "Letter i", "Letter e");
 		manager.bigSign.transform.position = new Vector3(-4, 3);
 		Add<BigSignWordRandom>(manager.bigSign.gameObject);
-		for (int g = 0; g < 4; g++) {
+		for (int g = 0; g < questions.Length; g++) {
 			ObjectSequence group = AddSeq(manager.bigSign.children[g], questions[g]);
 			for (int q = 0; q < 2; q++) {
 				AddSprite(group.children[q]);
@@ -65,7 +65,7 @@ public static partial class Scenes {
 		}
 		Vector2[] signAt = { new Vector2(6.4f, 3.6f), new Vector2(6.8f, 1.45f), new Vector2(7.3f, -1.17f), new Vector2(7.4f, -4.09f) };
 		manager.littleSigns = new ObjectSequence[4];
-		for (int i = 0; i < 4; i++) {
+		for (int i = 0; i < manager.littleSigns.Length; i++) {
 			ObjectSequence sign = SpriteSeq("Little Sign " + (i + 1), null, letters);
 			AddSprite(sign.gameObject);
 			sign.transform.position = signAt[i];
@@ -96,7 +96,7 @@ public static partial class Scenes {
 		CheeseWordGameManager manager = Add<CheeseWordGameManager>(Obj("Cheese Word"));
 		manager.wordSets = Seq("Word Sets", null, "B Words", "M Words", "S Words");
 		manager.wordSets.transform.position = new Vector3(0, 3);
-		for (int s = 0; s < 3; s++) {
+		for (int s = 0; s < words.Length; s++) {
 			ObjectSequence set = AddSeq(manager.wordSets.children[s], words[s]);
 			foreach (GameObject word in set.children) {
 				AddSprite(word);
@@ -156,7 +156,7 @@ public static partial class Scenes {
 		AddSprite(parchment.gameObject);
 		parchment.wordGroup = Seq("Word", parchment.transform, "Word 1", "Word 2", "Word 3");
 		Box(parchment.wordGroup.gameObject, 3, 1.5f);
-		for (int w = 0; w < 3; w++)
+		for (int w = 0; w < spellings.Length; w++)
 			AddSprites(parchment.wordGroup.children[w], spellings[w]);
 		AddSprite((parchment.pergamentRightMargin = Obj("Right Margin", parchment.transform, 0.5f, 0).transform).gameObject);
 		AddSprite((parchment.pergamentLeftMargin = Obj("Left Margin", parchment.transform, -0.5f, 0).transform).gameObject);
@@ -186,7 +186,7 @@ public static partial class Scenes {
 		ObjectSequence paper = AddSeq(Obj("Paper", Prefabs()), "Answers 1", "Answers 2", "Answers 3");
 		Box(paper.gameObject, 3, 1.2f);
 		AddSprite(paper.gameObject);
-		for (int s = 0; s < 3; s++)
+		for (int s = 0; s < answers.Length; s++)
 			AddSprites(paper.children[s], answers[s]);
 		manager.paperPrefab = paper;
 		manager.paperSpawnPositions = Points("Paper Spawn", Obj("Paper Spawns").transform, new Vector2(12, 0.5f), new Vector2(12, -1.5f), new Vector2(12, -3.5f));
@@ -217,7 +217,7 @@ public static partial class Scenes {
 		AddSprite(flower.gameObject);
 		ObjectSequence head = Seq("Head", flower, syllables);
 		Box(head.gameObject, 1.8f, 1.8f);
-		for (int s = 0; s < 3; s++)
+		for (int s = 0; s < words.Length; s++)
 			AddSprites(head.children[s], words[s]);
 		manager.sunflowerPrefab = flower;
 		manager.sunflowerPositions = Points("Sunflower Place", Obj("Sunflower Places").transform, new Vector2(-6, -13), new Vector2(-2, -13), new Vector2(2, -13), new Vector2(6, -13));
@@ -242,12 +242,12 @@ public static partial class Scenes {
 		AddSprite(Obj("Body", manager.lacat));
 		manager.lockHole = Obj("Hole", manager.lacat, 0, -1).transform;
 		manager.lockGroupWord = Seq("Words", manager.lacat, "B Words", "D Words", "P Words", "Q Words");
-		for (int g = 0; g < 4; g++)
+		for (int g = 0; g < words.Length; g++)
 			AddSprites(manager.lockGroupWord.children[g], words[g]);
 		manager.keysPositions = Points("Key Place", Obj("Key Places").transform, new Vector2(-3, -3), new Vector2(3, -3));
 		manager.keys = new Transform[2];
 		manager.keysGroupWord = new ObjectSequence[2];
-		for (int i = 0; i < 2; i++) {
+		for (int i = 0; i < manager.keys.Length; i++) {
 			GameObject key = Obj("Key " + (i + 1), Obj("Key Pivot " + (i + 1), null, 3 * (2 * i - 1), -2).transform, 0, -1);
 			AddSprite(key);
 			Box(key, 1, 2);

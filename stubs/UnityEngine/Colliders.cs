@@ -28,12 +28,12 @@ namespace UnityEngine
 			Vector2[] local = LocalShape();
 			Vector3 p = transform.position, s = transform.lossyScale;
 			double a = transform.rotation.eulerAngles.z * Math.PI / 180;
-			float c = (float)Math.Cos(a), n = (float)Math.Sin(a);
+			float cos = (float)Math.Cos(a), sin = (float)Math.Sin(a);
 			Vector2[] w = new Vector2[local.Length];
 			for (int i = 0; i < local.Length; i++)
 			{
 				float x = (local[i].x + offset.x) * s.x, y = (local[i].y + offset.y) * s.y;
-				w[i] = new Vector2(p.x + c * x - n * y, p.y + n * x + c * y);
+				w[i] = new Vector2(p.x + cos * x - sin * y, p.y + sin * x + cos * y);
 			}
 			return w;
 		}
