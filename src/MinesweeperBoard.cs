@@ -17,7 +17,7 @@ public class MinesweeperBoard : MonoBehaviour {
 	public GridRep board;
 	private int currentBombNumber;
 	private bool contain;
-	private int loop;
+	private int retryCount;
 	private int bombNumbers;
 
 	private List<GameObject> cellCenter = new List<GameObject>();
@@ -29,9 +29,9 @@ public class MinesweeperBoard : MonoBehaviour {
 		// Loops until enough bombs are placed; SetBombs can add zero, so the loop relies on later
 		// picks adding at least one.
 		while (currentBombNumber < bombNumbers) {
-			GameObject temp = GetCell ();
-			cellCenter.Add (temp);
-			SetBombs (temp);
+			GameObject centerCell = GetCell ();
+			cellCenter.Add (centerCell);
+			SetBombs (centerCell);
 
 		}
 	}
@@ -59,12 +59,11 @@ public class MinesweeperBoard : MonoBehaviour {
 			// recursion is bounded.
 			if (contain) {
 				contain = false;
-				if (loop > 5) {
-					loop = 0;
-					int temp = Random.Range (0, cellCenter.Count);
-					randomCell = cellCenter [temp];
+				if (retryCount > 5) {
+					retryCount = 0;
+					randomCell = cellCenter [Random.Range (0, cellCenter.Count)];
 				} else {
-					loop++;
+					retryCount++;
 					randomCell = GetCell();
 				}
 			}
@@ -119,12 +118,11 @@ public class MinesweeperBoard : MonoBehaviour {
 	}
 
 	private bool CompareNeighbors(GameObject cell1, GameObject cell2){
-		MinesweeperCell cell1Bomb = cell1.GetComponent<MinesweeperCell> ();
-		MinesweeperCell cell2Bomb = cell2.GetComponent<MinesweeperCell> ();
+		MinesweeperCell cell1Info = cell1.GetComponent<MinesweeperCell> ();
+		MinesweeperCell cell2Info = cell2.GetComponent<MinesweeperCell> ();
 
-		for(int i = 0 ; i < cell1Bomb.neighborsCell.Count; i ++){
-			GameObject temp = cell1Bomb.neighborsCell [i];
-			if(cell2Bomb.neighborsCell.Contains(temp)){
+		for(int i = 0 ; i < cell1Info.neighborsCell.Count; i ++){
+			if(cell2Info.neighborsCell.Contains(cell1Info.neighborsCell [i])){
 				contain = true;
 			}
 		}
@@ -141,8 +139,8 @@ public class MinesweeperBoard : MonoBehaviour {
 			int count = 1;
 			MinesweeperCell tempCellNeighbor = tempCell.neighborsCell [i].GetComponent<MinesweeperCell> ();
 			for (int j = 0; j < tempCellNeighbor.neighborsCell.Count; j++) {
-				MinesweeperCell justSee = tempCellNeighbor.neighborsCell [j].GetComponent<MinesweeperCell> ();
-				if (justSee.isBomb) {
+				MinesweeperCell neighborOfNeighbor = tempCellNeighbor.neighborsCell [j].GetComponent<MinesweeperCell> ();
+				if (neighborOfNeighbor.isBomb) {
 					count++;
 				}
 			}
@@ -165,10 +163,9 @@ public class MinesweeperBoard : MonoBehaviour {
 		MinesweeperCell tempCell = cell.GetComponent<MinesweeperCell> ();
 		tempCell.isEmpty = false;
 		tempCell.isBomb = true;
-		ObjectSequence tempMine = cell.GetComponent<ObjectSequence> ();
+		ObjectSequence cellSequence = cell.GetComponent<ObjectSequence> ();
 
-		GameObject temp = tempMine.children [1];
-		ObjectSequence mine = temp.GetComponent<ObjectSequence> ();
+		ObjectSequence mine = cellSequence.children [1].GetComponent<ObjectSequence> ();
 		mine.setCurrentChildIndex (1);
 
 	}
@@ -190,11 +187,10 @@ public class MinesweeperBoard : MonoBehaviour {
 				neighbor.isNumber = true;
 				ObjectSequence cellParent = tempCell.neighborsCell [i].GetComponent<ObjectSequence> ();
 
-				GameObject temp1 = cellParent.children [1];
-				ObjectSequence cell2 = temp1.GetComponent<ObjectSequence> ();
+				ObjectSequence cellContent = cellParent.children [1].GetComponent<ObjectSequence> ();
 
-				cell2.setCurrentChildIndex(0);
-				ObjectSequence number = cell2.CurrentChild.GetComponent<ObjectSequence> ();
+				cellContent.setCurrentChildIndex(0);
+				ObjectSequence number = cellContent.CurrentChild.GetComponent<ObjectSequence> ();
 				// The number shown is the child index, so the number sequence must order its
 				// children from zero upwards.
 				number.setCurrentChildIndex (CellNumber (tempCell.neighborsCell [i]));

@@ -27,9 +27,7 @@ public class MinesweeperCell : MonoBehaviour {
 
 			GridPoint above = board.getPositionAbove (position);
 
-			GameObject aCell = board.getAbove (above);
-
-			return aCell;
+			return board.getAbove (above);
 		} 
 		return null;
 	}
@@ -40,9 +38,7 @@ public class MinesweeperCell : MonoBehaviour {
 
 			GridPoint below = board.getPositionBelow (position);
 
-			GameObject aCell = board.getBelow (below);
-
-			return aCell;
+			return board.getBelow (below);
 		}
 		return null;
 	}
@@ -51,10 +47,10 @@ public class MinesweeperCell : MonoBehaviour {
 		List<GameObject> list = new List<GameObject> ();
 		GridPoint position = board.getPositionOfDirectChild (target);
 
-		GridPoint[] p = board.getNeighbors (position, true);
+		GridPoint[] neighborPoints = board.getNeighbors (position, true);
 
-		for (int i = 0; i < p.Length; i++) {
-			GameObject inList = board.getChild (p [i]);
+		for (int i = 0; i < neighborPoints.Length; i++) {
+			GameObject inList = board.getChild (neighborPoints [i]);
 			// Diagonal points on inactive cells are dropped, so only cells in play count as
 			// neighbours.
 			if (inList.activeInHierarchy) {

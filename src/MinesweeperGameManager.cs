@@ -85,9 +85,8 @@ public class MinesweeperGameManager : MainGameScript {
 				Destroy (target.GetComponent<MouseEventSystem> ());
 
 				MinesweeperCell tempCell = target.GetComponent<MinesweeperCell> ();
-				ObjectSequence tempSequence = target.GetComponent<ObjectSequence> ();
 
-				tempSequence.setCurrentChildIndex (1);
+				target.GetComponent<ObjectSequence> ().setCurrentChildIndex (1);
 				 
 
 				if (tempCell.isEmpty) {
@@ -102,8 +101,7 @@ public class MinesweeperGameManager : MainGameScript {
 				if (tempCell.isBomb) {
 					RevealBomb ();
 				} else {
-					if (EndGameGood ()) {
-					} else {
+					if (!EndGameGood ()) {
 						sManager.Play(clickFXClip);
 						canClick = true;
 						ResetBar ();
@@ -170,13 +168,13 @@ public class MinesweeperGameManager : MainGameScript {
 		}
 		for (int i = 0; i < boardManager.bombsCell.Count; i++) {
 
-			ObjectSequence temp1 = boardManager.bombsCell [i].GetComponent<ObjectSequence> ();
-			temp1.setCurrentChildIndex (1);
+			ObjectSequence cellSequence = boardManager.bombsCell [i].GetComponent<ObjectSequence> ();
+			cellSequence.setCurrentChildIndex (1);
 
-			ObjectSequence temp2 = temp1.CurrentChild.GetComponent<ObjectSequence> ();
-			temp2.setCurrentChildIndex (1);
+			ObjectSequence contentSequence = cellSequence.CurrentChild.GetComponent<ObjectSequence> ();
+			contentSequence.setCurrentChildIndex (1);
 
-			ObjectSequence hot = temp2.CurrentChild.GetComponent<ObjectSequence> ();
+			ObjectSequence hot = contentSequence.CurrentChild.GetComponent<ObjectSequence> ();
 
 			StartCoroutine (hotAwake (hot));
 		}
