@@ -234,8 +234,7 @@ public class BuratinoSpellingGameManager : MainGameScript {
 
     private void ResetBuratino()
     {
-        Vector3 position = new Vector3(burationOutOfScenePosition, 0, 0);
-        buratino.transform.position = position;
+        buratino.transform.position = new Vector3(burationOutOfScenePosition, 0, 0);
         buratino.transform.localScale = Vector3.one;
     }
 }

@@ -189,7 +189,7 @@ public class ButterflyGameManager : MainGameScript {
 		if (this.tempButterfly != null && this.tempGroup != null) 
 		{
 			this.canClick = false;
-			bool correct = (tempGroup.CurrentChildIndex == tempButterfly.wordGroup.CurrentChildIndex)?true:false;
+			bool correct = tempGroup.CurrentChildIndex == tempButterfly.wordGroup.CurrentChildIndex;
 
 			StartCoroutine (CheckAnswer (correct));
 			
@@ -300,7 +300,7 @@ public class ButterflyGameManager : MainGameScript {
 	/// </summary>
 	ButterflyBullet CreateBullet()
 	{
-		ObjectSequence bullet = Instantiate (bulletPrefab, this.bulletStartPosition.position, Quaternion.identity) as ObjectSequence;
+		ObjectSequence bullet = Instantiate (bulletPrefab, this.bulletStartPosition.position, Quaternion.identity);
 
 		ButterflyBullet script = bullet.GetComponent<ButterflyBullet> ();
 
@@ -392,7 +392,7 @@ public class ButterflyGameManager : MainGameScript {
 	{
 		for(int i = 0; i < butterflyPositionOut.Length; i++)
 		{
-			ButterflyPrefabScript butterfly = Instantiate(butterflyPrefab, butterflyPositionOut[i].position, Quaternion.identity) as ButterflyPrefabScript;
+			ButterflyPrefabScript butterfly = Instantiate(butterflyPrefab, butterflyPositionOut[i].position, Quaternion.identity);
 			
 			ButterflyMouseGeneric ev = butterfly.gameObject.AddComponent<ButterflyMouseGeneric>();
 			

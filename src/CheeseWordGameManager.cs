@@ -223,14 +223,14 @@ public class CheeseWordGameManager : MainGameScript {
 
 		for (int i = 0; i < cheesePositions.Length; i++) {
 			
-			Transform cheesePrefabTmp = Instantiate (cheesePrefab, cheesePositions [i].position, Quaternion.identity);
-			Transform cheesePrefabtmp = cheesePrefabTmp.GetChild (0); 
-			ObjectSequence objSeq = cheesePrefabtmp.GetComponent<ObjectSequence> ();
+			Transform cheese = Instantiate (cheesePrefab, cheesePositions [i].position, Quaternion.identity);
+			Transform cheeseParent = cheese.GetChild (0); 
+			ObjectSequence objSeq = cheeseParent.GetComponent<ObjectSequence> ();
 			// Cheese i shows option i, so the number of positions must not exceed the options in
 			// each word set.
 			objSeq.setCurrentChildIndex (i);
-			cheesePrefabTmp.gameObject.AddComponent<MouseEventSystem> ().MouseEvent +=  doCheeseClick;
-			cheeseOnScreen.Add (cheesePrefabTmp);
+			cheese.gameObject.AddComponent<MouseEventSystem> ().MouseEvent +=  doCheeseClick;
+			cheeseOnScreen.Add (cheese);
 		}
 	}
 

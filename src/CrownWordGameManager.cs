@@ -204,8 +204,8 @@ public class CrownWordGameManager : MainGameScript {
 	}
 	private void ChangeFrameColor(){
 		SpriteRenderer[] renderers = tempFrameGroupWord.GetComponentsInChildren<SpriteRenderer>();
-		foreach(SpriteRenderer temp in renderers){
-			temp.DOFade(0.75f, 0.5f).SetEase(Ease.InCubic);
+		foreach(SpriteRenderer renderer in renderers){
+			renderer.DOFade(0.75f, 0.5f).SetEase(Ease.InCubic);
 		}
 		 
 	}
@@ -221,8 +221,8 @@ public class CrownWordGameManager : MainGameScript {
 	private void ChangeCrownColor(float alfa){
 		Transform root = tempCrownGroupWord.transform.parent;
 		SpriteRenderer[] renderers = root.GetComponentsInChildren<SpriteRenderer>();
-		foreach(SpriteRenderer temp in renderers){
-			temp.DOFade(alfa, 0.5f).SetEase(Ease.InCubic);
+		foreach(SpriteRenderer renderer in renderers){
+			renderer.DOFade(alfa, 0.5f).SetEase(Ease.InCubic);
 		}
 	}
 
@@ -261,19 +261,18 @@ public class CrownWordGameManager : MainGameScript {
 
 	private void CreateFrames(){
 		for(int i = 0; i < frameCreatePositions.Length; i++){
-			Transform temp = Instantiate(framePrefab, frameCreatePositions[i].position, Quaternion.identity);
-			temp.GetChild(0).gameObject.AddComponent<MouseEventSystem>().MouseEvent += doFrameClick;
-			frameOnScreen.Add(temp);
+			Transform frame = Instantiate(framePrefab, frameCreatePositions[i].position, Quaternion.identity);
+			frame.GetChild(0).gameObject.AddComponent<MouseEventSystem>().MouseEvent += doFrameClick;
+			frameOnScreen.Add(frame);
 		}
 	}
 	private void CreateRandomizers(){
 		randomlettersGroup = new Randomizer (letters.children, false);
 
 		for (int i = 0; i < letters.children.Length; i++) {
-			ObjectSequence temp = words.children [i].GetComponent<ObjectSequence>();
+			ObjectSequence wordGroup = words.children [i].GetComponent<ObjectSequence>();
 
-			Randomizer randomizerSequence = new Randomizer (temp.children, false);
-			randomizerWord.Add (randomizerSequence);
+			randomizerWord.Add (new Randomizer (wordGroup.children, false));
 		}
 	}
 	// -- Function --
@@ -290,8 +289,8 @@ public class CrownWordGameManager : MainGameScript {
 		indexes = new int[] { i, j };
 
 		for (int k = 0; k < crowns.Length; k++) {
-			ObjectSequence temp = crowns [k].GetChild (0).GetComponent<ObjectSequence>();
-			temp.setCurrentChildIndex(indexes[k]);
+			ObjectSequence crownLetter = crowns [k].GetChild (0).GetComponent<ObjectSequence>();
+			crownLetter.setCurrentChildIndex(indexes[k]);
 		}
 	}
 
@@ -299,13 +298,13 @@ public class CrownWordGameManager : MainGameScript {
 		List<int> finalOrder = RandomOrder (frameOnScreen);
 
 		for(int i = 0; i < frameOnScreen.Count; i++){
-			ObjectSequence temp = frameOnScreen [i].GetChild (0).GetComponent<ObjectSequence> ();
-			temp.setCurrentChildIndex (finalOrder [i]);
+			ObjectSequence frameSequence = frameOnScreen [i].GetChild (0).GetComponent<ObjectSequence> ();
+			frameSequence.setCurrentChildIndex (finalOrder [i]);
 
-			ObjectSequence temp2=temp.CurrentChild.GetComponent<ObjectSequence> ();
+			ObjectSequence wordSequence=frameSequence.CurrentChild.GetComponent<ObjectSequence> ();
 			// The inner word is drawn from the randomizer for that letter, so a frame shows a
 			// random word belonging to its letter.
-			temp2.setCurrentChildIndex(randomizerWord [finalOrder [i]].getRandom (false));
+			wordSequence.setCurrentChildIndex(randomizerWord [finalOrder [i]].getRandom (false));
 		}
 	}
 
@@ -319,8 +318,8 @@ public class CrownWordGameManager : MainGameScript {
 			if (i < indexes.Length) {
 				order.Add (indexes [i]);
 			} else {
-				int temp = Random.Range (0, indexes.Length);
-				order.Add (indexes [temp]);
+				int randomIndex = Random.Range (0, indexes.Length);
+				order.Add (indexes [randomIndex]);
 			}
 		}
 

@@ -69,7 +69,7 @@ public class GardenWordGameManager : EduUtils.Interface.MainGameScript
         {
             ballsWords[i].
                 gameObject.AddComponent<MouseEventSystem>().
-                MouseEvent += new GenericMouseEvent<GameObject>.MouseDelegate(doBallClick);
+                MouseEvent += doBallClick;
         }
         // Must run after the randomizers and click handlers are set up.
         PutQuestion();
@@ -176,8 +176,7 @@ public class GardenWordGameManager : EduUtils.Interface.MainGameScript
     private void EmptySpotWordChangeColor(Transform sentenceEmptySpot)
     {
         GameObject word = sentenceEmptySpot.GetComponent<ObjectSequence>().CurrentChild;
-        SpriteRenderer renderer = word.GetComponent<SpriteRenderer>();
-        renderer.DOFade(1f, 0.5f).SetEase(Ease.Linear);
+        word.GetComponent<SpriteRenderer>().DOFade(1f, 0.5f).SetEase(Ease.Linear);
 
     }
 
@@ -238,8 +237,7 @@ public class GardenWordGameManager : EduUtils.Interface.MainGameScript
         for (int i = 0; i < sentences.children.Length; i++)
         {
             ObjectSequence sentence = sentences.children[i].GetComponent<ObjectSequence>();
-            Randomizer sentewordRandomizer = new Randomizer(sentence.children, false);
-            randomizerSentece.Add(sentewordRandomizer);
+            randomizerSentece.Add(new Randomizer(sentence.children, false));
         }
     }
 

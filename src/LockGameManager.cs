@@ -161,7 +161,7 @@ public class LockGameManager : MainGameScript {
        
         Transform currentWord = objSeqLock.GetCurrentSavedComponent<ObjectSequence>().CurrentChild.transform;
         // The lock hole is expected as the second child of the padlock.
-        Transform lockHoleTransform = lacat.GetChild(1).GetComponent<Transform>();
+        Transform lockHoleTransform = lacat.GetChild(1);
 
         float lockHoleY = lockHoleTransform.position.y - dis;
         lockHoleTransform.DOMoveY(lockHoleY, duration).SetEase(Ease.Linear);
@@ -242,8 +242,7 @@ public class LockGameManager : MainGameScript {
         for (int i = 0; i < lockGroupWord.children.Length; i++)
         {
             ObjectSequence tempObjSeq = lockGroupWord.children[i].GetComponent<ObjectSequence>();
-            Randomizer tempRand = new Randomizer(tempObjSeq.children, false);
-            randomLockWords.Add(tempRand);
+            randomLockWords.Add(new Randomizer(tempObjSeq.children, false));
         }
 
     }

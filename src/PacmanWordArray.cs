@@ -26,7 +26,7 @@ public class PacmanWordArray : MonoBehaviour {
 	{
 		int index = 0;
 
-		Randomizer wordRandom = new Randomizer ((Array)question[questionIndex].stringArray, false);
+		Randomizer wordRandom = new Randomizer (question[questionIndex].stringArray, false);
 
 		board = gameObject.GetComponent<GridRep> ();
 		for(int i=0; i<board.rows; i++)
@@ -51,11 +51,11 @@ public class PacmanWordArray : MonoBehaviour {
 			for (int w = start; w < start+ word.Length; w++) {
 				
 				ObjectSequence cell = board.grid [i].elements [w].GetComponent<ObjectSequence> ();
-				PacmanWordCell cellParent = cell.GetComponent<PacmanWordCell> ();
+				PacmanWordCell wordCell = cell.GetComponent<PacmanWordCell> ();
 				if (randomIndex != question [questionIndex].stringArray.Length - 1) {
-					cellParent.canBeEat = false;
+					wordCell.canBeEat = false;
 				}
-				cellParent.cellHaveChar = true;
+				wordCell.cellHaveChar = true;
 				Transform cellCurrentChild = cell.CurrentChild.transform;
 
 				GameObject child = cellCurrentChild.GetChild (0).gameObject;

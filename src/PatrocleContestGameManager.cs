@@ -137,9 +137,7 @@ public class PatrocleContestGameManager : MainGameScript {
 	void PutPawnOnLadder()
 	{
 		// ladder indexes points directly, so points needs at least toAsk entries.
-		SpriteRenderer toSet = points [ladder].GetComponent<SpriteRenderer> (); 
-
-		toSet.sprite = goodPoint;
+		points [ladder].GetComponent<SpriteRenderer> ().sprite = goodPoint;
 
 		if (ladder > 0) {
 			points [ladder - 1].GetChild (0).gameObject.SetActive (false);
@@ -196,21 +194,19 @@ public class PatrocleContestGameManager : MainGameScript {
 	{
 		// Picks a word index and its pair partner. For example, 4 pairs with 5 and 7 pairs with 6.
 		// The partner is blocked so the randomizer won't pick it later.
-		int extraWoodIndex = wordsRandom.getRandom (false);
+		int wordIndex = wordsRandom.getRandom (false);
 
-		int badIndex = extraWoodIndex % 2 == 0 ? extraWoodIndex + 1 : extraWoodIndex - 1;
+		int partnerIndex = wordIndex % 2 == 0 ? wordIndex + 1 : wordIndex - 1;
 
-		wordsRandom.randomRule.addBlock (badIndex);
+		wordsRandom.randomRule.addBlock (partnerIndex);
 
-		// Slot 0 always receives extraWoodIndex, which may be even or odd, so the correct log is
+		// Slot 0 always receives wordIndex, which may be even or odd, so the correct log is
 		// the one whose index is even.
-		int[] randChilds = new int[]{extraWoodIndex, badIndex };
+		int[] randChilds = new int[]{wordIndex, partnerIndex };
 
 		for (int i = 0; i < woodOnScreen.Count; i++) {
 
-			Transform auxHolder = woodOnScreen[i].transform.GetChild (0);
-
-			ObjectSequence holder = auxHolder.GetComponent<ObjectSequence> ();
+			ObjectSequence holder = woodOnScreen[i].transform.GetChild (0).GetComponent<ObjectSequence> ();
 
 			holder.setCurrentChildIndex (randChilds [i]);
 

@@ -63,9 +63,9 @@ public class PergamentGameManager : MainGameScript {
 			if(pergamentBadClick.Contains(target)){
 				return;
 			}
-			ObjectSequence collided = target.GetComponent<ObjectSequence> ().GetCurrentSavedComponent<ObjectSequence> ();
+			ObjectSequence spelling = target.GetComponent<ObjectSequence> ().GetCurrentSavedComponent<ObjectSequence> ();
 			PergamentPrefabScript pergament = target.transform.parent.gameObject.GetComponent<PergamentPrefabScript>();
-			if (collided.CurrentChildIndex == 0) {
+			if (spelling.CurrentChildIndex == 0) {
 				sManager.Play (goodFXClip);
 				// Locks further clicks until the next round's margins finish opening.
 				canClick = false;
@@ -106,10 +106,10 @@ public class PergamentGameManager : MainGameScript {
 		fadeScreen.FadeInOut (0.7f, 0.5f);
 	}
 
-	void ChangePergamentColor(PergamentPrefabScript pergament, bool word)
+	void ChangePergamentColor(PergamentPrefabScript pergament, bool fadeOut)
 	{
 		SpriteRenderer[] renderers = pergament.GetComponentsInChildren<SpriteRenderer> ();
-		if (word) {
+		if (fadeOut) {
 			foreach (SpriteRenderer renderer in renderers) {
 				renderer.DOFade (0.0f, 0.5f).SetEase (Ease.Linear);
 			}
@@ -152,7 +152,7 @@ public class PergamentGameManager : MainGameScript {
 	void CreatePergamente()
 	{
 		for (int i = 0; i < pergamentPositions.Length; i++) {
-			PergamentPrefabScript pergament = Instantiate(pergamentPrefab,pergamentPositions[i].position,Quaternion.identity) as PergamentPrefabScript;
+			PergamentPrefabScript pergament = Instantiate(pergamentPrefab,pergamentPositions[i].position,Quaternion.identity);
 			pergament.wordGroup.gameObject.AddComponent<MouseEventSystem>().MouseEvent += doPergamentClick;
 			pergamenteOnScreen.Add(pergament);
 		}
@@ -189,9 +189,9 @@ public class PergamentGameManager : MainGameScript {
 		canClick = true;
 	}
 
-	void MoveMargin(PergamentPrefabScript gameObject, float positionRight, float positionLeft)
+	void MoveMargin(PergamentPrefabScript pergament, float positionRight, float positionLeft)
 	{
-		gameObject.pergamentRightMargin.DOLocalMoveX (positionRight, 0.5f).SetEase (Ease.Linear);
-		gameObject.pergamentLeftMargin.DOLocalMoveX (positionLeft, 0.5f).SetEase (Ease.Linear);
+		pergament.pergamentRightMargin.DOLocalMoveX (positionRight, 0.5f).SetEase (Ease.Linear);
+		pergament.pergamentLeftMargin.DOLocalMoveX (positionLeft, 0.5f).SetEase (Ease.Linear);
 	}
 }

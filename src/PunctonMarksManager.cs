@@ -62,8 +62,7 @@ public class PunctonMarksManager : MainGameScript
 		randomQuestion = new Randomizer(paper.children,false);
 
 		for (int i=0; i < bigCircles.Length;i++) {			
-			MouseEventSystem mes = bigCircles [i].gameObject.AddComponent<MouseEventSystem> ();
-			mes.MouseEvent += doBigCircleClick;
+			bigCircles [i].gameObject.AddComponent<MouseEventSystem> ().MouseEvent += doBigCircleClick;
 		}
 
 		PutQuestion ();
@@ -97,7 +96,7 @@ public class PunctonMarksManager : MainGameScript
 	/// after 0.75 s. This method advances currentMark.
 	/// </summary>
 	private void MoveMarkToPaper(GameObject target){
-		GameObject go = Instantiate (target, target.transform.position, Quaternion.identity) as GameObject;
+		GameObject go = Instantiate (target, target.transform.position, Quaternion.identity);
 		SpriteRenderer target_sr = target.GetComponent<SpriteRenderer> ();
 		target_sr.color = transparent;
 		SpriteRenderer target_child_sr = target.GetComponent<ObjectSequence> ().CurrentChild.GetComponent<SpriteRenderer> ();

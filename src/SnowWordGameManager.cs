@@ -229,10 +229,8 @@ public class SnowWordGameManager : EduUtils.Interface.MainGameScript
     {
         
         ObjectSequence currentWord = sentence.GetComponent<ObjectSequence>().CurrentChild.GetComponent<ObjectSequence>();
-        GameObject currentTransform = currentWord.CurrentChild;
-        ObjectSequence emptyChild = currentTransform.transform.GetChild(0).GetComponent<ObjectSequence>();
-        
-        return emptyChild;
+        GameObject currentVariant = currentWord.CurrentChild;
+        return currentVariant.transform.GetChild(0).GetComponent<ObjectSequence>();
     }
     private void MoveSnowToEmptySpot()
     {
@@ -334,7 +332,7 @@ public class SnowWordGameManager : EduUtils.Interface.MainGameScript
     {
         for (int i = 0; i < snowsPositionsSpawn.Length; i++)
         {
-            Transform snowInstantiated = Instantiate(snowPrefab, snowsPositionsSpawn[i].position, Quaternion.identity) as Transform;
+            Transform snowInstantiated = Instantiate(snowPrefab, snowsPositionsSpawn[i].position, Quaternion.identity);
             snowInstantiated.gameObject.AddComponent<MouseEventSystem>().MouseEvent += doSnowClick;
             snowsOnScreen.Add(snowInstantiated);
         }
@@ -375,7 +373,7 @@ public class SnowWordGameManager : EduUtils.Interface.MainGameScript
 
         for (int i = 0; i < sentencePrefab.children.Length; i++)
         {
-            ObjectSequence seq = (sentencePrefab.children[i].GetComponent<ObjectSequence>() as ObjectSequence);
+            ObjectSequence seq = sentencePrefab.children[i].GetComponent<ObjectSequence>();
             Randomizer random = new Randomizer(seq.children, false);
             questionsRandomziersList.Add(random);
         }
@@ -386,7 +384,7 @@ public class SnowWordGameManager : EduUtils.Interface.MainGameScript
         for (int i = 0; i < sentences.Length; i++)
         {
             sentences[i].setCurrentChildIndex(sentenceQuesions[i]);
-            ObjectSequence sequence = (sentences[i].CurrentChild.GetComponent<ObjectSequence>() as ObjectSequence);
+            ObjectSequence sequence = sentences[i].CurrentChild.GetComponent<ObjectSequence>();
             sequence.setCurrentChildIndex(questionsRandomziersList[sentenceQuesions[i]].getRandom(false));
         }
     } 
@@ -399,10 +397,10 @@ public class SnowWordGameManager : EduUtils.Interface.MainGameScript
         randomQuestionIndex.randomRule.addBlock(index2);
  
        
-        float a = Random.Range(0f, 1f);
+        float roll = Random.Range(0f, 1f);
         // The third sentence repeats one of the two questions at random, so every sentence has a
         // matching tile.
-        int  indexSentnece2 = a > 0.5f ? index1 : index2;
+        int  indexSentnece2 = roll > 0.5f ? index1 : index2;
         int[] indices = new int[] { index1, index2, indexSentnece2 };
         ArrayUtils.randomize(ref indices);
         return indices;
@@ -411,20 +409,20 @@ public class SnowWordGameManager : EduUtils.Interface.MainGameScript
     {
         // Starting from one random value and shifting by 0.5 each step alternates the tile words,
         // e.g. 0.7 gives index1, index2, index1.
-        float a = Random.Range(0f, 1f);
+        float roll = Random.Range(0f, 1f);
         for (int i = 0; i < snows.Count; i++)
         {
-            ObjectSequence sequence = (snows[i].GetChild(0).GetComponent<ObjectSequence>() as ObjectSequence);
-            sequence.setCurrentChildIndex(a > 0.5f ? index1 : index2);
+            ObjectSequence sequence = snows[i].GetChild(0).GetComponent<ObjectSequence>();
+            sequence.setCurrentChildIndex(roll > 0.5f ? index1 : index2);
 
-            if (a > 0.5f)
+            if (roll > 0.5f)
             {
-                a -= 0.5f;
+                roll -= 0.5f;
 
             }
             else
             {
-                a += 0.5f;
+                roll += 0.5f;
             }
         }
     }

@@ -24,9 +24,8 @@ public class SnowWordRandom : MonoBehaviour
 
         for (int i = 0; i < sentencePrefab.children.Length; i++)
         {
-            ObjectSequence seq = sentencePrefab.children[i].GetComponent<ObjectSequence>() as ObjectSequence;
-            Randomizer random = new Randomizer(seq.children, false);
-            questionsRandomziersList.Add(random);
+            ObjectSequence seq = sentencePrefab.children[i].GetComponent<ObjectSequence>();
+            questionsRandomziersList.Add(new Randomizer(seq.children, false));
         }
     }
     public void SetSentencesQuestions(ObjectSequence[] sentences)
@@ -35,7 +34,7 @@ public class SnowWordRandom : MonoBehaviour
         for (int i = 0; i < sentences.Length; i++)
         {
             sentences[i].setCurrentChildIndex(sentenceQuesions[i]);
-            ObjectSequence sequence = sentences[i].CurrentChild.GetComponent<ObjectSequence>() as ObjectSequence;
+            ObjectSequence sequence = sentences[i].CurrentChild.GetComponent<ObjectSequence>();
             sequence.setCurrentChildIndex(questionsRandomziersList[sentenceQuesions[i]].getRandom(false));
         }
     }
@@ -48,10 +47,10 @@ public class SnowWordRandom : MonoBehaviour
         randomQuestionIndex.randomRule.addBlock(index2);
 
 
-        float a = Random.Range(0f, 1f);
+        float roll = Random.Range(0f, 1f);
         // The third sentence repeats one of the two questions, so every sentence has a matching
         // word.
-        int sentenceIndex3 = a > 0.5f ? index1 : index2;
+        int sentenceIndex3 = roll > 0.5f ? index1 : index2;
         int[] indices = new int[] { index1, index2, sentenceIndex3 };
         ArrayUtils.randomize(ref indices);
         return indices;
@@ -59,20 +58,20 @@ public class SnowWordRandom : MonoBehaviour
     public void SelectSnowsIndexes(List<Transform> snows)
     {
         // Shifting the value by 0.5 each step alternates the two words across the tiles.
-        float a = Random.Range(0f, 1f);
+        float roll = Random.Range(0f, 1f);
         for (int i = 0; i < snows.Count; i++)
         {
-            ObjectSequence sequence = snows[i].GetChild(0).GetComponent<ObjectSequence>() as ObjectSequence;
-            sequence.setCurrentChildIndex(a > 0.5f ? index1 : index2);
+            ObjectSequence sequence = snows[i].GetChild(0).GetComponent<ObjectSequence>();
+            sequence.setCurrentChildIndex(roll > 0.5f ? index1 : index2);
 
-            if (a > 0.5f)
+            if (roll > 0.5f)
             {
-                a -= 0.5f;
+                roll -= 0.5f;
 
             }
             else
             {
-                a += 0.5f;
+                roll += 0.5f;
             }
         }
     }

@@ -148,7 +148,7 @@ public class SunflowerManager : MainGameScript
 		SpriteRenderer[] renderers = targetRoot.GetComponentsInChildren<SpriteRenderer>();
 		foreach(SpriteRenderer renderer in renderers)
 		{
-			DOTweenModuleSprite.DOFade(renderer,alfa,.5f).SetEase(Ease.Linear);
+			renderer.DOFade(alfa,.5f).SetEase(Ease.Linear);
 		}
 	}
 
@@ -207,7 +207,7 @@ public class SunflowerManager : MainGameScript
 	{
 		for(int i=0; i<sunflowerPositions.Length;i++)
 		{
-			Transform _sunflower = Instantiate(sunflowerPrefab,sunflowerPositions[i].position,Quaternion.identity) as Transform;
+			Transform _sunflower = Instantiate(sunflowerPrefab,sunflowerPositions[i].position,Quaternion.identity);
 			_sunflower.SetParent(sunflowerParent.transform);
 			_sunflower.GetChild(0).gameObject.AddComponent<MouseEventSystem>().MouseEvent +=doSunflowerClick;
 
@@ -244,8 +244,7 @@ public class SunflowerManager : MainGameScript
 		ObjectSequence seq =  sunflower.GetChild(0).GetComponent<ObjectSequence>();
 		seq.setCurrentChildIndex(goodIndex);
 		ObjectSequence seqSaved = seq.GetCurrentSavedComponent<ObjectSequence>();
-		Randomizer good = new Randomizer(seqSaved.children,false);
-		return good;
+		return new Randomizer(seqSaved.children,false);
 	}
 	
 	Randomizer CreateBadRandomizes(Transform sunflower,int goodIndex)
@@ -257,16 +256,15 @@ public class SunflowerManager : MainGameScript
 		ObjectSequence seq =  sunflower.GetChild(0).GetComponent<ObjectSequence>();
 		seq.setCurrentChildIndex(badIndex);
 		ObjectSequence seqSaved = seq.GetCurrentSavedComponent<ObjectSequence>();
-		Randomizer bad = new Randomizer(seqSaved.children,false);
-		return bad;
+		return new Randomizer(seqSaved.children,false);
 	}
 	int[] RandomWordsOrder()
 	{
 		// Four slots: one always correct, one always a decoy, two random. Each round therefore has
 		// 1 to 3 correct flowers and at least one decoy. The layout assumes exactly four
 		// sunflowerPositions.
-		int[] temp = new int[]{1,Random.Range(0,2),Random.Range(0,2),0};
-		ArrayUtils.randomize(ref temp);
-		return temp;
+		int[] wordsOrder = new int[]{1,Random.Range(0,2),Random.Range(0,2),0};
+		ArrayUtils.randomize(ref wordsOrder);
+		return wordsOrder;
 	}
 }

@@ -70,12 +70,12 @@ public class TabletSentenceGameManager : MainGameScript {
 			}
 
 
-			ObjectSequence child = target.GetComponent<ObjectSequence> ();
+			ObjectSequence paperSequence = target.GetComponent<ObjectSequence> ();
 			// The paper's current child is the answer set for this sentence; its current index
 			// picks the answer shown.
-			ObjectSequence parent = child.CurrentChild.GetComponent<ObjectSequence>();	
+			ObjectSequence answersSequence = paperSequence.CurrentChild.GetComponent<ObjectSequence>();	
 			// Answers alternate good and bad, so even indices are correct and odd ones wrong.
-			if (parent.CurrentChildIndex % 2 == 0) {
+			if (answersSequence.CurrentChildIndex % 2 == 0) {
 				//Good
 				canClick = false;
 				sManager.Play (goodFXClip);
@@ -132,8 +132,7 @@ public class TabletSentenceGameManager : MainGameScript {
 		sentences.transform.DOMoveY (sentencesMinY, 0.8f).SetEase(Ease.Linear);
 		yield return new WaitForSeconds (0.8f);
 		mouth.setCurrentChildIndex (0);
-		Vector3 pos = new Vector3 (sentences.transform.position.x, sentencesMaxY);
-		sentences.transform.position = pos;
+		sentences.transform.position = new Vector3 (sentences.transform.position.x, sentencesMaxY);
 		PutQuestion ();
 	}
 	void PutQuestion()
@@ -190,12 +189,12 @@ public class TabletSentenceGameManager : MainGameScript {
 	/// </summary>
 	void CreateRandomizers(ObjectSequence sentences, ObjectSequence paperPrefab)
 	{
-		randomSentence = new Randomizer ((System.Array)sentences.children, false);
+		randomSentence = new Randomizer (sentences.children, false);
 
 		for(int i=0;i<paperPrefab.children.Length;i++)
 		{
 			ObjectSequence answers = paperPrefab.children [i].GetComponent<ObjectSequence> ();
-			Randomizer randomAnswers = new Randomizer ((System.Array)answers.children, false);
+			Randomizer randomAnswers = new Randomizer (answers.children, false);
 			randomizerAnswersList.Add (randomAnswers);
 
 		}

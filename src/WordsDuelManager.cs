@@ -153,8 +153,7 @@ public class WordsDuelManager : EduUtils.Interface.MainGameScript
     {
         if (tempFlagWord != null)
         {
-            GameObject go = tempFlagWord.transform.parent.gameObject;
-            go.GetComponent<_2dxFX_Outline>().enabled = enabled;
+            tempFlagWord.transform.parent.gameObject.GetComponent<_2dxFX_Outline>().enabled = enabled;
         }
 
         if (tempCharacter != null)
@@ -258,8 +257,7 @@ public class WordsDuelManager : EduUtils.Interface.MainGameScript
         tempFlag.DOMove(wordSword.position, 1f).SetEase(Ease.Linear);
         tempFlagWord.gameObject.SetActive(false);
 
-        SpriteRenderer renderer = tempFlag.GetComponent<SpriteRenderer>();
-        renderer.DOFade(0, 1).SetEase(Ease.Linear).OnComplete(() =>
+        tempFlag.GetComponent<SpriteRenderer>().DOFade(0, 1).SetEase(Ease.Linear).OnComplete(() =>
         {
             wordSword.gameObject.SetActive(true);
             tempFlag.gameObject.SetActive(false);
@@ -392,15 +390,14 @@ public class WordsDuelManager : EduUtils.Interface.MainGameScript
     {
         // A separate randomizer is used here, with goodIndex blocked, so the bad word cannot equal
         // the shield word.
-        Randomizer sheildWordsRandom = new Randomizer(sheildWords.children);
-        sheildWordsRandom.randomRule.addBlock(goodIndex);
+        Randomizer badWordRandom = new Randomizer(sheildWords.children);
+        badWordRandom.randomRule.addBlock(goodIndex);
 
-        badIndex = sheildWordsRandom.getRandom();
+        badIndex = badWordRandom.getRandom();
         flag.setCurrentChildIndex(badIndex);
 
         ObjectSequence flagwords = flag.GetCurrentSavedComponent<ObjectSequence>();
-        Randomizer wordsRandom = new Randomizer(flagwords.children);
 
-        return wordsRandom;
+        return new Randomizer(flagwords.children);
     }
 }
