@@ -31,14 +31,14 @@ public class CoinDragerGame : MainGameScript {
 		GoodFXClip = sManager.addSound(GoodFX, "SFX");
 		
 		foreach (CoinDraggerLevel cdl in Levels){
-			cdl.LoadNextLevel += new UnityEngine.Events.UnityAction(ShowLevel);
+			cdl.LoadNextLevel += ShowLevel;
 		}
 		
 		// Reload fades out and back, and ShowLevel rebuilds the same index.
-		ReloadButton.AddComponent<MouseEventSystem>().MouseEvent += new GenericMouseEvent<GameObject>.MouseDelegate(DoReload);
+		ReloadButton.AddComponent<MouseEventSystem>().MouseEvent += DoReload;
 		
 		FSCreen = EduUtils.Visual.FadeScreen.FadeScreen.CreateFadeScreen(EduUtils.Visual.FadeScreen.FadeState.INVISIBLE,"foreground9");
-		FSCreen.FadeEvent += new EduUtils.Visual.FadeScreen.FadeScreen.FadeDeleage(FSCreen_FadeEvent);
+		FSCreen.FadeEvent += FSCreen_FadeEvent;
 		
 		// The first level shows with no fade.
 		ShowLevel();
@@ -82,11 +82,11 @@ public class CoinDragerGame : MainGameScript {
 			GameObject.Destroy(currentLevel.gameObject);
 		
 		// Each show makes a new copy of the prefab, so reload starts from its authored state.
-		currentLevel = GameObject.Instantiate(Levels[currentLevelIndex], Levels[currentLevelIndex].transform.position, Quaternion.identity) as CoinDraggerLevel;
+		currentLevel = GameObject.Instantiate(Levels[currentLevelIndex], Levels[currentLevelIndex].transform.position, Quaternion.identity);
 		currentLevel.gameObject.SetActive(true);
 		
-		currentLevel.LoadNextLevel += new UnityEngine.Events.UnityAction(LoadLevel);
-		currentLevel.StopDrag += new UnityEngine.Events.UnityAction(CurrentLevel_StopDrag);
+		currentLevel.LoadNextLevel += LoadLevel;
+		currentLevel.StopDrag += CurrentLevel_StopDrag;
 		
 	}
 

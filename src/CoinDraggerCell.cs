@@ -59,7 +59,7 @@ public class CoinDraggerCell : MonoBehaviour {
 			if (shapeType != CoinDraggerShape.ShapeType.NONE){
 				// shapePrefabs is indexed by shapeType minus one, so VERTICAL2 uses element 0 and
 				// COIN uses element 4.
-				currentShape = Instantiate(shapePrefabs[(int)shapeType - 1]) as CoinDraggerShape;
+				currentShape = Instantiate(shapePrefabs[(int)shapeType - 1]);
 				currentShape.transform.parent = transform;
 				currentShape.transform.localPosition = shapePosition;
 				currentShape.gridPosition = gridPosition;

@@ -38,8 +38,7 @@ public class CoinDraggerGrid : GridRepGenereic<CoinDraggerCell,CoinDragerArray> 
 		for (int i = 0 ; i < grid.Length; i ++){
 			for (int j = 0; j < grid[i].elements.Length; j ++){
 				if (grid[i][j].transform.childCount != 0){
-					CoinDraggerShape s = grid[i][j].GetComponentInChildren<CoinDraggerShape>();
-					s.canDrag = false;
+					grid[i][j].GetComponentInChildren<CoinDraggerShape>().canDrag = false;
 				}
 			}
 		}

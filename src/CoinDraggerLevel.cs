@@ -13,8 +13,8 @@ public class CoinDraggerLevel : MonoBehaviour {
 	
 	// Use this for initialization
 	void Start () {
-		grid.LoadNextLevel += new UnityEngine.Events.UnityAction(Grid_LoadNextLevel);
-		grid.StopDragAction += new UnityEngine.Events.UnityAction(Grid_StopDragAction);
+		grid.LoadNextLevel += Grid_LoadNextLevel;
+		grid.StopDragAction += Grid_StopDragAction;
 	}
 
 	void Grid_StopDragAction ()

@@ -65,7 +65,7 @@ public class CoinDraggerShape : MonoBehaviour {
 		
 		
 		if (Application.isPlaying){
-			this.gameObject.AddComponent<MouseEventSystem>().MouseEvent += new GenericMouseEvent<GameObject>.MouseDelegate(doMouse);
+			this.gameObject.AddComponent<MouseEventSystem>().MouseEvent += doMouse;
 		}
 		
 	}
@@ -151,7 +151,7 @@ public class CoinDraggerShape : MonoBehaviour {
 		
 		bool done = false;
 		
-		bool moveOnX = amount.x != 0 ? true : false;
+		bool moveOnX = amount.x != 0;
 		
 		if (amount.x != 0 || amount.y != 0){
 			while (!done){
@@ -159,13 +159,13 @@ public class CoinDraggerShape : MonoBehaviour {
 				if (getCoordinate(moveOnX, amount) != 0){ // first try amount was not 0
 					
 					// check the grid - whole shape
-					bool gridOk = false;
+					bool outOfGrid = false;
 					foreach(GridPoint g in occupiedCells){
 						if (!checkGrid(moveOnX, start + g, amount)) // whole shape
-							gridOk = true;
+							outOfGrid = true;
 					}
 					
-					if (gridOk){ 
+					if (outOfGrid){ 
 						setCoordinate(moveOnX, amount, getCoordinate(moveOnX, amount) < 0 ? getCoordinate(moveOnX, amount) + 1 : getCoordinate(moveOnX, amount) - 1);
 						done = false;
 					}

@@ -45,10 +45,10 @@ public class DraggerForm : Normalizer
     {
         // The parent name must have the form prefix_x_y with integer parts, or Convert.ToInt32
         // throws.
-        string[] name = transform.parent.name.Split('_');
+        string[] nameParts = transform.parent.name.Split('_');
 
-        int x = Convert.ToInt32(name[1]);
-        int y = Convert.ToInt32(name[2]);
+        int x = Convert.ToInt32(nameParts[1]);
+        int y = Convert.ToInt32(nameParts[2]);
 
         cell = new GridPoint(x,y);
         BlocksTheOccupiedCells();
@@ -111,15 +111,15 @@ public class DraggerForm : Normalizer
             //Check neighbouring cells
             if (overlapCells.Count == 0)
                 return;
-            GridPoint overlapPointForRaycast = Grid.getPositionOfDirectChild(overlapCells[0]);
+            GridPoint firstOverlapPoint = Grid.getPositionOfDirectChild(overlapCells[0]);
             canGo = new bool[2];
             for(int a = 0;a<ToCheckPositions.Length;a++)
             {
-                if (Grid.getChild(overlapPointForRaycast + ToCheckPositions[a]))
+                if (Grid.getChild(firstOverlapPoint + ToCheckPositions[a]))
                 {
                     // A neighbour that does not exist leaves its flag false, so the block edge
                     // counts as blocked.
-                    canGo[a] = !Grid.getChild(overlapPointForRaycast + ToCheckPositions[a]).ocuppied;
+                    canGo[a] = !Grid.getChild(firstOverlapPoint + ToCheckPositions[a]).ocuppied;
                 }
             }
 
@@ -214,8 +214,8 @@ public class DraggerForm : Normalizer
                 }
 
             }
-            GridCell prev2 = transform.parent.GetComponent<GridCell>();
-            if (prev2.cellType == GridCell.CellType.COIN)
+            GridCell parentCell = transform.parent.GetComponent<GridCell>();
+            if (parentCell.cellType == GridCell.CellType.COIN)
             {
                 foreach (GridCell x in overlapCells)
                 {
@@ -279,15 +279,13 @@ public class DraggerForm : Normalizer
             
             if (horizontal)
             {
-                GridPoint sended = Grid.getPositionToRight(Grid[cell.x][cell.y]);
                 // cell ends on the far end of the block, not its start.
-                cell = sended;
+                cell = Grid.getPositionToRight(Grid[cell.x][cell.y]);
                 Grid[cell.x][cell.y].ocuppied = true;
             }
             else
             {
-                GridPoint sended = Grid.getPositionAbove(Grid[cell.x][cell.y]);
-                cell = sended;
+                cell = Grid.getPositionAbove(Grid[cell.x][cell.y]);
                 Grid[cell.x][cell.y].ocuppied = true;
             }
         }

@@ -79,8 +79,7 @@ public class FrogGridController : ObjectSequence {
         for (int i = 0; i < neighBorArray.Count; i++)
         {
             // Distance is in cell units, e.g. from (3,6) to (0,2) it is 5.
-            float Dist = Vector3.Distance(new Vector3(patroclePoint.x, patroclePoint.y), new Vector3(neighBorArray[i].x, neighBorArray[i].y));
-            Dists.Add(Dist);
+            Dists.Add(Vector3.Distance(new Vector3(patroclePoint.x, patroclePoint.y), new Vector3(neighBorArray[i].x, neighBorArray[i].y)));
         }
 
         GridPoint selectedGrid = new GridPoint(0,0);
@@ -127,8 +126,7 @@ public class FrogGridController : ObjectSequence {
     GridPoint GetRandomNeighbor(List<GridPoint> neighBorArray)
     {
         int index = Random.Range(0, neighBorArray.Count);
-        GridPoint selectedGrid = neighBorArray[index];
-        return selectedGrid;
+        return neighBorArray[index];
     }
 
     void JumpDone()

@@ -55,8 +55,8 @@ public class GameButtonsAction : MonoBehaviour
             }
 
             clickTarget = target.transform;
-            frame = (Transform)Instantiate(OverFrame, target.transform.position, Quaternion.identity);
-            ((Transform)clickTarget).GetComponent<SpriteRenderer>().DOFade(0.5f, 0.2f);// Esmaece o icone quando clicar
+            frame = Instantiate(OverFrame, target.transform.position, Quaternion.identity);
+            clickTarget.GetComponent<SpriteRenderer>().DOFade(0.5f, 0.2f);// Esmaece o icone quando clicar
             DoButtonAction(eType);
         }
 
@@ -87,7 +87,7 @@ public class GameButtonsAction : MonoBehaviour
 
     void TweenDone()
     {
-        ((Transform)clickTarget).GetComponent<SpriteRenderer>().DOFade(1f, 0.2f);
+        clickTarget.GetComponent<SpriteRenderer>().DOFade(1f, 0.2f);
         canClick = true;
         if (frame != null)
         {

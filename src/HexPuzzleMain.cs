@@ -71,7 +71,7 @@ public class HexPuzzleMain : MainGameScript
             Destroy(currentLevel.gameObject);
         }
         // Levels are prefabs; each show makes a fresh copy, so a reload resets all pieces.
-        currentLevel = Instantiate(Levels[levelIndex], Vector3.zero, Quaternion.identity) as LevelHexManager;
+        currentLevel = Instantiate(Levels[levelIndex], Vector3.zero, Quaternion.identity);
         currentLevel.gameObject.SetActive(true);
         currentLevel.DoneLevel += LevelDOne;
         currentLevel.DropDone += CurrentLevel_DropDone;
@@ -96,7 +96,7 @@ public class HexPuzzleMain : MainGameScript
     private void LevelDOne()
     {
         GoodFXClip.Play();
-        var star = Instantiate(StarsFX, Vector3.zero, Quaternion.identity) as ParticleSystemCleaner;
+        var star = Instantiate(StarsFX, Vector3.zero, Quaternion.identity);
         star.ParticleSystemDone += ParticleDone;
     }
     private void ParticleDone(ParticleSystemEvent target)

@@ -24,11 +24,11 @@ public class InputHandler : MonoBehaviour
     // Use this for initialization
     void Start()
     {
-        foreach (ObjectSequence buttons in AllCircles)
+        foreach (ObjectSequence circle in AllCircles)
         {
-            buttons.GetComponent<DrawLine>().ClickedDone += Selected;
-            buttons.GetComponent<DrawLine>().UnclickedDone += Unselected;
-            buttons.GetComponent<DrawLine>().LevelDone += DoneLevel;
+            circle.GetComponent<DrawLine>().ClickedDone += Selected;
+            circle.GetComponent<DrawLine>().UnclickedDone += Unselected;
+            circle.GetComponent<DrawLine>().LevelDone += DoneLevel;
             
         }
         // The colour choices come from the first circle's children, so every circle needs the same
@@ -64,8 +64,8 @@ public class InputHandler : MonoBehaviour
             DrawLine line = AllCircles[i].GetComponent<DrawLine>();
             for (int j = 0; j < line.ConnectedLines.Length; j++)
             {
-                ObjectSequence connectedLines = line.ConnectedLines[j].GetComponent<ObjectSequence>();
-                if (connectedLines.CurrentChildIndex == 3)
+                ObjectSequence connectedLine = line.ConnectedLines[j].GetComponent<ObjectSequence>();
+                if (connectedLine.CurrentChildIndex == 3)
                 {
                     return false;
                 }
@@ -82,10 +82,10 @@ public class InputHandler : MonoBehaviour
 
     {
         circleColorIndex = CircleColorRandom.getRandom();
-        foreach (ObjectSequence Unit in AllCircles)
+        foreach (ObjectSequence circle in AllCircles)
         {
             // Every circle is given the same child the randomizer just picked.
-            Unit.setCurrentChildIndex(CircleColorRandom.randomRule.getLastBlock());
+            circle.setCurrentChildIndex(CircleColorRandom.randomRule.getLastBlock());
         }
     }
 

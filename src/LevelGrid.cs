@@ -23,11 +23,11 @@ public class LevelGrid : MonoBehaviour {
 	
 	// Use this for initialization
 	void Start () {
-		foreach (DraggerForm d in AllForms){
-			ObjectSequence o = d.gameObject.GetComponent<ObjectSequence>();
-			o.CurrentChildChanged += new ObjectSequence.CurrentChildDelegate(Form_CurrentChildChanged);
-			d.LevelDoneAction += new UnityEngine.Events.UnityAction(Form_LevelDoneAction);
-			d.LoadNextLevelAction += new UnityEngine.Events.UnityAction(Form_LoadNextLevelAction);
+		foreach (DraggerForm form in AllForms){
+			ObjectSequence formSequence = form.gameObject.GetComponent<ObjectSequence>();
+			formSequence.CurrentChildChanged += Form_CurrentChildChanged;
+			form.LevelDoneAction += Form_LevelDoneAction;
+			form.LoadNextLevelAction += Form_LoadNextLevelAction;
 		}
 	}
 
@@ -48,7 +48,7 @@ public class LevelGrid : MonoBehaviour {
 	{
 		// Index 0 is the empty child, so only a real form gets a mouse handler, and only once.
 		if (index > 0 && target.CurrentChild.GetComponent<MouseEventSystem>() == null){ // form
-			target.CurrentChild.AddComponent<MouseEventSystem>().MouseEvent += new GenericMouseEvent<GameObject>.MouseDelegate(LevelGrid_MouseEvent);
+			target.CurrentChild.AddComponent<MouseEventSystem>().MouseEvent += LevelGrid_MouseEvent;
 		}
 	}
 

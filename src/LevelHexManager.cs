@@ -1,6 +1,7 @@
 using UnityEngine;
 using System.Collections;
 using EduUtils.Visual;
+using DG.Tweening;
 
 /// <summary>
 /// Watches the pieces of one level, reports each drop, and plays the finishing animation when all
@@ -61,7 +62,7 @@ public class LevelHexManager : MonoBehaviour
                 // are.
                 if (!LevelParts[l].notUsed)
                 {
-                    DG.Tweening.DOTweenModuleSprite.DOFade(LevelParts[l].AllShapes[i].GetComponent<ObjectSequence>().CurrentChild.GetComponent<SpriteRenderer>(), 0, 0.05f);
+                    LevelParts[l].AllShapes[i].GetComponent<ObjectSequence>().CurrentChild.GetComponent<SpriteRenderer>().DOFade(0, 0.05f);
                     yield return new WaitForSeconds(0.05f);
                 }
 

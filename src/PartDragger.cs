@@ -39,7 +39,7 @@ public class PartDragger : MonoBehaviour {
     private void Start()
     {
         // Return time scales with distance: Distance units per second.
-        tCalc = new TimeCalculator(Distance * 1, 1);
+        tCalc = new TimeCalculator(Distance, 1);
         startPosition = transform.position;
         foreach (var item in AllShapes)
         {
@@ -228,19 +228,19 @@ public class PartDragger : MonoBehaviour {
         }
 
     }
-    private void SetDragTargetSortingOrder(bool dropped,bool revert)
+    private void SetDragTargetSortingOrder(bool dragging,bool applyScale)
     {
-        if (revert)
+        if (applyScale)
         {
-            // Applied only when revert is true: scale 1 while dragging, 0.8 when back at the
+            // Applied only when applyScale is true: scale 1 while dragging, 0.8 when back at the
             // start.
-            transform.localScale = dropped ? Vector3.one : new Vector3(0.8f, 0.8f, 0.8f);
+            transform.localScale = dragging ? Vector3.one : new Vector3(0.8f, 0.8f, 0.8f);
         }
 
         SpriteRenderer[] childs = transform.GetComponentsInChildren<SpriteRenderer>();
         foreach (SpriteRenderer spr in childs)
         {
-            if (dropped)
+            if (dragging)
             {
                 // Raised by 5 while dragging so the piece draws above the others; set to 3 on
                 // release.

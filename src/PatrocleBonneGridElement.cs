@@ -77,9 +77,9 @@ public class PatrocleBonneGridElement :MainGameScript
 			{
 				return;
 			}
-			CrushCellElement targetGridPositon = target.GetComponentInChildren<CrushCellElement>();
+			CrushCellElement targetElement = target.GetComponentInChildren<CrushCellElement>();
 			connectedCellIndex = 0;
-			GetNeighbors(targetGridPositon);
+			GetNeighbors(targetElement);
 			// A single tile with no same-type neighbour is never cleared. The tap does nothing and
 			// no sound plays.
 			if (ConnectedCells.Count > 1)
@@ -88,7 +88,7 @@ public class PatrocleBonneGridElement :MainGameScript
 				BamfFXClip.Play ();
 				foreach (CrushCellElement element in ConnectedCells)
 				{
-					Transform spufAnim = Instantiate(SpufCellAnims[element.cellIndex()],element.transform.position,Quaternion.identity)as Transform;
+					Transform spufAnim = Instantiate(SpufCellAnims[element.cellIndex()],element.transform.position,Quaternion.identity);
 
 					// The cell is marked empty before the slide pass runs, because
 					// FillEmptyCellToRight only moves tiles into cells flagged empty.
@@ -121,7 +121,7 @@ public class PatrocleBonneGridElement :MainGameScript
 
 	private void GetAllConnectedNeighbors(CrushCellElement target)
 	{
-		GridPoint[] getNeighbors = CellGrid.getNeighbors(target.elementPoint, false);
+		GridPoint[] neighbors = CellGrid.getNeighbors(target.elementPoint, false);
 
 		// The Contains checks keep each tile in the list once, so the breadth-first walk ends when
 		// no new same-type neighbours are found.
@@ -129,12 +129,12 @@ public class PatrocleBonneGridElement :MainGameScript
 		{
 			ConnectedCells.Add(target);
 		}
-		for(int i=0;i<getNeighbors.Length;i++)
+		for(int i=0;i<neighbors.Length;i++)
 		{
-			CrushCellElement test = CellGrid[getNeighbors[i].x][getNeighbors[i].y].GetComponentInChildren<CrushCellElement>();
-			if(test!= null && !ConnectedCells.Contains(test)&& test.cellIndex()==target.cellIndex())
+			CrushCellElement neighbor = CellGrid[neighbors[i].x][neighbors[i].y].GetComponentInChildren<CrushCellElement>();
+			if(neighbor!= null && !ConnectedCells.Contains(neighbor)&& neighbor.cellIndex()==target.cellIndex())
 			{
-				ConnectedCells.Add(test);
+				ConnectedCells.Add(neighbor);
 			}
 		}
 
@@ -159,15 +159,15 @@ public class PatrocleBonneGridElement :MainGameScript
 				{
 
 					CrushCellElement tile =CellGrid[x][y].GetComponentInChildren<CrushCellElement>();
-					bool falling = false;
+					bool settled = false;
 					GridPoint move = new GridPoint(x,y);
-					GridPoint fallTo = new GridPoint(x,y);
+					GridPoint origin = new GridPoint(x,y);
 
 					// The loop flag ends up true once no empty cell lies further along, so each
 					// tile moves in one step to the farthest reachable empty cell.
-					while(!falling)
+					while(!settled)
 					{
-						falling = true; 
+						settled = true; 
 						GridPoint below = CellGrid.getPositionBelow(move);
 						if(below.x<CellGrid.grid.Length)
 						{
@@ -182,20 +182,20 @@ public class PatrocleBonneGridElement :MainGameScript
 							}
 							if(below_cell.empty ==true)
 							{
-								falling = false;
+								settled = false;
 								move = below;
 							}
 						}
 					}
 					// The old cell is freed and the new cell claimed before the tile is
 					// reparented. Cells later in the same scan then see the updated occupancy.
-					if(move!=fallTo)
+					if(move!=origin)
 					{
-						CellGrid[fallTo.x][fallTo.y].GetComponent<CrushCell>().empty = true;
+						CellGrid[origin.x][origin.y].GetComponent<CrushCell>().empty = true;
 						CellGrid[move.x][move.y].GetComponent<CrushCell>().empty = false;
 						tile.elementPoint = move;
 						tile.transform.SetParent(CellGrid[move.x][move.y].transform);
-						float moveTime = tCalc.calcTime(CellGrid[fallTo.x][fallTo.y].transform.position,CellGrid[move.x][move.y].transform.position);
+						float moveTime = tCalc.calcTime(CellGrid[origin.x][origin.y].transform.position,CellGrid[move.x][move.y].transform.position);
 						tile.transform.DOLocalMove(new Vector3(0,0,0),moveTime,false);
 					}
 
@@ -220,41 +220,41 @@ public class PatrocleBonneGridElement :MainGameScript
 				{
 
 					CrushCellElement tile =CellGrid[x][y].GetComponentInChildren<CrushCellElement>();
-					bool falling = false;
+					bool settled = false;
 					GridPoint move = new GridPoint(x,y);
-					GridPoint fallTo = new GridPoint(x,y);
+					GridPoint origin = new GridPoint(x,y);
 
-					while(!falling)
+					while(!settled)
 					{
-						falling = true; 
-						GridPoint below = CellGrid.getPositionToLeft(move);
+						settled = true; 
+						GridPoint left = CellGrid.getPositionToLeft(move);
 						// getPositionToLeft returns y below 0 at the board edge. This check stops
 						// the tile at column 0.
-						if(below.y>=0)
+						if(left.y>=0)
 						{
-							CrushCell below_cell = null ;
+							CrushCell leftCell = null ;
 
 							try{
-								below_cell = CellGrid[below.x][below.y].GetComponent<CrushCell>();
+								leftCell = CellGrid[left.x][left.y].GetComponent<CrushCell>();
 							}
 							catch
 							{
 								Debug.Log("FUCK U");
 							}
-							if(below_cell.empty ==true)
+							if(leftCell.empty ==true)
 							{
-								falling = false;
-								move = below;
+								settled = false;
+								move = left;
 							}
 						}
 					}
-					if(move!=fallTo)
+					if(move!=origin)
 					{
-						CellGrid[fallTo.x][fallTo.y].GetComponent<CrushCell>().empty = true;
+						CellGrid[origin.x][origin.y].GetComponent<CrushCell>().empty = true;
 						CellGrid[move.x][move.y].GetComponent<CrushCell>().empty = false;
 						tile.elementPoint = move;
 						tile.transform.SetParent(CellGrid[move.x][move.y].transform);
-						float moveTime = tCalc.calcTime(CellGrid[fallTo.x][fallTo.y].transform.position,CellGrid[move.x][move.y].transform.position);
+						float moveTime = tCalc.calcTime(CellGrid[origin.x][origin.y].transform.position,CellGrid[move.x][move.y].transform.position);
 						tile.transform.DOLocalMove(new Vector3(0,0,0),moveTime,false);
 					}
 
@@ -279,13 +279,13 @@ public class PatrocleBonneGridElement :MainGameScript
 			{
 				if(CellGrid[x][y].GetComponentInChildren<CrushCellElement>())
 				{
-					CrushCellElement targetGridPositon =CellGrid[x][y].GetComponentInChildren<CrushCellElement>();
-					GridPoint[] getCrushNeighbors = CellGrid.getNeighbors(targetGridPositon.elementPoint, false);
+					CrushCellElement tile =CellGrid[x][y].GetComponentInChildren<CrushCellElement>();
+					GridPoint[] neighbors = CellGrid.getNeighbors(tile.elementPoint, false);
 
-					for(int m =0;m<getCrushNeighbors.Length;m++)
+					for(int m =0;m<neighbors.Length;m++)
 					{
-						CrushCellElement getCrushAllNeighbor = CellGrid[getCrushNeighbors[m].x][getCrushNeighbors[m].y].GetComponentInChildren<CrushCellElement>();
-						if(getCrushAllNeighbor!=null && getCrushAllNeighbor.cellIndex()== targetGridPositon.cellIndex())
+						CrushCellElement neighbor = CellGrid[neighbors[m].x][neighbors[m].y].GetComponentInChildren<CrushCellElement>();
+						if(neighbor!=null && neighbor.cellIndex()== tile.cellIndex())
 						{
 							return false;
 						}
@@ -308,37 +308,37 @@ public class PatrocleBonneGridElement :MainGameScript
 			CrushCell cellToFill = CellGrid[x][y];	
 			if (cellToFill.empty == true)
 			{
-				CrushCellElement cellPrefab =Instantiate(CellPrefab) as CrushCellElement;
+				CrushCellElement newTile =Instantiate(CellPrefab);
 
-				cellPrefab.transform.parent = cellToFill.transform;
-				cellPrefab.transform.localPosition = new Vector3(1.8f,0f,0);
-				cellPrefab.elementPoint = new GridPoint(x,y);
+				newTile.transform.parent = cellToFill.transform;
+				newTile.transform.localPosition = new Vector3(1.8f,0f,0);
+				newTile.elementPoint = new GridPoint(x,y);
 				// At most one bone is on the board at a time. A new bone is created only when none
 				// is present.
 				if(!hasBoneOnGrid()&&epochIndex>2)
 				{
-					cellPrefab.setIndex(true);
+					newTile.setIndex(true);
 				}
 				else
 				{
-					cellPrefab.setIndex(false);
+					newTile.setIndex(false);
 				}
 				cellToFill.empty = false;
-				float CellTime = tCalc.calcTime(cellPrefab.transform.position,cellToFill.transform.position);
-				cellPrefab.transform.DOLocalMove(new Vector3(0,0,0),CellTime,false);
+				float CellTime = tCalc.calcTime(newTile.transform.position,cellToFill.transform.position);
+				newTile.transform.DOLocalMove(new Vector3(0,0,0),CellTime,false);
 			}
 		}
-		bool flag=false;
-		foreach(CrushCell empty in CellGrid)
+		bool hasEmptyCell=false;
+		foreach(CrushCell cell in CellGrid)
 		{
-			if (empty.empty ==true)
+			if (cell.empty ==true)
 			{
-				flag=true;
+				hasEmptyCell=true;
 			}
 		}
 		// Refilling and sliding call each other until no cell is left empty, with
 		// FillEmptyCellToRight calling FillGrid again after 0.2 s.
-		if (flag){	
+		if (hasEmptyCell){	
 			FillEmptyCellToRight();
 		}
 		// isBonneOnLastColl removes the bone and calls FillGrid itself, so this check also runs
@@ -350,7 +350,7 @@ public class PatrocleBonneGridElement :MainGameScript
 		}
 		// Once the board is full and no bone was taken (the nested fill goes on refilling), a board
 		// with no legal move is shuffled once; input stays locked until ShuffleGrid finishes.
-		else if(!flag && canClick && NoMoreMoves() && epochIndex>=2)
+		else if(!hasEmptyCell && canClick && NoMoreMoves() && epochIndex>=2)
 		{
 			Debug.Log("No more moves...mix grid!");
 			canClick =false;
@@ -395,7 +395,7 @@ public class PatrocleBonneGridElement :MainGameScript
 				if (tile.cellIndex() == tile.children.Length-1)
 				{	
 					bonne = tile;
-					Bone= Instantiate (bonePrefab,tile.transform.position,Quaternion.identity)as Transform;
+					Bone= Instantiate (bonePrefab,tile.transform.position,Quaternion.identity);
 					bonne.transform.SetParent(null);
 					bonne.gameObject.SetActive(false);
 					// The bone's cell is freed so the nested FillGrid can slide tiles in and
@@ -439,10 +439,10 @@ public class PatrocleBonneGridElement :MainGameScript
 		yield return new WaitForSeconds(.2f);
 		// Only non-bone tiles are shuffled, so the bone keeps its cell and its progress toward
 		// column 0.
-		List<CrushCell> AllCells = new List<CrushCell>();
-			foreach(CrushCell allCells in CellGrid)
+		List<CrushCell> shuffleCells = new List<CrushCell>();
+			foreach(CrushCell cell in CellGrid)
 		{
-			CrushCellElement checkBone = allCells.GetComponentInChildren<CrushCellElement>();
+			CrushCellElement checkBone = cell.GetComponentInChildren<CrushCellElement>();
 			if (checkBone ==null)
 			{
 				continue;
@@ -453,28 +453,25 @@ public class PatrocleBonneGridElement :MainGameScript
 			}
 			else
 			{
-				AllCells.Add(allCells);
+				shuffleCells.Add(cell);
 			}
 		}
-		Randomizer cellRandom = new Randomizer(AllCells,false);
+		Randomizer cellRandom = new Randomizer(shuffleCells,false);
 		for(int x = 0;x<CellGrid.Length;x++)
 		{
 			for (int y =0;y<CellGrid[x].elements.Length;y++)
 			{
 
 				CrushCellElement cellElement = CellGrid[x][y].GetComponentInChildren<CrushCellElement>();
-				if (cellElement == null || cellElement.cellIndex() == cellElement.children.Length-1)
-				{
-				}
-				else
+				if (cellElement != null && cellElement.cellIndex() != cellElement.children.Length-1)
 				{	int fallingCellNumber = cellRandom.getRandom(false);
-					cellElement.transform.SetParent(AllCells[fallingCellNumber].transform);
+					cellElement.transform.SetParent(shuffleCells[fallingCellNumber].transform);
 					cellElement.transform.DOLocalMove(Vector3.zero,.25f,false).SetEase(Ease.Linear);
 					// The target grid position is read from the cell's name, which must have the
 					// form prefix_x_y. For example, "cell_2_5" gives x=2, y=5.
-					string [] cellNames = AllCells[fallingCellNumber].name.Split('_');
-					cellElement.elementPoint.x =System.Convert.ToInt32(cellNames[1]);
-					cellElement.elementPoint.y =System.Convert.ToInt32(cellNames[2]);
+					string [] nameParts = shuffleCells[fallingCellNumber].name.Split('_');
+					cellElement.elementPoint.x =System.Convert.ToInt32(nameParts[1]);
+					cellElement.elementPoint.y =System.Convert.ToInt32(nameParts[2]);
 				}
 			}
 		}

@@ -39,7 +39,7 @@ public class PatrocleCatchFrogGame : MainGameScript
         }
 
         FSCreen = FadeScreen.CreateFadeScreen(FadeState.INVISIBLE, "foreground9");
-        FSCreen.FadeEvent += new FadeScreen.FadeDeleage(DoFade);
+        FSCreen.FadeEvent += DoFade;
         
         ShowLevel();
     }
@@ -56,12 +56,12 @@ public class PatrocleCatchFrogGame : MainGameScript
         // The old level is destroyed before the next one is created.
         if(currentLevel != null ) Destroy(currentLevel.gameObject);
         
-        currentLevel = (LevelGridManager)Instantiate(Levels[levelIndex], Vector3.zero, Quaternion.identity);
+        currentLevel = Instantiate(Levels[levelIndex], Vector3.zero, Quaternion.identity);
         currentLevel.gameObject.SetActive(true);
         
-        currentLevel.LevelDoneEvent += new UnityEngine.Events.UnityAction(NextLevel);
-        currentLevel.CellClickEvent += new UnityEngine.Events.UnityAction(CurrentLevel_CellClickEvent);
-        currentLevel.ButtonClickEventDone += new UnityEngine.Events.UnityAction<int>(CurrentLevel_ButtonClickEventDone);
+        currentLevel.LevelDoneEvent += NextLevel;
+        currentLevel.CellClickEvent += CurrentLevel_CellClickEvent;
+        currentLevel.ButtonClickEventDone += CurrentLevel_ButtonClickEventDone;
     }
 
     void CurrentLevel_ButtonClickEventDone(int type)
@@ -81,7 +81,7 @@ public class PatrocleCatchFrogGame : MainGameScript
         GoodFXClip.Play();
         
         // The next level waits until the stars effect has finished.
-        Instantiate(starsFX, Vector3.zero, Quaternion.identity).ParticleSystemDone += new ParticleSystemEvent.ParticlySystemDoneDelegate(DoNext);
+        Instantiate(starsFX, Vector3.zero, Quaternion.identity).ParticleSystemDone += DoNext;
         
     }
 

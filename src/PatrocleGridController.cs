@@ -11,7 +11,7 @@ public class PatrocleGridController : ObjectSequence
     public MainGrid Grid;
     public GameButtonsAction[] ActionButtons;
 
-    GridPoint startPoint;
+    GridPoint currentPoint;
     Animator patrocleAnim;
 
     [ReadOnly]
@@ -31,12 +31,11 @@ public class PatrocleGridController : ObjectSequence
     void Start()
     {
         // Start cell is fixed at (3,6) on every level's grid.
-        startPoint = new GridPoint(3, 6);
-        transform.SetParent(Grid[3][6].transform);
+        currentPoint = new GridPoint(3, 6);
+        transform.SetParent(Grid[currentPoint.x][currentPoint.y].transform);
         foreach (CellType cell in Grid)
         {
-            cell.GetComponent<CellType>().gameObject.GetOrAddComponent<MouseEventSystem>().MouseEvent +=
-                new GenericMouseEvent<GameObject>.MouseDelegate(ClickedCell);
+            cell.gameObject.GetOrAddComponent<MouseEventSystem>().MouseEvent += ClickedCell;
         }
 
 		// Snap only when playing, so the editor keeps any layout offset.
@@ -94,15 +93,15 @@ public class PatrocleGridController : ObjectSequence
         {
             CellType targetCell  = target.GetComponent<CellType>();
             GridPoint newPoint = Grid.getPositionOfDirectChild(targetCell);
-            GridPoint[] neighbors = Grid.getNeighbors(startPoint,true);
+            GridPoint[] neighbors = Grid.getNeighbors(currentPoint,true);
 
             // Plays the click sound for any other cell, even one that can't be reached.
-            if (newPoint != startPoint && Click != null)
+            if (newPoint != currentPoint && Click != null)
             {
                 Click();
             }
 
-            // Normally only neighbours are allowed; after Jump any cell within GetCellPoint range
+            // Normally only neighbours are allowed; after Jump any cell within IsWithinReach range
             // is.
             if (System.Array.IndexOf(neighbors, newPoint) != -1 || jumping)
             {
@@ -112,7 +111,7 @@ public class PatrocleGridController : ObjectSequence
                     return;
 
 
-                if (!GetCellPoint(startPoint, newPoint))
+                if (!IsWithinReach(currentPoint, newPoint))
                     return;
 
                 HideValidCells();
@@ -136,7 +135,7 @@ public class PatrocleGridController : ObjectSequence
                 }
 
                 // Facing: child 0 or 1 for horizontal moves, 2 or 3 for vertical ones.
-                GridPoint distance = startPoint - newPoint;
+                GridPoint distance = currentPoint - newPoint;
 
                 // if the distance in the y is 0
                 if (distance.y == 0)
@@ -147,7 +146,7 @@ public class PatrocleGridController : ObjectSequence
                 {
                     setCurrentChildIndex(distance.y >= 1 ? 2 : 3);
                 }
-                startPoint = newPoint;
+                currentPoint = newPoint;
                 patrocleAnim = CurrentChild.GetComponent<Animator>();
                 DoAnim(lawnm ? "tuns" : "jump");
             }
@@ -156,14 +155,14 @@ public class PatrocleGridController : ObjectSequence
     //Mostra os lugares que podem ser acessados
     void ShowValidCells()
     {
-        GridPoint center = startPoint;
+        GridPoint center = currentPoint;
 
         for (int i = 0; i < Grid.Length; i++)
             for (int k = 0; k < Grid[i].elements.Length; k++)
             {
                 GridPoint targetPoint = new GridPoint(i,k);
 
-                if (GetCellPoint(center, targetPoint))
+                if (IsWithinReach(center, targetPoint))
                 {
                     Grid[i][k].GetComponent<SpriteRenderer>().DOFade(0.5f, 0.1f);
                 }
@@ -179,7 +178,7 @@ public class PatrocleGridController : ObjectSequence
             }
     }
 
-    bool GetCellPoint(GridPoint start, GridPoint end)
+    bool IsWithinReach(GridPoint start, GridPoint end)
     {
         GridPoint distance = start - end;
         // Reachable within two cells on each axis, e.g. from (3,6) to (5,4) but not to (6,6).
@@ -205,7 +204,7 @@ public class PatrocleGridController : ObjectSequence
         if (MoveDone != null)
         {
             // Frogs move first, so the level check that follows sees any frog caught on this move.
-            MoveDone(startPoint);
+            MoveDone(currentPoint);
         }
 
         if (LevelDone != null)

@@ -22,10 +22,10 @@ public class SnapToGrid : MainGameScript {
 	// Use this for initialization
 	void Start () {
 		
-		ReloadButton.gameObject.AddComponent<MouseEventSystem>().MouseEvent += new GenericMouseEvent<GameObject>.MouseDelegate(SnapToGrid_ReloadLevel);
+		ReloadButton.gameObject.AddComponent<MouseEventSystem>().MouseEvent += SnapToGrid_ReloadLevel;
 		
 		FSCreen = FadeScreen.CreateFadeScreen(FadeState.INVISIBLE,"foreground9");
-		FSCreen.FadeEvent += new FadeScreen.FadeDeleage(FSCreen_FadeEvent);
+		FSCreen.FadeEvent += FSCreen_FadeEvent;
 
 		ShowLevel();
 	}
@@ -53,12 +53,12 @@ public class SnapToGrid : MainGameScript {
 			Destroy(currentLevel.gameObject);
 		
 		// Every level copy spawns at the origin.
-		currentLevel = GameObject.Instantiate(Levels[currenLevelIndex], Vector3.zero, Quaternion.identity) as LevelGrid;
+		currentLevel = GameObject.Instantiate(Levels[currenLevelIndex], Vector3.zero, Quaternion.identity);
 		currentLevel.gameObject.SetActive(true);
 		
-		currentLevel.LevelDoneAction += new UnityEngine.Events.UnityAction(CurrentLevel_LevelDoneAction);
+		currentLevel.LevelDoneAction += CurrentLevel_LevelDoneAction;
 		
-		currentLevel.DeactivateEvent += new UnityEngine.Events.UnityAction(CurrentLevel_DeactivateEvent);
+		currentLevel.DeactivateEvent += CurrentLevel_DeactivateEvent;
 	}
 
 	void CurrentLevel_DeactivateEvent ()
