@@ -31,8 +31,7 @@ public class BattleLevelManager : MonoBehaviour {
 			FinishMatch (animal, player);
 		} else {
 
-			bool hit = Cat.wasHit;
-			if (hit) {
+			if (Cat.wasHit) {
 				if (HitEvent != null) {
 					// A hit counts as good only when the thrower is the player; a hit by the
 					// computer reports false.
@@ -58,8 +57,7 @@ public class BattleLevelManager : MonoBehaviour {
 			FinishMatch (animal, player);
 		} else {
 
-			bool hit = Dog.wasHit;
-			if (hit) {
+			if (Dog.wasHit) {
 				if (HitEvent != null) {
 					HitEvent (Cat.isPlayer);
 				}

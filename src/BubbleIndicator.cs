@@ -24,7 +24,7 @@ public class BubbleIndicator : MonoBehaviour
 	
 	void Start ()
 	{
-		BubblePosRandom = new Randomizer((System.Array)LeftBubble,false); 
+		BubblePosRandom = new Randomizer(LeftBubble,false); 
 	}
 	
 	// Update is called once per frame
@@ -75,8 +75,8 @@ public class BubbleIndicator : MonoBehaviour
 		// inactive. RightBubble therefore needs at least as many entries as LeftBubble.
 		while(true){
 			random = BubblePosRandom.getRandom (true);			
-			bool find = left ? LeftBubble[random].gameObject.activeSelf : RightBubble[random].gameObject.activeSelf;
-			if (!find) {
+			bool slotActive = left ? LeftBubble[random].gameObject.activeSelf : RightBubble[random].gameObject.activeSelf;
+			if (!slotActive) {
 				break;
 			}
 		}

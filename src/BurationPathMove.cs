@@ -2,10 +2,6 @@ using UnityEngine;
 
 public class BurationPathMove : MonoBehaviour {
 
-	public BurationPathMove() {
-
-    }
-
     /// <summary>
     /// Returns hand-placed walk paths for little signs 0 to 3; any other index gives null.
     /// </summary>

@@ -68,8 +68,8 @@ public class CatDogBattle : MainGameScript {
 	/// <summary>
 	/// The flag is true when the player's animal died, so true ends the game as a loss.
 	/// </summary>
-	void CurrentLevel_LevelDone(bool player){
-		if (player) {
+	void CurrentLevel_LevelDone(bool playerDeath){
+		if (playerDeath) {
 			BadFXClip.Play ();
 			Debug.Log ("END GAME BAD!");
 			Destroy (currentLevel.gameObject);

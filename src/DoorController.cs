@@ -10,7 +10,7 @@ public class DoorController : TargetActivable
 	public int DoorNumberChildIndex;
 	public float decreaseNumberRate;
 
-	int currnetNumberIndex;
+	int startNumberIndex;
 
 	public bool _isOpen = false;
 
@@ -22,7 +22,7 @@ public class DoorController : TargetActivable
 
 	void Start()
 	{
-		currnetNumberIndex = DoorNumberChildIndex;
+		startNumberIndex = DoorNumberChildIndex;
 	}
 
 	/// <summary>
@@ -37,7 +37,7 @@ public class DoorController : TargetActivable
 
 		activate = true;
 
-		DoorNumberChildIndex = currnetNumberIndex;
+		DoorNumberChildIndex = startNumberIndex;
 		ScreenNumber.setCurrentChildIndex (DoorNumberChildIndex);
 	}
 
@@ -76,7 +76,7 @@ public class DoorController : TargetActivable
 				_isOpen = false;
 				CloseDor ();
 
-				DoorNumberChildIndex = currnetNumberIndex;
+				DoorNumberChildIndex = startNumberIndex;
 
 			}
 		}

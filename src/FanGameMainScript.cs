@@ -92,7 +92,7 @@ public class FanGameMainScript : EduUtils.Interface.MainGameScript {
 	{
 		if (CurrentLevel != null)
 			Destroy (CurrentLevel.gameObject);
-		CurrentLevel = Instantiate (Levels [currentLevelIndex], Vector3.zero, Quaternion.identity) as BooringLevelManager;
+		CurrentLevel = Instantiate (Levels [currentLevelIndex], Vector3.zero, Quaternion.identity);
 		CurrentLevel.gameObject.SetActive (true);
 		CurrentLevel.LevelDone += GameDone;
 		CurrentLevel.HitEvent += HitDone;

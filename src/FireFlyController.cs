@@ -45,7 +45,7 @@ public class FireFlyController : MonoBehaviour {
 		tCalc = new TimeCalculator (distValue, 1);
 
 		moveIndex = Random.Range (min_X, max_X);
-		Vector3 cPosition = new Vector3(moveIndex, transform.position.y);
+		Vector3 targetPosition = new Vector3(moveIndex, transform.position.y);
 
 		Vector3 thisScale = transform.localScale;
 		// Restores the spawn-time facing before each outbound flight, since the previous return
@@ -55,7 +55,7 @@ public class FireFlyController : MonoBehaviour {
 
 		// Flight time comes from the distance at the randomly drawn speed, so farther targets take
 		// longer.
-		float flyDuration = tCalc.calcTime (transform.position, cPosition);
+		float flyDuration = tCalc.calcTime (transform.position, targetPosition);
 
 		transform.DOMoveX(moveIndex, flyDuration).SetEase(Ease.Linear)
 			.OnComplete(()=>

@@ -3,7 +3,6 @@ using UnityEngine;
 using DG.Tweening;
 using EduUtils.Events;
 using EduUtils.Visual;
-using UnityEngine.Events;
 
 public class HoneyBeeAction : MonoBehaviour
 {
@@ -17,7 +16,7 @@ public class HoneyBeeAction : MonoBehaviour
     // Use this for initialization
     void Start()
     {
-        taylor.BeeHitAction += new UnityAction(beeHit);
+        taylor.BeeHitAction += beeHit;
     }
 
     void beeHit()

@@ -39,8 +39,7 @@ public class LaserActivity : ObjectSequence {
     void ChangeColor()
     {
         // Any index other than 0 switches back to 0.
-        int i = CurrentChildIndex == 0 ? 1 : 0;
-        setCurrentChildIndex(i);
+        setCurrentChildIndex(CurrentChildIndex == 0 ? 1 : 0);
     }
 
 

@@ -141,8 +141,8 @@ public class LevelManager : MonoBehaviour
     {
         Collected.setNumber(this.collectedIndex);
         // E.g. with 5 stars the exit opens at 5 when all are needed, otherwise at 4.
-        int n = needToCollectAll ? this.toCollectIndex : this.toCollectIndex - 1;
-        if (collectedIndex >= n)
+        int needed = needToCollectAll ? this.toCollectIndex : this.toCollectIndex - 1;
+        if (collectedIndex >= needed)
         {
             ExitTransform.gameObject.SetActive(true);
             ExitWall.gameObject.SetActive(false);

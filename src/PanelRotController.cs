@@ -20,9 +20,9 @@ public class PanelRotController : MonoBehaviour
     // Use this for initialization
     void Start()
     {
-        foreach (GameObject B in Buttons)
+        foreach (GameObject button in Buttons)
         {
-            B.AddComponent<MouseEventSystem>().MouseEvent += ButtonClicked;
+            button.AddComponent<MouseEventSystem>().MouseEvent += ButtonClicked;
         }
         HandStartPos = new Vector3[Buttons.Length];
         for (int i = 0; i < Buttons.Length; i++)

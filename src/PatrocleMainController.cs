@@ -99,7 +99,7 @@ public class PatrocleMainController : MonoBehaviour {
 	void PatrocleReset()
 	{
 		Patrocle.setCurrentChildIndex (0);
-		PatrocleAnim = (Animator)Patrocle.CurrentChild.GetComponent<Animator> ();
+		PatrocleAnim = Patrocle.CurrentChild.GetComponent<Animator> ();
 		PatrocleAnim.Play ("front_moving_leg_idle");
 
 		isHidden = true;
@@ -134,7 +134,7 @@ public class PatrocleMainController : MonoBehaviour {
 			barTween.Kill(false);
 
 
-			PatrocleAnim = (Animator)Patrocle.CurrentChild.GetComponent<Animator> ();
+			PatrocleAnim = Patrocle.CurrentChild.GetComponent<Animator> ();
 			PatrocleAnim.Play ("side_getting_bone");
 
 
@@ -156,7 +156,7 @@ public class PatrocleMainController : MonoBehaviour {
 			canClick = false;
 
 
-			PatrocleAnim = (Animator)Patrocle.CurrentChild.GetComponent<Animator> ();
+			PatrocleAnim = Patrocle.CurrentChild.GetComponent<Animator> ();
 			PatrocleAnim.Play ("side_running_firefly");
 
 
@@ -193,7 +193,7 @@ public class PatrocleMainController : MonoBehaviour {
 	{
 		yield return new WaitForSeconds (1);
 
-		PatrocleAnim = (Animator)Patrocle.CurrentChild.GetComponent<Animator> ();
+		PatrocleAnim = Patrocle.CurrentChild.GetComponent<Animator> ();
 		PatrocleAnim.Play ("side_idle");
 
 		canMove = true;
@@ -278,7 +278,7 @@ public class PatrocleMainController : MonoBehaviour {
 			return;
 		}
 
-		PatrocleAnim = (Animator)Patrocle.CurrentChild.GetComponent<Animator> ();
+		PatrocleAnim = Patrocle.CurrentChild.GetComponent<Animator> ();
 
 
 		if (moving) {
@@ -316,7 +316,7 @@ public class PatrocleMainController : MonoBehaviour {
 			// Uses the back-facing child for the jump into the bush.
 			Patrocle.setCurrentChildIndex(2);
 
-			PatrocleAnim = (Animator)Patrocle.CurrentChild.GetComponent<Animator> ();
+			PatrocleAnim = Patrocle.CurrentChild.GetComponent<Animator> ();
 			PatrocleAnim.Play ("back_jump_in_bush");
 			
 			transform.DOJump(BushHidePosition.position, 4.2f, 0, 0.5f).SetEase (Ease.Linear)
@@ -335,7 +335,7 @@ public class PatrocleMainController : MonoBehaviour {
 
 		transform.position = BushHidePosition.position;
 
-		PatrocleAnim = (Animator)Patrocle.CurrentChild.GetComponent<Animator> ();
+		PatrocleAnim = Patrocle.CurrentChild.GetComponent<Animator> ();
 		PatrocleAnim.Play ("front_moving_leg_idle");
 
 
@@ -358,7 +358,7 @@ public class PatrocleMainController : MonoBehaviour {
 		// Raises the sorting layer during the jump so the pet draws in front of the bush.
 		Patrocle.CurrentChild.GetComponent<SpriteRenderer> ().sortingLayerName = "foreground5";
 
-		PatrocleAnim = (Animator)Patrocle.CurrentChild.GetComponent<Animator> ();
+		PatrocleAnim = Patrocle.CurrentChild.GetComponent<Animator> ();
 		PatrocleAnim.Play ("front_jump_out_bush");
 		
 		transform.DOJump(BushFrontPosition.position, 4.3f, 0, 0.5f).SetEase (Ease.Linear)

@@ -182,10 +182,10 @@ public class PatrocleMainScript : MainGameScript {
 				Bones[rPos].position) <= 6);
 
 			Instantiate (PoofFX, Bones [rPos].transform.position, Quaternion.identity);
-			BoneBar b = (BoneBar)Instantiate (Bone, Bones [rPos].transform.position, Quaternion.identity);
-			b.BoneDestroyEvent += BoneEvent;
+			BoneBar bone = Instantiate (Bone, Bones [rPos].transform.position, Quaternion.identity);
+			bone.BoneDestroyEvent += BoneEvent;
 
-			b.transform.SetParent (Bones [rPos]);
+			bone.transform.SetParent (Bones [rPos]);
 
 			currentActivedBones++;
 		}

@@ -71,7 +71,7 @@ public class PlayerBattleActionController : MonoBehaviour {
 		Destroy (other.gameObject);
 		// Animation state names depend on the object being named exactly "motan". Any other name
 		// falls back to the patrocle states.
-		DoAnim ("" + (this.gameObject.name == "motan" ? "motan_lovit" : "patrocle_lovit"));
+		DoAnim (this.gameObject.name == "motan" ? "motan_lovit" : "patrocle_lovit");
 
 		StartCoroutine (SetAnimIdle ());
 	}
@@ -156,7 +156,7 @@ public class PlayerBattleActionController : MonoBehaviour {
 
 			if (noActionDelay <= 0) {
 				noActionDelay = delay;
-				DoAnim ("" + (this.gameObject.name == "motan" ? "motan_idle_cascaval_moving" : "patrocle_idle_cascaval_moving"));
+				DoAnim (this.gameObject.name == "motan" ? "motan_idle_cascaval_moving" : "patrocle_idle_cascaval_moving");
 			}
 
 		}
@@ -205,7 +205,7 @@ public class PlayerBattleActionController : MonoBehaviour {
 
 	IEnumerator SetAnimIdle() {
 		yield return new WaitForSeconds (1f);
-		this.DoAnim ("" + (this.gameObject.name == "motan" ? "motan_idle_moving" : "patrocle_idle_moving"));
+		this.DoAnim (this.gameObject.name == "motan" ? "motan_idle_moving" : "patrocle_idle_moving");
 		this.wasHit = false;
 	}
 
@@ -230,9 +230,9 @@ public class PlayerBattleActionController : MonoBehaviour {
 		else {
 			yield return new WaitForSeconds (calcRivalRandomDelay ());
 
-			DoAnim ("" + (this.gameObject.name == "motan" ? "motan_arunca" : "patrocle_arunca"));
+			DoAnim (this.gameObject.name == "motan" ? "motan_arunca" : "patrocle_arunca");
 			yield return new WaitForSeconds (0.75f);
-			DoAnim ("" + (this.gameObject.name == "motan" ? "motan_idle_moving" : "patrocle_idle_moving"));
+			DoAnim (this.gameObject.name == "motan" ? "motan_idle_moving" : "patrocle_idle_moving");
 			Debug.Log ("Rival threw!");
 
 			threw = true;
@@ -244,17 +244,15 @@ public class PlayerBattleActionController : MonoBehaviour {
 
 	float calcRivalRandomDelay()
 	{
-		float x = UnityEngine.Random.Range(1f, 2f);
-
-		return x;
+		return UnityEngine.Random.Range(1f, 2f);
 	}
 
 	IEnumerator PlayerThrewDelay()
 	{
-		DoAnim ("" + (this.gameObject.name == "motan" ? "motan_arunca" : "patrocle_arunca"));
+		DoAnim (this.gameObject.name == "motan" ? "motan_arunca" : "patrocle_arunca");
 
 		yield return new WaitForSeconds (0.75f);
-		DoAnim ("" + (this.gameObject.name == "motan" ? "motan_idle_moving" : "patrocle_idle_moving"));
+		DoAnim (this.gameObject.name == "motan" ? "motan_idle_moving" : "patrocle_idle_moving");
 		Debug.Log ("Player threw!");
 
 		threw = true;
@@ -275,7 +273,7 @@ public class PlayerBattleActionController : MonoBehaviour {
 
 	IEnumerator PlayMissedAnim()
 	{
-		DoAnim ("" + (this.gameObject.name == "motan" ? "motan_a_ratat_patrocle" : "patrocle_a_ratat_motanul"));
+		DoAnim (this.gameObject.name == "motan" ? "motan_a_ratat_patrocle" : "patrocle_a_ratat_motanul");
 
 		yield return new WaitForSeconds (.7f);
 
@@ -284,7 +282,7 @@ public class PlayerBattleActionController : MonoBehaviour {
 
 	IEnumerator PlaySadAnim()
 	{
-		DoAnim ("" + (this.gameObject.name == "motan" ? "motan_sad" : "patrocle_sad"));
+		DoAnim (this.gameObject.name == "motan" ? "motan_sad" : "patrocle_sad");
 
 		yield return new WaitForSeconds (.7f);
 

@@ -71,7 +71,7 @@ public class RotateProperMain : EduUtils.Interface.MainGameScript {
 			Destroy (currentLevel.gameObject);
 		// Each reload makes a fresh copy of the prefab, so any state a level changed is thrown
 		// away with the old copy.
-		currentLevel = Instantiate (Levels [currentLevelIndex], Levels [currentLevelIndex].transform.position, Quaternion.identity) as LevelManager;
+		currentLevel = Instantiate (Levels [currentLevelIndex], Levels [currentLevelIndex].transform.position, Quaternion.identity);
 		currentLevel.gameObject.SetActive (true);
 		currentLevel.LevelDone += GameDone;
 		currentLevel.ClickDone += CurrentLevel_ClickDone;

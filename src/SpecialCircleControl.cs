@@ -12,7 +12,7 @@ public class SpecialCircleControl : MonoBehaviour {
     public float distance;
 	private TimeCalculator Tcalc;
 	private bool isPaused;
-	private float speed;
+	private float legDuration;
 
     /// <summary>
     /// Resuming with no live tweens restarts the back-and-forth from the current position.
@@ -43,7 +43,7 @@ public class SpecialCircleControl : MonoBehaviour {
     void Start () {
 		Tcalc = new TimeCalculator (distance, 1);
 		// The result is used as the duration of each leg, from A to B and back.
-		speed = Tcalc.calcTime (PointA.position, PointB.position);
+		legDuration = Tcalc.calcTime (PointA.position, PointB.position);
 		Move ();
 	}
 
@@ -55,9 +55,9 @@ public class SpecialCircleControl : MonoBehaviour {
 			return;
 		}
 
-		moveTweenA = transform.DOMove(PointB.position, speed).SetEase(Ease.Linear);
+		moveTweenA = transform.DOMove(PointB.position, legDuration).SetEase(Ease.Linear);
 		// Delayed by one leg so it starts as the first ends; its OnComplete loops the cycle.
-		moveTweenB = transform.DOMove(PointA.position, speed).SetDelay(speed).SetEase(Ease.Linear).OnComplete(Move);
+		moveTweenB = transform.DOMove(PointA.position, legDuration).SetDelay(legDuration).SetEase(Ease.Linear).OnComplete(Move);
 
 	}
 

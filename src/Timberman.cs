@@ -29,8 +29,7 @@ public class Timberman : MonoBehaviour
 	void Start ()
 	{
 		foreach (Transform t in TapTransforms) {
-			MouseEventSystem mes = t.gameObject.AddComponent<MouseEventSystem>();
-			mes.MouseEvent += OnScreenClick;
+			t.gameObject.AddComponent<MouseEventSystem>().MouseEvent += OnScreenClick;
 		}
 
 		// The first drain runs from the bar's current value to 0 over decreaseBarSpeed seconds.
@@ -114,9 +113,9 @@ public class Timberman : MonoBehaviour
 		// The duration is scaled to the remaining fill so the drain rate stays constant, with
 		// precentage treated as 0 to 100. For example, decreaseBarSpeed 10 with the bar at 50
 		// gives a 5 s drain.
-		float speed = (bar.precentage * decreaseBarSpeed) / 100;
+		float drainDuration = (bar.precentage * decreaseBarSpeed) / 100;
 
-		tween = DOTween.To (getBarPrecentage, setBarPrecentage, 0, speed).SetEase (Ease.Linear).OnComplete (TweenDone);
+		tween = DOTween.To (getBarPrecentage, setBarPrecentage, 0, drainDuration).SetEase (Ease.Linear).OnComplete (TweenDone);
 
 		// Checked after the cut, so the game ends once at most one branch remains.
 		if (trunkManager.branches.Count <= 1) {

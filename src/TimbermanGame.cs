@@ -84,7 +84,7 @@ public class TimbermanGame : MainGameScript
 		timberman.canCut = false;
 		Debug.Log ("END GAME GOOD!");
 		// The win is reported only once the stars effect signals it is done.
-		ParticleSystemCleaner psc = Instantiate (starsFX, Vector3.zero, Quaternion.identity) as ParticleSystemCleaner;
+		ParticleSystemCleaner psc = Instantiate (starsFX, Vector3.zero, Quaternion.identity);
 		psc.ParticleSystemDone += TimbermanGame_ParticleSystemDone;
 	}
 

@@ -45,7 +45,7 @@ public class TrunkManager : MonoBehaviour
 	}
 
 	void AddTrunk(){
-		Trunk trunk = Instantiate (trunkPrefab) as Trunk;
+		Trunk trunk = Instantiate (trunkPrefab);
 		trunk.transform.parent = transform;
 		trunk.direction = (Random.Range (0, 2) == 0) ? "LEFT" : "RIGHT";
 		trunk.name = "trunk_" + trunk.direction;

@@ -28,16 +28,16 @@ public class UnderwaterEnemySpawner : MonoBehaviour {
 		} else {
 			spawnPos = new Vector3 (13, Random.Range (-4f, 4f));
 		}
-		ObjectSequence prefab = Instantiate (EnemyPrefab, spawnPos, Quaternion.identity);
-		Vector3 scale = prefab.transform.localScale;
+		ObjectSequence enemy = Instantiate (EnemyPrefab, spawnPos, Quaternion.identity);
+		Vector3 scale = enemy.transform.localScale;
 		// Flips the sprite to face its direction of travel.
 		scale.x = negativeSpawning == 0 ? -1 : 1;
-		prefab.transform.localScale = scale;
-		prefab.setRandomCurrentChildIndex ();
-		prefab.transform.DOMove (-spawnPos, 8).SetEase (Ease.Linear);
-		prefab.CurrentChild.gameObject.AddComponent<ColliderEventSystem> ().TriggerEntered += patrocleHit;
+		enemy.transform.localScale = scale;
+		enemy.setRandomCurrentChildIndex ();
+		enemy.transform.DOMove (-spawnPos, 8).SetEase (Ease.Linear);
+		enemy.CurrentChild.gameObject.AddComponent<ColliderEventSystem> ().TriggerEntered += patrocleHit;
 		// Destroyed just after the 8 s tween ends.
-		Destroy (prefab.gameObject, 8.1f);
+		Destroy (enemy.gameObject, 8.1f);
 
 	}
 
